@@ -1,0 +1,6 @@
+public class ClericAI : CharacterAI {
+
+    #region private functions
+
+    #endregion
+}

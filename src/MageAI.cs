@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MageAI : CharacterAI {
+
+    #region private functions
+
+    #endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ThiefAI : CharacterAI {
+
+    #region private functions
+
+    #endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class WarriorAI : CharacterAI {
+
+    #region private functions
+
+    #endregion
+}

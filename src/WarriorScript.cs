@@ -1,0 +1,245 @@
+using FMOD;
+using FMODUnity;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Warrior character: attacks characters, SAGE relics and death cubes, and equips a random helmet,
+/// weapon and shield.
+/// </summary>
+public class WarriorScript : CharacterBase
+{
+    [Header("Accessories")]
+    public List<Transform> Helmets;
+    public List<Transform> Shields;
+    public List<Transform> Weapons;
+
+    /// <summary>
+    /// Chosen gear indexes; shadows read these instead of rolling new ones, so they must be set
+    /// before a shadow is set up.
+    /// </summary>
+    public int Helmet;
+    public int Weapon;
+    public int Shield;
+    public Transform ParticlesContainer;
+
+    public List<ParticleSystem> GloryList;
+
+    /// <summary>
+    /// Does nothing unless a target exists and is active in the hierarchy.
+    /// </summary>
+    public override void PhysicalAttack(bool isCAorRevenge = false)
+    {
+        if (TargetT != null && TargetT.gameObject.activeInHierarchy)
+        {
+            GameManagerScript.CurrentGameManager.AnimActionDisplay("ATTACK");
+
+            CharacterBase TCB = TargetT.GetComponent<CharacterBase>();
+
+            // Attack experience is scored against the target's level before the hit lands.
+            characterStats.SetLevelPoint(LevelPointsType.PhysicAttack, TCB.characterStats.SOC.Level);
+
+            // An active Glory effect multiplies base physical damage by 1.3, e.g. 20 becomes 26.
+            float x = SEBSList.Where(r => r.SType == SkillsType.Glory).ToList().Count > 0 ? characterStats.AttackPhysicalDamage() * 1.3f : characterStats.AttackPhysicalDamage();
+
+            // Attacking from higher ground gives 1.1 times damage; equal or lower ground gives
+            // 0.9, e.g. 26 becomes 28.6 or 23.4.
+            bool isEnemyDead = TCB.UnderPhysicalAttack(transform, CurrentSFS.HeightType > TCB.CurrentSFS.HeightType ? (x * 1.1f) : (x * 0.9f), CurrentSide, isCAorRevenge);
+
+            base.PhysicalAttack(isCAorRevenge);
+            List<Vector2> surfacePos = new List<Vector2>();
+            surfacePos.Add(TargetT.GetComponent<CharacterBase>().CurrentPosOnTheMatrix);
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", surfacePos, 3f));
+
+            if (isEnemyDead)
+            {
+                // A dead target that still has a Life effect sets the animator delay to 6 before
+                // the kill is scored.
+                if (TCB.SEBSList.Where(r => r.SType == SkillsType.Life).ToList().Count > 0)
+                {
+                    CurrentAnimator.Delay = 6;
+                }
+                characterStats.SetLevelPoint(LevelPointsType.Kill, TCB.characterStats.SOC.Level);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Coroutine: the projectile is launched at once and damage lands 1.5 seconds later.
+    /// </summary>
+    public override IEnumerator MagicalAttack()
+    {
+        if (TargetT != null && TargetT.gameObject.activeInHierarchy)
+        {
+            CharacterBase TCB = TargetT.GetComponent<CharacterBase>();
+
+            List<ParticleSystem> particles = new List<ParticleSystem>();
+            // Takes the first inactive pooled effect; First throws if none is free.
+            particles.Add(ParticlesSystemPool.Instance.GetEffectParticleByName("Magical_Attack").Where(r => r.gameObject.activeInHierarchy == false).First());
+            particles[0].GetComponent<MagicalAttackMovement>().Target = TCB.transform;
+            StartCoroutine(SkillContainer.Instance.StartEffectWithOneTarget(particles, CurrentPosOnTheMatrix, 4));
+
+            characterStats.SetLevelPoint(LevelPointsType.MagicAttack, TCB.characterStats.SOC.Level);
+
+            yield return new WaitForSeconds(1.5f);
+
+            bool isEnemyDead = TCB.UnderMagicAttack(transform, characterStats.MagicHealing());
+            if (isEnemyDead)
+            {
+                if (TCB.SEBSList.Where(r => r.SType == SkillsType.Life).ToList().Count > 0)
+                {
+                    CurrentAnimator.Delay = 6;
+                }
+
+                characterStats.SetLevelPoint(LevelPointsType.Kill, TCB.characterStats.SOC.Level);
+            }
+        }
+        yield break;
+    }
+
+    /// <summary>
+    /// SAGE hits use raw physical damage, with no Glory or height modifiers.
+    /// </summary>
+    public override void PhysicalAttackSAGE()
+    {
+        if (CloseSAGE != null && CloseSAGE.gameObject.activeInHierarchy)
+        {
+            base.PhysicalAttackSAGE();
+
+            List<Vector2> surfacePos = new List<Vector2>();
+            surfacePos.Add(CloseSAGE.GetComponent<SAGEScript>().CurrentPosOnTheMatrix);
+
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", surfacePos, 3f));
+
+            if (CloseSAGE.MayIGetTheSAGE(characterStats.AttackPhysicalDamage(), this))
+            {
+            }
+        }
+    }
+
+    public override void MagicalAttackSAGE()
+    {
+        if (CloseSAGE != null && CloseSAGE.gameObject.activeInHierarchy)
+        {
+            base.MagicalAttackSAGE();
+
+            List<ParticleSystem> particles = new List<ParticleSystem>();
+            particles.Add(ParticlesSystemPool.Instance.GetEffectParticleByName("Magical_Attack").Where(r => r.gameObject.activeInHierarchy == false).First());
+            particles[0].GetComponent<MagicalAttackMovement>().Target = CloseSAGE.transform;
+
+            StartCoroutine(SkillContainer.Instance.StartEffectWithOneTarget(particles, CurrentPosOnTheMatrix, 4));
+
+            if (CloseSAGE.MayIGetTheSAGE(characterStats.MagicHealing(), this))
+            {
+            }
+        }
+    }
+
+    public override void PhysicalAttackDeathCube()
+    {
+        if (TargetT != null && TargetT.gameObject.activeInHierarchy)
+        {
+            base.PhysicalAttackDeathCube();
+            // A death cube is destroyed by any single hit, with no damage roll and no experience.
+            DeadCubeScript DC = TargetT.GetComponent<DeadCubeScript>();
+            List<Vector2> surfacePos = new List<Vector2>();
+            surfacePos.Add(DC.CurrentPosOnTheMatrix);
+
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", surfacePos, 3f));
+            DC.Die();
+        }
+    }
+
+    public override void MagicalAttackDeathCube()
+    {
+        if (TargetT != null && TargetT.gameObject.activeInHierarchy)
+        {
+            base.MagicalAttackDeathCube();
+
+            List<ParticleSystem> particles = new List<ParticleSystem>();
+            particles.Add(ParticlesSystemPool.Instance.GetEffectParticleByName("Magical_Attack").Where(r => r.gameObject.activeInHierarchy == false).First());
+            particles[0].GetComponent<MagicalAttackMovement>().Target = TargetT.transform;
+            StartCoroutine(SkillContainer.Instance.StartEffectWithOneTarget(particles, CurrentPosOnTheMatrix, 4));
+
+            DeadCubeScript DC = TargetT.GetComponent<DeadCubeScript>();
+            DC.Die();
+        }
+    }
+
+    //SKILLS
+    public override void Skill1Attack()
+    {
+        // Starts the SkillContainer coroutine named after the skill plus "Action"; every equipped
+        // skill needs a matching method.
+        SkillContainer.Instance.StartCoroutine(SkillsList[0].ToString() + "Action");
+    }
+
+    public override void Skill2Attack()
+    {
+        SkillContainer.Instance.StartCoroutine(SkillsList[1].ToString() + "Action");
+    }
+
+    public override void Skill3Attack()
+    {
+        SkillContainer.Instance.StartCoroutine(SkillsList[2].ToString() + "Action");
+    }
+
+    public override void Skill4Attack()
+    {
+        SkillContainer.Instance.StartCoroutine(SkillsList[3].ToString() + "Action");
+    }
+
+    public override void Skill1()
+    {
+        base.Skill1();
+        // Invokes the SkillContainer method whose name matches the skill's enum name.
+        SkillContainer.Instance.Invoke(SkillsList[0].ToString(), 0);
+    }
+
+    public override void Skill2()
+    {
+        base.Skill2();
+        SkillContainer.Instance.Invoke(SkillsList[1].ToString(), 0);
+    }
+
+    public override void Skill3()
+    {
+        base.Skill3();
+        SkillContainer.Instance.Invoke(SkillsList[2].ToString(), 0);
+    }
+
+    public override void Skill4()
+    {
+        base.Skill4();
+        SkillContainer.Instance.Invoke(SkillsList[3].ToString(), 0);
+    }
+
+    /// <summary>
+    /// Only the helmet count is checked, yet Weapons and Shields are indexed too, so they must not
+    /// be empty when helmets exist.
+    /// </summary>
+    public override void SetUpAccrssories()
+    {
+        if (Helmets.Count > 0 && AmIAShadow == false)
+        {
+            Helmet = UnityEngine.Random.Range(0, Helmets.Count);
+            Weapon = UnityEngine.Random.Range(0, Weapons.Count);
+            Shield = UnityEngine.Random.Range(0, Shields.Count);
+            Helmets[Helmet].transform.localPosition = Vector3.zero;
+            Weapons[Weapon].transform.localPosition = Vector3.zero;
+            Shields[Shield].transform.localPosition = Vector3.zero;
+        }
+        // A shadow keeps the indexes already stored on it and shows the same gear pieces.
+        if (AmIAShadow)
+        {
+            Helmets[Helmet].transform.localPosition = Vector3.zero;
+            Weapons[Weapon].transform.localPosition = Vector3.zero;
+            Shields[Shield].transform.localPosition = Vector3.zero;
+        }
+
+        base.SetUpAccrssories();
+    }
+}
