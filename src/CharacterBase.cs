@@ -1335,7 +1335,7 @@ public class CharacterBase : MonoBehaviour
 	}
 
 	#region SEB Skills
-	public void AddSEBListElement(StatsEffectBySkill SEBSkill, AnimationStateType BuffDebuff, float Delay = 0)
+	public void AddSEBListElement(StatsEffectBySkill SEBSkill, AnimationStateType BuffDebuff = AnimationStateType.Hit, float Delay = 0)
 	{
 		StartCoroutine(CurrentAnimator.SetAnimation(BuffDebuff, 0));
 

@@ -21,7 +21,21 @@ public enum StatsEffectedType
     PhysicalAbsortion,
     MagicAbsortion,
     Vanish,
-    Slow
+    Slow,
+    None,
+    HP,
+    HPPerc,
+    Agility,
+    Defence,
+    MagicDamageHealing,
+    ActionTiming,
+    MovingRange,
+    PhysicalDamage,
+    Bleed,
+    Material,
+    Death,
+    Positioning,
+    Queue
 }
 
 /// <summary>
@@ -48,7 +62,7 @@ public class StatsEffectBySkill
     /// BuffDebuff true marks a buff, false a debuff; the argument order differs from the field
     /// order (setype before oldvalue).
     /// </summary>
-    public StatsEffectBySkill(int turns, object value, StatsEffectedType setype, object oldvalue, SkillsType stype, bool buffDebuff)
+    public StatsEffectBySkill(int turns, object value, StatsEffectedType setype, object oldvalue, SkillsType stype, bool buffDebuff = false)
     {
         Turns = turns;
         Value = value;

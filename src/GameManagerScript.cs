@@ -139,7 +139,7 @@ public class GameManagerScript : MonoBehaviour
 
     #region Action Display
 
-    public void AnimActionDisplay(string TextToDisplay, bool PosNeg)
+    public void AnimActionDisplay(string TextToDisplay, bool PosNeg = false)
     {
         if (PosNeg)
         {

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether the player has a unit selected.
+/// </summary>
+public enum GameManagerStatus
+{
+	none,
+	CharacterSelected
+}

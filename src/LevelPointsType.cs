@@ -1,0 +1,9 @@
+/// <summary>
+/// What a unit earned level points for.
+/// </summary>
+public enum LevelPointsType
+{
+	PhysicAttack,
+	MagicAttack,
+	Kill
+}

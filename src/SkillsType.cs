@@ -1,0 +1,40 @@
+/// <summary>
+/// Skill id; the name matches SkillClass.SkillName and the SkillContainer methods. None (0) is an empty slot.
+/// </summary>
+public enum SkillsType
+{
+	None = 0,
+	Aggro,
+	Bash,
+	Charge,
+	Cripple,
+	Dama,
+	Drain,
+	Frost,
+	Glory,
+	Grab,
+	Haste,
+	Heal,
+	Holy,
+	Honour,
+	Ignite,
+	Justice,
+	Life,
+	Mirage,
+	Pain,
+	Poison,
+	Protect,
+	Reflect,
+	Regen,
+	Remedy,
+	Revenge,
+	Shadow,
+	Shield,
+	Slow,
+	Trap,
+	Trick,
+	Vanish,
+	Wall,
+	Weak,
+	Wound
+}

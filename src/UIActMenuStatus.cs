@@ -1,0 +1,8 @@
+/// <summary>
+/// State of the Do-it button.
+/// </summary>
+public enum UIActMenuStatus
+{
+	NotActive,
+	Active
+}
