@@ -1119,16 +1119,16 @@ public class GameManagerScript : MonoBehaviour
             HexSidePosOnMatrix.y = 1;
 
 
-        // Maps the sign of the offset to a side. Columns below 4 and from 4 on give opposite
+        // Maps the sign of the offset to a side. Columns on either side of column 4 give opposite
         // meanings for a purely sideways step, so the grid is split at column 4; anything not
         // matched counts as Front.
         if (HexSidePosOnMatrix == new Vector2(0, 1)) return HexSideType.Front;
         if (HexSidePosOnMatrix == new Vector2(0, -1)) return HexSideType.Back;
         if (HexSidePosOnMatrix == new Vector2(1, 0))
         {
-            if (targetCurrenrPosOnMatrix.x < 4)
+            if (targetCurrenrPosOnMatrix.x > 4)
                 return HexSideType.FrontR;
-            if (targetCurrenrPosOnMatrix.x >= 4)
+            if (targetCurrenrPosOnMatrix.x <= 4)
                 return HexSideType.BackR;
         }
 

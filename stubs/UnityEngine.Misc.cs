@@ -886,25 +886,12 @@ namespace UnityEngine
 			hitInfo = default(RaycastHit);
 			return false;
 		}
-
-		/// <summary>
-		/// The product of the local scales from this Transform up to the root.
-		/// </summary>
-		internal static Vector3 WorldScale(Transform t)
-		{
-			Vector3 scale = Vector3.one;
-			for (Transform p = t; p != null; p = p.parent)
-			{
-				scale = Vector3.Scale(scale, p.localScale);
-			}
-			return scale;
-		}
 	}
 
 	/// <summary>
-	/// A box collider: a box of size (scaled by the Transform) around center (a local point), turned
-	/// with the Transform's rotation; unturned, it is the axis-aligned box
-	/// position + center * scale, size * scale.
+	/// A box collider: a box of size (times the Transform's lossyScale) around center (a local point),
+	/// turned with the Transform's rotation; unturned, it is the axis-aligned box
+	/// position + center * lossyScale, size * lossyScale.
 	/// </summary>
 	public class BoxCollider : Collider
 	{
@@ -1003,12 +990,12 @@ namespace UnityEngine
 
 		Vector3 WorldCenter()
 		{
-			return transform.position + transform.rotation * Vector3.Scale(m_Center, WorldScale(transform));
+			return transform.TransformPoint(m_Center);
 		}
 
 		Vector3 HalfSize()
 		{
-			Vector3 s = Vector3.Scale(m_Size, WorldScale(transform));
+			Vector3 s = Vector3.Scale(m_Size, transform.lossyScale);
 			return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) * 0.5f;
 		}
 	}

@@ -1,6 +1,6 @@
-// Stand-in for Unity's uGUI package (UnityEngine.UI: Graphic, Image, Selectable, Button, Toggle, Slider,
+// Stand-in for Unity's uGUI package (UnityEngine.UI: Graphic, Image, Text, Selectable, Button, Toggle, Slider,
 // Scrollbar, CanvasScaler), written for this project so the game's scripts run without Unity. Nothing is drawn:
-// each component holds the state the game sets and reads (colour, sprite, fill, interactable, value, isOn), in
+// each component holds the state the game sets and reads (colour, sprite, fill, text, interactable, value, isOn), in
 // [SerializeField] fields so Instantiate copies it. Unity's UIBehaviour base (UnityEngine.EventSystems) is folded
 // into MonoBehaviour, since nothing in the game names it. The host presses a Button with onClick.Invoke(), after
 // checking IsInteractable() itself; setting Toggle.isOn, Slider.value or Scrollbar.value to a new value raises
@@ -56,6 +56,21 @@ namespace UnityEngine.UI
 		{
 			get { return m_FillAmount; }
 			set { m_FillAmount = Mathf.Clamp01(value); }
+		}
+	}
+
+	/// <summary>
+	/// Legacy UI text.
+	/// </summary>
+	public class Text : Graphic
+	{
+		[SerializeField]
+		private string m_Text = string.Empty;
+
+		public virtual string text
+		{
+			get { return m_Text; }
+			set { m_Text = value; }
 		}
 	}
 
