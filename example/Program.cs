@@ -25,7 +25,7 @@ public static class Program
 			return;
 		}
 		SceneManager.LoadScene(scene);
-		Console.WriteLine("Scene " + SceneManager.GetActiveScene().name + " loaded. Commands: wait SECONDS, click NAME, tap X Y, key KEY, show, quit");
+		Console.WriteLine("Scene " + SceneManager.GetActiveScene().name + " loaded. Commands: wait SECONDS, click NAME, set NAME VALUE, tap X Y, key KEY, show, quit");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -68,19 +68,37 @@ public static class Program
 				}
 				return "(t = " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s)";
 			case "click":
-				Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == arg && b.gameObject.activeInHierarchy);
-				if (button == null)
+			case "set":
+				string name = verb == "set" ? arg.Substring(0, Math.Max(0, arg.LastIndexOf(' '))) : arg;
+				Selectable control = UnityEngine.Object.FindObjectsOfType<Selectable>().FirstOrDefault(b => b.name == name && b.gameObject.activeInHierarchy && (verb == "set" ? b is Slider || b is Scrollbar : b is Button || b is Toggle));
+				if (control == null)
 				{
-					return "No active button named \"" + arg + "\"";
+					return verb == "set" ? "No active slider or scrollbar named \"" + name + "\" (set NAME VALUE)" : "No active button or toggle named \"" + arg + "\"";
 				}
-				if (!button.IsInteractable())
+				if (!control.IsInteractable())
 				{
-					return "Button " + arg + " is not interactable";
+					return name + " is not interactable";
 				}
 				// As Unity's event system does, an exception in a handler is logged and the game goes on.
 				try
 				{
-					button.onClick.Invoke();
+					float.TryParse(arg.Substring(name.Length).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out float value);
+					if (control is Button button)
+					{
+						button.onClick.Invoke();
+					}
+					else if (control is Toggle toggle)
+					{
+						toggle.isOn = !toggle.isOn;
+					}
+					else if (control is Slider slider)
+					{
+						slider.value = value;
+					}
+					else
+					{
+						((Scrollbar)control).value = value;
+					}
 				}
 				catch (Exception e)
 				{
@@ -116,7 +134,7 @@ public static class Program
 			case "show":
 				return Show();
 			default:
-				return "Unknown command \"" + verb + "\"; the commands are: wait SECONDS, click NAME, tap X Y, key KEY, show, quit";
+				return "Unknown command \"" + verb + "\"; the commands are: wait SECONDS, click NAME, set NAME VALUE, tap X Y, key KEY, show, quit";
 		}
 	}
 
@@ -135,6 +153,14 @@ public static class Program
 			{
 				s.AppendLine("  " + text.name + ": " + value);
 			}
+		}
+		foreach (WorldMapButtonScript b in UnityEngine.Object.FindObjectsOfType<WorldMapButtonScript>().Where(b => b.Selected.enabled))
+		{
+			s.AppendLine("  " + b.name + ": selected");
+		}
+		foreach (Image star in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.name.StartsWith("Star") && Visible(i)))
+		{
+			s.AppendLine("  " + star.transform.parent.name + ": " + star.name);
 		}
 		GameManagerScript gm = GameManagerScript.CurrentGameManager;
 		MatrixManagerScript matrix = UnityEngine.Object.FindObjectOfType<MatrixManagerScript>();
@@ -203,7 +229,7 @@ public static class Program
 	{
 		var s = new StringBuilder();
 		int[,] m = matrix.GetCurrentPlayerMatrix(false);
-		s.AppendLine("Board (x across, y up; unit = class initial + side (1 player, e enemy) : HP; h = tile height; ~ can move, ! can target):");
+		s.AppendLine("Board (x across, y up; unit = class initial + side (1 player, e enemy) : HP; (S1) = its shadow, where it plans to go; h = tile height; ~ can move, ! can target):");
 		s.Append("    ");
 		for (int x = 0; x < m.GetLength(0); x++)
 		{
@@ -218,7 +244,9 @@ public static class Program
 				var pos = new Vector2(x, y);
 				SingleFloorScript tile = matrix.LoSFS.FirstOrDefault(t => t.HexagonPos == pos);
 				CharacterBase unit = gm.ListOfCharacters.FirstOrDefault(c => c.CurrentPosOnTheMatrix == pos && c.gameObject.activeInHierarchy && !c.AmIAShadow);
+				CharacterBase shadow = gm.CurrentCharShadow != null && gm.CurrentCharShadow.gameObject.activeInHierarchy ? gm.CurrentCharShadow.GetComponent<CharacterBase>() : null;
 				string cell = tile == null ? "" : unit != null ? Unit(unit) + ":" + Mathf.CeilToInt(unit.characterStats.HP)
+					: shadow != null && shadow.CurrentPosOnTheMatrix == pos ? "(" + Unit(shadow) + ")"
 					: UnityEngine.Object.FindObjectsOfType<SAGEScript>().Any(a => a.CurrentPosOnTheMatrix == pos) ? "Shard"
 					: gm.DeathCubes.Any(c => c != null && c.gameObject.activeInHierarchy && c.CurrentPosOnTheMatrix == pos) ? "Cube"
 					: tile.HeightType > 0 ? "h" + tile.HeightType : ".";
@@ -237,6 +265,7 @@ public static class Program
 				+ (cb.PlayerType == Players.enemy ? ", AI " + cb.AIstatetype : "")
 				+ ", planned: " + (cb.GMaction.action.Count == 0 ? "nothing" : string.Join(", ", cb.GMaction.action.Select(a => a.CharState + " " + a.Position.x + "," + a.Position.y))));
 		}
+		s.AppendLine("Camera: " + CameraBScript.CameraPosState + " at " + Camera.main.transform.position);
 		ActionMenuScript menu = ActionMenuScript.CurrentActionMenu;
 		if (menu != null)
 		{

@@ -55,10 +55,10 @@ public class OnMapUIElementScript : MonoBehaviour
         if (!isStageExplainer)
         {
             Level = PlayerPrefs.GetInt("Level");
-            // A missing "Level" key reads as 0 and is stored as 1. The local Level stays 0 for
-            // this run.
+            // A missing "Level" key reads as 0: the first stage is unlocked, now and in the save.
             if (Level == 0)
             {
+                Level = 1;
                 PlayerPrefs.SetInt("Level", 1);
             }
             // Progress for each stage is saved under the stage's own name. With no saved entry, no
