@@ -257,6 +257,12 @@ public static class Program
 		}
 		s.AppendLine("Queue: " + string.Join("  ", gm.GMActionList.Select(a => a.CB != null ? Unit(a.CB) + (a.EventBase != null && a.EventBase.ActionToDo != null ? "(" + a.EventBase.ActionToDo + ")" : "")
 			: a.S4GE != null ? "Shard(" + a.S4GE.ST + ")" : "event")));
+		string effects = string.Join("  ", UnityEngine.Object.FindObjectsOfType<UiInfoCanvas>().Where(p => p.EffectIcons.Any(i => i.gameObject.activeInHierarchy))
+			.Select(p => Unit(p.Target.GetComponent<CharacterBase>()) + ": " + string.Join(", ", p.EffectIcons.Where(i => i.gameObject.activeInHierarchy).Select(i => i.sprite.name))));
+		if (effects != "")
+		{
+			s.AppendLine("Effects (icons over the units): " + effects);
+		}
 		if (gm.GMActionList.Count > 0 && gm.GMActionList[0].CB != null)
 		{
 			CharacterBase cb = gm.GMActionList[0].CB;
@@ -270,7 +276,7 @@ public static class Program
 		if (menu != null)
 		{
 			s.AppendLine("Menu (" + (menu.FirstMenuAnim.GetBool("InOut") ? "skill menu" : "first menu") + " shown): " + string.Join("  ", menu.GetComponentsInChildren<Button>(true).OrderBy(b => b.GetInstanceID()).Select(b =>
-				b.name + (!b.gameObject.activeInHierarchy ? "(hidden)" : !b.IsInteractable() ? "(off)" : "")
+				b.name + (b.GetComponent<Image>() is Image icon && icon.sprite != null ? "<" + icon.sprite.name + ">" : "") + (!b.gameObject.activeInHierarchy ? "(hidden)" : !b.IsInteractable() ? "(off)" : "")
 				+ (b.GetComponent<MenuButtonScript>() is MenuButtonScript m ? "[" + (b.name == "DoIt" ? m.ActMenuStatus.ToString() : m.FirstMenuStatus.ToString()) + "]" : ""))));
 		}
 		if (gm.matchEnded)

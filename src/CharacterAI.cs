@@ -1112,6 +1112,7 @@ public class CharacterAI : MonoBehaviour
         }
 
         bool resut = false;
+        CharactersRangeList.RemoveAll(r => r.characterBase == null);
         // Every skill is tried in score order, including those scored 0. The loop stops at the
         // first one whose method returns true.
         foreach (KeyValuePair<KeyValuePair<CharUIMode, AISkillClass>, float> item in ResSkill.OrderByDescending(r => r.Value).ToList())
@@ -1384,8 +1385,6 @@ public class CharacterAI : MonoBehaviour
     /// </summary>
     public bool Heal(CharacterStateType skillNum)
     {
-        // CharactersRangeList also holds cube entries with no characterBase. This filter
-        // dereferences characterBase for every entry.
         List<CharacterInRange> TotalAllyInMagicalRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2
         && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0
@@ -1941,6 +1940,7 @@ public class CharacterAI : MonoBehaviour
             // returned.
             if (l.Contains(enemy != null ? enemy.Pos : (sage != null ? sage.Pos : (deadCube != null ? deadCube.Pos : ally.Pos))))
             {
+                if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(poss) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 1943 " + (poss) + " ";  //TMPDBG
                 return poss;
             }
         }
@@ -1965,6 +1965,7 @@ public class CharacterAI : MonoBehaviour
             {
                 if (Hwalk.Count == 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Walkable)
                 {
+                    if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 1967 " + (Hwalk.First()) + " ";  //TMPDBG
                     return Hwalk.First();
                 }
                 else if (Hwalk.Count > 1)
@@ -1982,6 +1983,7 @@ public class CharacterAI : MonoBehaviour
                             // being tested.
                             if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Walkable)
                             {
+                                if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 1984 " + (AttackFromBehindReachableHex) + " ";  //TMPDBG
                                 return AttackFromBehindReachableHex;
                             }
                         }
@@ -2001,6 +2003,7 @@ public class CharacterAI : MonoBehaviour
         {
             if (Hwalk.Count == 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Walkable)//1step and walkable
             {
+                if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 2003 " + (Hwalk.First()) + " ";  //TMPDBG
                 return Hwalk.First();
             }
             else if (Hwalk.Count == 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Character)
@@ -2012,6 +2015,7 @@ public class CharacterAI : MonoBehaviour
                 // path found has at most 2 hexes.
                 if (AllyAttackReachableHex.Count <= 2)
                 {
+                    if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(ToDefeatPos) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 2014 " + (ToDefeatPos) + " ";  //TMPDBG
                     return ToDefeatPos;
                 }
                 else
@@ -2034,6 +2038,7 @@ public class CharacterAI : MonoBehaviour
                         // example, moving range 3 allows 4 entries.
                         if (AllyAttackReachableHex.Count <= characterBase.characterStats.MovingRange + 1)
                         {
+                            if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 2036 " + (AttackFromBehindReachableHex) + " ";  //TMPDBG
                             return AttackFromBehindReachableHex;
                         }
                     }
@@ -2048,6 +2053,7 @@ public class CharacterAI : MonoBehaviour
             // more than one was collected.
             if (AttackFromBehindReachableHexs.Count > 1)
             {
+                if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHexs.Last()) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 2050 " + (AttackFromBehindReachableHexs.Last()) + " ";  //TMPDBG
                 return AttackFromBehindReachableHexs.Last();
             }
         }

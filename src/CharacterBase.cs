@@ -588,9 +588,9 @@ public class CharacterBase : MonoBehaviour
 	}
 	public void ZoomIn()
 	{
-		// Zooming in from Base, Close1 or Close2 passes -1. SetCamera then changes only the state
-		// and outline and matches no movement branch. Any other state steps one level closer.
-		SetCamera(CameraState == CharacterCameraState.Base || CameraState == CharacterCameraState.Close1 || CameraState == CharacterCameraState.Close2 ? -1 : (int)CameraState - 1);
+		// Zooming in from Close1 or Close2 passes -1. SetCamera then changes only the outline and
+		// matches no movement branch. Any other state steps one level closer.
+		SetCamera(CameraState == CharacterCameraState.Close1 || CameraState == CharacterCameraState.Close2 ? -1 : (int)CameraState - 1);
 	}
 	public void TopView()
 	{
@@ -647,7 +647,7 @@ public class CharacterBase : MonoBehaviour
 		bool IsRotationAllowed = true;
 		CharacterCameraState CurrZoom = CameraState;
 
-		CameraState = (CharacterCameraState)rangeToUse;
+		CameraState = rangeToUse == -1 ? CurrZoom : (CharacterCameraState)rangeToUse;
 		Camera.main.GetComponent<CameraBScript>().SetCamPosition(CamPositionType.Game, transform.position, 0);
 		OutLineScript.OutlineColor = Color.yellow;
 		OutLineScript.OutlineWidth = 2f;
@@ -773,7 +773,6 @@ public class CharacterBase : MonoBehaviour
 	public void MoveToListOfHex(List<Vector2> TargetHexs)
 	{
 		GameManagerScript.CurrentGameManager.charUIMode = CharUIMode.Move;
-		Transform t = GameManagerScript.CurrentGameManager.CurrentCharShadow.transform;
 		GameManagerScript.CurrentGameManager.SetHexToOffsetColor();
 		BarsInBattlefield.BISelected(true);
 		foreach (Vector2 Hex in TargetHexs)

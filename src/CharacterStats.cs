@@ -250,9 +250,6 @@ public class CharacterStats : MonoBehaviour
         CB = GetComponent<CharacterBase>();
 
         CharacterName = CB.characterType.ToString();
-        // The saved string for this character is cleared right before it is read, so the read
-        // below always returns empty and a fresh SaveClassObject at level 1 is built.
-        PlayerPrefs.SetString(CharacterName, string.Empty);
         string SaveObj = PlayerPrefs.GetString(CharacterName);
         if (!string.IsNullOrEmpty(SaveObj))
         {
@@ -289,6 +286,7 @@ public class CharacterStats : MonoBehaviour
         // battle music is refreshed; it is then set equal to HP.
         if (OffSetHP != HP && GameManagerScript.CurrentGameManager.IsGameStarted)
         {
+            DataDrivenAudio.CurrentDataDrivenAudio.SetCharacterLife(CB.characterType, HP, (int)PercHP);
             MusicManager.instance.UpdateBattleMusic();
 
         }

@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -71,13 +70,13 @@ public class CharacterTimerScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts the countdown from TurnTime. Tutorial scenes guide the turn themselves, so there the
-	/// timer is shown full but does not run.
+	/// Starts the countdown from TurnTime. A tutorial guides the turn itself, so in a scene with one
+	/// the timer is shown full but does not run.
 	/// </summary>
 	public void startCountDown()
 	{
 		TimeLeft = TurnTime;
-		isCounting = !SceneManager.GetActiveScene().name.Contains("Tutorial");
+		isCounting = FindObjectOfType<TutorialBase>() == null;
 		ShowTime();
 	}
 

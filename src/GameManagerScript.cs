@@ -436,7 +436,7 @@ public class GameManagerScript : MonoBehaviour
         IsGameStarted = true;
         Utils.WriteLog("Coroutine StartGame NextToAct", Color.red);
         // Tutorial scenes start the first turn themselves instead of here.
-        if (!SceneManager.GetActiveScene().name.Contains("Tutorial"))
+        if (FindObjectOfType<TutorialBase>() == null)
         {
             NextToAct();
         }
@@ -1780,6 +1780,7 @@ public class GameManagerScript : MonoBehaviour
             var PlayerLevel = PlayerPrefs.GetInt("Level");
             if (PlayerLevel == MatrixManager.Level)
                 PlayerPrefs.SetInt("Level", MatrixManager.Level + 1);
+            SaveCharactersLevels();
             MusicManager.instance.StopMusic();
             WinLoseCanvas.alpha = 1f;
             FakeParticleWin.SetActive(true);
@@ -1824,6 +1825,9 @@ public class GameManagerScript : MonoBehaviour
     public void QueueListGenerator()
     {
         Utils.WriteLog("QueueListGenerator on  GameManagerScript", Color.red);
+        // A tutorial sets its own queue before this runs; that queue is kept as it is.
+        if (GMActionList.Count > 0)
+            return;
         foreach (var CB in ListOfCharacters)
             GMActionList.Add(new GameManagerAction(CB, new List<CharacterAction>(), new List<Vector2>()));
 

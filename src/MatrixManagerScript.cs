@@ -309,8 +309,9 @@ public class MatrixManagerScript : MonoBehaviour
 	/// <summary>
 	/// The shortest path from startPos to endPos, target first: endPos, ..., the first step, startPos
 	/// (just startPos when they are the same cell). Each step goes to a neighbour tile whose height
-	/// differs by at most jump and never onto prevPos; with checkForEnemies a cell that holds something
-	/// stops the way, except endPos itself. Empty when endPos cannot be reached.
+	/// differs by at most jump and never onto prevPos. A cell that holds something stops the way, except
+	/// endPos itself; without checkForEnemies units do not (they may move away), shards and death cubes do.
+	/// Empty when endPos cannot be reached.
 	/// </summary>
 	public List<Vector2> GetBestNearYouHexagonList(Vector2 startPos, Vector2 endPos, Vector2 prevPos, int jump, bool checkForEnemies)
 	{
@@ -336,7 +337,7 @@ public class MatrixManagerScript : MonoBehaviour
 				Vector2 next = cellSFS.GetBrotherDir(side);
 				SingleFloorScript nextSFS = TileAt(next);
 				if (nextSFS == null || cameFrom.ContainsKey(next) || Mathf.Abs(nextSFS.HeightType - cellSFS.HeightType) > jump
-					|| (checkForEnemies && next != endPos && !IsFree(next)))
+					|| (next != endPos && !IsFree(next) && (checkForEnemies || ElementAt(next) != (int)MatrixElement.Character)))
 				{
 					continue;
 				}

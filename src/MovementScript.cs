@@ -67,8 +67,7 @@ public class MovementScript : MonoBehaviour
                 NextPosList.Remove(CharacterB.CurrentPosOnTheMatrix);
                 NextPosList.Reverse();
                 SingleFloorScript SS = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(CharacterB.CurrentPosOnTheMatrix);
-                // At most two steps are taken for each call, even when the path is longer.
-                for (int i = 0; i < (NextPosList.Count > 2 ? 2 : NextPosList.Count); i++)
+                for (int i = 0; i < NextPosList.Count; i++)
                 {
                     // The facing side is set from the tile the character is leaving toward the
                     // next one.
@@ -154,8 +153,7 @@ public class MovementScript : MonoBehaviour
         }
         yield return new WaitForEndOfFrame();
         Debug.Log("walk  "+CharacterB.characterType);
-        // The floor is set to the requested target even when the loop stopped after two steps, or
-        // when no path was found.
+        // The floor is set to the requested target even when no path was found.
         CharacterB.CurrentSFS = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(TargetHexagon);
         // DoAction runs even when no move happened, so the turn still continues.
         CharacterB.DoAction(false);

@@ -67,6 +67,8 @@ public class MusicManager : MonoBehaviour
         }
         else if (instance != this)
         {
+            instance.thisStageMusic = thisStageMusic;
+            instance.hasStartingLifeBeenCalculated = false;
             Destroy(gameObject);
         }
 
@@ -140,9 +142,13 @@ public class MusicManager : MonoBehaviour
 
         }
 
-        // Starting totals are taken once, on the first frame where both checked health values are
-        // nonzero, so the data source must already be filled in by then.
-        if (hasStartingLifeBeenCalculated == false && DataDrivenAudio.CurrentDataDrivenAudio.HpHealerP1 != 0 && DataDrivenAudio.CurrentDataDrivenAudio.HpTricksterEnemy != 0)
+        // Starting totals are taken once, on the first frame where both teams' life is nonzero, so
+        // the data source must already be filled in by then.
+        if (DataDrivenAudio.CurrentDataDrivenAudio != null)
+        {
+            CalculateLife(out playerTotalLife, out enemyTotalLife);
+        }
+        if (hasStartingLifeBeenCalculated == false && playerTotalLife != 0 && enemyTotalLife != 0)
         {
             CalculateLife(out startingTotalPlayerLife, out startingTotalEnemyLife);
             Debug.Log("Starting Player Life: " + startingTotalPlayerLife + " Starting Enemy Life: " + startingTotalEnemyLife);

@@ -1320,7 +1320,7 @@ public class SkillContainer : MonoBehaviour
             {
                 // The hit uses 1.5 times the caster's AttackPhysicalDamage() and passes the
                 // caster's current side.
-                bool IsTargetDead = target.UnderPhysicalAttack(transform, characterBase.characterStats.AttackPhysicalDamage() * 1.5f, characterBase.CurrentSide,false);
+                bool IsTargetDead = target.UnderPhysicalAttack(characterBase.transform, characterBase.characterStats.AttackPhysicalDamage() * 1.5f, characterBase.CurrentSide,false);
 
                 if (IsTargetDead)
                 {
@@ -1407,6 +1407,13 @@ public class SkillContainer : MonoBehaviour
         // The method is called by its name string 2 seconds later. Renaming it breaks this call
         // without a compile error.
         Invoke("TurnOffAllGloryPS", 2.0f);
+    }
+    /// <summary>
+    /// Invoked by GloryAction: switches off every pooled Glory effect that is still on.
+    /// </summary>
+    private void TurnOffAllGloryPS()
+    {
+        ParticlesSystemPool.Instance.EffectParticles.Where(r => r.gameObject.name == SkillsType.Glory.ToString()).ToList().ForEach(r => r.gameObject.SetActive(false));
     }
     public IEnumerator HonourAction()
     {
@@ -1595,11 +1602,8 @@ public class SkillContainer : MonoBehaviour
         }
         yield return new WaitForSecondsRealtime(timeToDisable);
 
-        // Runs once per target and each time turns off whichever used system is still active. This
-        // assumes no other code turned one off during the wait.
-        foreach (Vector2 item in targetHexs)
+        foreach (ParticleSystem ps in UsedPs)
         {
-            ParticleSystem ps = UsedPs.Where(r => r.gameObject.activeInHierarchy).First();
             ps.gameObject.SetActive(false);
         }
     }

@@ -20,14 +20,14 @@ public class Tutorial3 : TutorialBase
     private bool FadeInOut;
 
     /// <summary>
-    /// Does not call base.Start, so Start here replaces the base version entirely: T3T is set to
-    /// the first step, but the base Start is never run.
+    /// Sets the first step, then the base Start loads the texts and starts the tutorial.
     /// </summary>
     public override void Start()
     {
         T3T = Tutorial3Type.T301;
         UICanvasGroup.interactable = false;
         UICanvasGroup.blocksRaycasts = false;
+        base.Start();
     }
 
     public void FadeInOutTutorial()
@@ -192,6 +192,11 @@ public class Tutorial3 : TutorialBase
     public override void SetAnim(int nextAnim)
     {
         base.SetAnim(nextAnim);
+    }
+
+    public override void ChangeText()
+    {
+        TutorialImageText.text = Tutorial3Texts.Where(r => r.TutorialEnumerator == T3T).First().TutorialEnumeratorText;
     }
 
     void Skills1()

@@ -36,8 +36,8 @@ public class TutorialBase : MonoBehaviour
         // Stores the image's start position so Reset can put it back.
         TutorialImageOffsetPos = TutorialImage.rectTransform.anchoredPosition;
         UICanvasGroup.blocksRaycasts = false;
-        // The coroutine waits a frame, so GetTextFromFile below has filled the texts before the
-        // first step runs.
+        // The coroutine waits a frame, so GetTextFromFile below has filled the texts, and the units
+        // the game manager placed have started, before the first step runs.
         StartCoroutine(StartTurorial());
         GetTextFromFile();
     }
@@ -116,7 +116,7 @@ public class TutorialBase : MonoBehaviour
 
     public IEnumerator StartTurorial()
     {
-        yield return new WaitForEndOfFrame();
+        yield return null;
         // false keeps the first step instead of advancing past it.
         Next(false);
     }

@@ -20,6 +20,11 @@ public static class BattleScene
 	const float ColumnStep = 1.732f, RowStep = 2f;
 
 	/// <summary>
+	/// The board's centre: the fixed spot that the top view (CameraBScript.SetCamPosition) looks down on.
+	/// </summary>
+	static readonly Vector3 Centre = new Vector3(-340, 0, 2.2f);
+
+	/// <summary>
 	/// Raised tiles (cell, height).
 	/// </summary>
 	static readonly Dictionary<Vector2, int> Hills = new Dictionary<Vector2, int>
@@ -35,12 +40,12 @@ public static class BattleScene
 	/// </summary>
 	public static void Build(string stage, int level)
 	{
-		GameObject cameraGo = Go("Main Camera", null, new Vector3(0, 14, -10));
+		GameObject cameraGo = Go("Main Camera", null, Centre + new Vector3(0, 14, -14));
 		cameraGo.tag = "MainCamera";
 		cameraGo.AddComponent<Camera>();
 		CameraBScript cameraScript = cameraGo.AddComponent<CameraBScript>();
 		cameraScript.BaseTransform = Go("CameraBase", null, cameraGo.transform.position).transform;
-		cameraScript.LookAtPointOnBase = Go("CameraLookAt", null, new Vector3(0, 0, 4)).transform;
+		cameraScript.LookAtPointOnBase = Go("CameraLookAt", null, Centre).transform;
 		cameraGo.transform.LookAt(cameraScript.LookAtPointOnBase);
 
 		Board(level);
@@ -48,7 +53,7 @@ public static class BattleScene
 		GameManagerScript gm = Add<GameManagerScript>("GameManager");
 		SkillContainer skills = Add<SkillContainer>("SkillContainer");
 		skills.AudioSkillsList = Enum.GetValues(typeof(SkillsType)).Cast<SkillsType>().Skip(1)
-			.Select(s => new AudioSkill { SkillName = s, SkillPath = "event:/Skills/" + s + "/" + s }).ToList();
+			.Select(s => new AudioSkill { SkillName = s, SkillPath = "event:/SFX/Skills/" + s }).ToList();
 		Placeholders(Add<SkillIconsListClass>("SkillIcons").gameObject);
 		Particles();
 		Audio(stage);
@@ -84,7 +89,7 @@ public static class BattleScene
 			for (int y = 0; y <= 4 + inner; y++)
 			{
 				Hills.TryGetValue(new Vector2(x, y), out int height);
-				GameObject tile = Go("Hex " + x + "," + y, board.transform, new Vector3((x - 4) * ColumnStep, height, RowStep * (y - inner / 2f)));
+				GameObject tile = Go("Hex " + x + "," + y, board.transform, Centre + new Vector3((x - 4) * ColumnStep, height, RowStep * (y - 4 + (4 - inner) / 2f)));
 				tile.tag = "Floor";
 				SingleFloorScript sfs = tile.AddComponent<SingleFloorScript>();
 				sfs.HexagonPos = new Vector2(x, y);
@@ -116,7 +121,7 @@ public static class BattleScene
 		};
 	}
 
-	static CharacterOnField Unit(Players side, CharacterBreed breed, CharacterType type, int level, int x, int y, params SkillsType[] skills)
+	public static CharacterOnField Unit(Players side, CharacterBreed breed, CharacterType type, int level, int x, int y, params SkillsType[] skills)
 	{
 		return new CharacterOnField
 		{
@@ -157,27 +162,46 @@ public static class BattleScene
 	}
 
 	/// <summary>
-	/// Music (kept across scenes), sound events, the audio data of the battle and the stage's music.
+	/// The battle's audio: the stage's music, the sound events, the audio data of the battle and the
+	/// music tiers' sliders.
 	/// </summary>
 	static void Audio(string stage)
+	{
+		Music(stage);
+		Sounds();
+		Add<DataDrivenAudio>("DataDrivenAudio");
+		Add<AudioController>("AudioController");
+	}
+
+	/// <summary>
+	/// The music manager (kept across scenes) with the scene's track, and the MusicPlayer that
+	/// starts it.
+	/// </summary>
+	public static void Music(string track)
 	{
 		MusicManager music = Add<MusicManager>("MusicManager");
 		Set(music, "startingMusic", Piece("Start"));
 		Set(music, "mainMenuMusic", Piece("MainMenu"));
 		music.battle1Music = Piece("Battle1");
 		music.battle2Music = Piece("Battle2");
-		music.thisStageMusic = Piece(stage);
+		music.thisStageMusic = Piece(track);
+		Add<MusicPlayer>("MusicPlayer");
+	}
+
+	/// <summary>
+	/// The sound events: effects under event:/SFX/ (covered by bus:/SFX), UI sounds under event:/UI/.
+	/// </summary>
+	public static void Sounds()
+	{
 		AudioManager sounds = Add<AudioManager>("AudioManager");
 		foreach (string e in new[] { "startingMist", "shardHit", "shardDestroyed", "death", "dodge", "defend", "criticalHit" })
 		{
-			Set(sounds, e, "event:/Gameplay/" + e);
+			Set(sounds, e, "event:/SFX/" + char.ToUpper(e[0]) + e.Substring(1));
 		}
 		foreach (string e in new[] { "confirm", "sequentialConfirm", "doIt", "back", "error" })
 		{
-			Set(sounds, e, "event:/UI/" + e);
+			Set(sounds, e, "event:/UI/" + char.ToUpper(e[0]) + e.Substring(1));
 		}
-		Add<DataDrivenAudio>("DataDrivenAudio");
-		Add<MusicPlayer>("MusicPlayer");
 	}
 
 	/// <summary>
@@ -335,7 +359,8 @@ public static class BattleScene
 	}
 
 	/// <summary>
-	/// The eight-slot turn queue; its "queue leave" animation (Move = true) ends with ChangeChar.
+	/// The eight-slot turn queue; its "queue leave" animation (Move = true) ends with ChangeChar, its
+	/// slide sound playing while it runs.
 	/// </summary>
 	static void Queue(Transform canvas)
 	{
@@ -343,6 +368,7 @@ public static class BattleScene
 		queue.QueueAnim = queue.gameObject.AddComponent<Animator>();
 		var controller = new RuntimeAnimatorController { name = "Queue" };
 		controller.AddState("Move", true, 0.4f, false, Prefabs.Event("ChangeChar", 0.4f));
+		controller.AddBehaviour("Move", true, new AudioBehaviours { eventName = "event:/UI/QueueSlide", isLoop = true });
 		queue.QueueAnim.runtimeAnimatorController = controller;
 		queue.ListOfQueueElements = new List<QueueElementScript>();
 		for (int i = 0; i < 8; i++)

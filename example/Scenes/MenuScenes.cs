@@ -55,7 +55,8 @@ public static class MenuScenes
 	/// The main menu: the intro video (on the camera) and splash; the disclaimer holding the kids
 	/// panels with Start, Log and Tips (locked until ShowMenu makes the disclaimer interactable); the
 	/// loading screen with its tip and the full-screen TapAnywhere button (interactable after the
-	/// tip's 5 s). Clouds turn; the sparkles sit on the Start button.
+	/// tip's 5 s). Clouds turn; the sparkles sit on the Start button. The menu's music plays, and the
+	/// buttons play their UI sounds (confirm, back, do it).
 	/// </summary>
 	static void Menu()
 	{
@@ -63,6 +64,8 @@ public static class MenuScenes
 		camera.gameObject.AddComponent<VideoPlayer>();
 		Add<Rotator>("Clouds", null, new Vector3(0, 6, 20)).Angles = new Vector3(0, 0, 4);
 		Transform canvas = Canvas();
+		BattleScene.Music("MainMenu");
+		AudioMenu sound = Sounds(canvas);
 		MenuManagerScript menu = Add<MenuManagerScript>("MenuManager");
 		menu.SceneCamera = camera;
 		Set(menu, "Video", Group("Video", canvas, 1, "(intro video)"));
@@ -74,24 +77,24 @@ public static class MenuScenes
 		Set(menu, "Kids", Group("Kids", disclaimer.transform, 0, "Four Vessels stand against the dark."));
 		CanvasGroup kidsUI = Group("KidsUI", disclaimer.transform, 0);
 		Set(menu, "KidsUI", kidsUI);
-		menu.StartButton = menu.StartBtn = Button("Start", kidsUI.transform, "Start", menu.StartLoading);
+		menu.StartButton = menu.StartBtn = Button("Start", kidsUI.transform, "Start", menu.StartLoading, sound.AudioMenuConfirm);
 		menu.StartButtonAnim = menu.StartButton.gameObject.AddComponent<Animator>();
-		Button("Log", kidsUI.transform, "Log", menu.LogScene);
-		Button("Tips", kidsUI.transform, "Tips", menu.OpenTutorialTipsCanvas);
+		Button("Log", kidsUI.transform, "Log", menu.LogScene, sound.AudioMenuConfirm);
+		Button("Tips", kidsUI.transform, "Tips", menu.OpenTutorialTipsCanvas, sound.AudioMenuConfirm);
 
 		// The menu's tips canvas is shown while UIState is false, as its buttons use it.
 		CanvasGroup tips = Group("TutorialTips", canvas, 0, "Open a stage on the map, pick a difficulty and press Play.");
 		menu.TutorialTipsCanvas = tips.gameObject.AddComponent<Animator>();
 		OnState(menu.TutorialTipsCanvas, "UIState", false, () => tips.alpha = 1);
 		OnState(menu.TutorialTipsCanvas, "UIState", true, () => tips.alpha = 0);
-		Button("CloseTips", tips.transform, "Close", menu.CloseTutorialTipsCanvas);
+		Button("CloseTips", tips.transform, "Close", menu.CloseTutorialTipsCanvas, sound.AudioMenuBack);
 
 		CanvasGroup loading = Group("Loading", canvas, 0);
 		loading.interactable = loading.blocksRaycasts = false;
 		Set(menu, "Loading", loading);
 		menu.Tip = Text("Tip", loading.transform);
 		menu.PlayAnimation = TipAnimation(loading.transform, menu.Tip);
-		menu.Tap = Text("TapAnywhere", Button("TapAnywhere", loading.transform, null, menu.LoadGrassmare).transform);
+		menu.Tap = Text("TapAnywhere", Button("TapAnywhere", loading.transform, null, menu.LoadGrassmare, sound.AudioMenuDoIt).transform);
 
 		ParticleSystem sparkles = Add<ParticleSystem>("Sparkles", null, new Vector3(0, -5, 0));
 		sparkles.gameObject.AddComponent<MenuParticleSystemBehaviour>().TargetPosition = menu.StartButton.transform;
@@ -100,11 +103,13 @@ public static class MenuScenes
 
 	/// <summary>
 	/// The options: four toggles and the volume bar, each calling its OptionManagerScript handler,
-	/// and Back. Each toggle's label shows its check mark ([x] on), the bar's label its value.
+	/// and Back. Each toggle's label shows its check mark ([x] on), the bar's label its value. Back
+	/// plays the back sound.
 	/// </summary>
 	static void Options()
 	{
 		Transform canvas = Canvas();
+		AudioMenu sound = Sounds(canvas);
 		OptionManagerScript options = Add<OptionManagerScript>("OptionManager");
 		options.ShadowAL = Toggle("ShadowsAndLighting", canvas, "Shadows and lighting", options.ShadowAndLighting);
 		options.AntiAli = Toggle("AntiAliasing", canvas, "Anti-aliasing", options.AntiAliasing);
@@ -114,7 +119,7 @@ public static class MenuScenes
 		TextMeshProUGUI volume = Text("Volume", options.VolSB.transform, "Volume 0%");
 		options.VolSB.onValueChanged.AddListener(options.VolumeScrollBar);
 		options.VolSB.onValueChanged.AddListener(value => volume.text = "Volume " + Mathf.RoundToInt(value * 100) + "%");
-		Button("Back", canvas, "Back", options.Back);
+		Button("Back", canvas, "Back", options.Back, sound.AudioMenuBack);
 	}
 
 	static Toggle Toggle(string name, Transform parent, string label, UnityAction<bool> onChange)
@@ -130,7 +135,7 @@ public static class MenuScenes
 	/// The world map: the camera flying to its start spot, a spot with a turning key for each stage
 	/// of LevelsList.xml and its marker (a button named after the stage, with three stars and the
 	/// stage's line-up at each difficulty), the stage panel, and the object that carries the chosen
-	/// stage into its battle.
+	/// stage into its battle. The map's music plays; a marker plays the confirm sound.
 	/// </summary>
 	static void Worldmap()
 	{
@@ -141,6 +146,8 @@ public static class MenuScenes
 		flight.StartPos.eulerAngles = new Vector3(50, 0, 0);
 		Go("Light").AddComponent<Animator>().gameObject.AddComponent<LightBehaviourScript>();
 		Transform canvas = Canvas();
+		BattleScene.Music("Worldmap");
+		AudioMenu sound = Sounds(canvas);
 
 		List<LvlClass> stages = Utils.Deserialize<List<LvlClass>>("LevelsList");
 		for (int i = 0; i < stages.Count; i++)
@@ -152,6 +159,7 @@ public static class MenuScenes
 			button.gameObject.AddComponent<CanvasGroup>().alpha = 0;
 			OnMapUIElementScript marker = button.gameObject.AddComponent<OnMapUIElementScript>();
 			button.onClick.AddListener(marker.OpenStageExplainer);
+			button.onClick.AddListener(sound.AudioMenuConfirm);
 			marker.LvlName = stages[i].Name;
 			marker.LevelValue = level;
 			marker.objectToFollow = spot;
@@ -165,14 +173,15 @@ public static class MenuScenes
 			marker.Hard = LineUp(level, WorldMapDifficultyState.Hard);
 			marker.Waves = LineUp(level, WorldMapDifficultyState.Waves);
 		}
-		StagePanel(canvas);
+		StagePanel(canvas, sound);
 	}
 
 	/// <summary>
 	/// The stage panel: number, name and description, the Easy / Hard / Waves buttons, Play and
-	/// Close; its UIState animation fades it in and out. Play shows the loading screen with a tip.
+	/// Close; its UIState animation fades it in and out. Play shows the loading screen with a tip. The
+	/// difficulties play the rising confirm, Play the do-it sound, Close the back sound.
 	/// </summary>
-	static void StagePanel(Transform canvas)
+	static void StagePanel(Transform canvas, AudioMenu sound)
 	{
 		StageExplainerScript panel = Ui<StageExplainerScript>("StageExplainer", canvas);
 		CanvasGroup group = panel.CG = panel.gameObject.AddComponent<CanvasGroup>();
@@ -189,7 +198,7 @@ public static class MenuScenes
 		for (int i = 0; i < 3; i++)
 		{
 			int value = i;
-			Button button = Button(difficulties[i], panel.transform, difficulties[i], () => panel.DifficultySelected(value));
+			Button button = Button(difficulties[i], panel.transform, difficulties[i], () => panel.DifficultySelected(value), sound.AudioMenuSequentialConfirm);
 			WorldMapButtonScript wmb = buttons[i] = button.gameObject.AddComponent<WorldMapButtonScript>();
 			wmb.Off = Ui<Image>("Off", button.transform);
 			wmb.On = Ui<Image>("On", button.transform);
@@ -199,8 +208,8 @@ public static class MenuScenes
 		panel.EasyBtn = buttons[0];
 		panel.HardBtn = buttons[1];
 		panel.WavesBtn = buttons[2];
-		Button("Play", panel.transform, "Play", panel.PlayMatch);
-		Button("Close", panel.transform, "Close", panel.Disappear);
+		Button("Play", panel.transform, "Play", panel.PlayMatch, sound.AudioMenuDoIt);
+		Button("Close", panel.transform, "Close", panel.Disappear, sound.AudioMenuBack);
 
 		panel.LoadingCanvas = Group("Loading", canvas, 0);
 		panel.LoadingBG1 = Ui<Image>("LoadingBackground", panel.LoadingCanvas.transform).gameObject;
@@ -296,6 +305,15 @@ public static class MenuScenes
 		go.tag = "MainCamera";
 		go.transform.eulerAngles = angles;
 		return go.AddComponent<Camera>();
+	}
+
+	/// <summary>
+	/// The sound events and, on the canvas, the AudioMenu that the buttons call for their sounds.
+	/// </summary>
+	static AudioMenu Sounds(Transform canvas)
+	{
+		BattleScene.Sounds();
+		return canvas.gameObject.AddComponent<AudioMenu>();
 	}
 
 	/// <summary>

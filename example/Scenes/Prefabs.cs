@@ -13,8 +13,8 @@ public static class Prefabs
 	/// <summary>
 	/// The units' controller: the states whose clips carry events, on the "AnimState" integer.
 	/// Attack1/Attack2 hit, then hand back to the turn (DoAction); Skill1..4 run the skill, then
-	/// DoAction; GainSage plays the shard cue. The other states (Idle, Walk, Hit, HealBuff, Die, ...)
-	/// have no events, so they get no state: setting them never cuts an attack or skill short.
+	/// DoAction; GainSage plays the shard cue and sound. The other states (Idle, Walk, Hit, HealBuff,
+	/// Die, ...) have no events, so they get no state: setting them never cuts an attack or skill short.
 	/// </summary>
 	public static RuntimeAnimatorController UnitController()
 	{
@@ -27,6 +27,7 @@ public static class Prefabs
 		}
 		c.AddState("AnimState", (int)AnimationStateType.GainSage, 1f, false);
 		c.AddBehaviour("AnimState", (int)AnimationStateType.GainSage, new ShardCollectionAudio());
+		c.AddBehaviour("AnimState", (int)AnimationStateType.GainSage, new AudioBehaviours { eventName = "event:/SFX/GainSage" });
 		return c;
 	}
 
@@ -54,7 +55,7 @@ public static class Prefabs
 		cb.OutLineScript = root.AddComponent<Outline>();
 		CharacterAudio audio = root.AddComponent<CharacterAudio>();
 		audio.gameAudioEventList = new[] { GameAudioEventName.Attack1, GameAudioEventName.Attack2, GameAudioEventName.Walk, GameAudioEventName.Hit, GameAudioEventName.Die }
-			.Select(e => new GameAudioEvent { gameEventName = e, fmodEventName = "event:/Characters/" + name + "/" + e }).ToList();
+			.Select(e => new GameAudioEvent { gameEventName = e, fmodEventName = "event:/SFX/Characters/" + name + "/" + e }).ToList();
 
 		GameObject model = Go("Model", root.transform);
 		model.AddComponent<Animator>().runtimeAnimatorController = controller;

@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FMOD.Studio;
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Music and sound in the example's Grassmere battle, seen as the FMOD events and parameters they
+/// start and set.
+/// </summary>
+[Collection("Host")]
+public class AudioTests
+{
+	GameManagerScript gm;
+
+	/// <summary>
+	/// Loads the scene as at the game's launch: no earlier scene's audio data, no sound yet.
+	/// </summary>
+	void Load(string scene)
+	{
+		Debug.Output = null;
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "audio-tests");
+		Host.Reset();
+		RuntimeManager.Reset();
+		DataDrivenAudio.CurrentDataDrivenAudio = null;
+		Scenes.RegisterAll();
+		SceneManager.LoadScene(scene);
+		gm = GameManagerScript.CurrentGameManager;
+	}
+
+	static EventInstance Music()
+	{
+		return RuntimeManager.Active.Single(e => e.Path.StartsWith("event:/Music/"));
+	}
+
+	[Fact]
+	public void AMenuButtonPlaysItsUiSound()
+	{
+		Load("Grassmere");
+		Assert.True(Host.RunUntil(() => gm.IsGameStarted, 7));
+		Click("Act");
+		Assert.Contains(new StudioAction("oneshot", "event:/UI/Confirm", null, 0), RuntimeManager.History);
+	}
+
+	/// <summary>
+	/// From the world map into Grassmere and back: each scene's own track plays (the music manager is
+	/// the map's, kept), the battle's stops on the win, and the music manager throws nowhere.
+	/// </summary>
+	[Fact]
+	public void EachScenePlaysItsTrackAndTheBattlesStopsOnTheWin()
+	{
+		Load("WorldmapExpanded");
+		var errors = new List<string>();
+		Application.LogCallback onLog = (message, stack, type) => errors.AddRange(type == LogType.Exception && stack.Contains("MusicManager") ? new[] { message } : new string[0]);
+		Application.logMessageReceived += onLog;
+		Host.Run(3);
+		Assert.Equal("event:/Music/Worldmap", Music().Path);
+		Click("Grassmere");
+		Host.Run(2);
+		Click("Play");
+		Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Grassmere", 7));
+		Host.Frame();
+		Assert.Equal("event:/Music/Grassmere", Music().Path);
+
+		gm = GameManagerScript.CurrentGameManager;
+		foreach (CharacterBase enemy in gm.ListOfCharacters.Where(c => c.PlayerType == Players.enemy))
+		{
+			enemy.gameObject.SetActive(false);
+		}
+		Host.Frame();
+		Assert.True(gm.WinImg.enabled);
+		Assert.DoesNotContain(RuntimeManager.Active, e => e.Path.StartsWith("event:/Music/"));
+		Assert.True(Host.RunUntil(() => gm.FeedbackPanel.activeSelf, 3));
+		Click("MainMenu");
+		Assert.Equal("event:/Music/Worldmap", Music().Path);
+		Application.logMessageReceived -= onLog;
+		Assert.Empty(errors);
+	}
+
+	static void Click(string name)
+	{
+		Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy).onClick.Invoke();
+		Host.Frame();
+	}
+
+	/// <summary>
+	/// Team life 470 on each side. The player's loses a fifth: tier 2 against the enemy's 0 (code 20).
+	/// With the tier-2 slider lowered to 70 and the enemy hurt a little, both are tier 1 (code 11), and
+	/// the rising confirm takes the key of the player's tier from the track's key map.
+	/// </summary>
+	[Fact]
+	public void TheBattleMusicFollowsTheTeamsLife()
+	{
+		Load("Grassmere");
+		Assert.True(Host.RunUntil(() => gm.IsGameStarted, 7));
+		CharacterBase soldier = gm.ListOfCharacters.First(c => c.PlayerType == Players.p1 && c.characterType == CharacterType.Soldier);
+		soldier.characterStats.DefendMagicDamage(100 + soldier.characterStats.MagicAbsortion);
+		Host.Frame();
+		Assert.Equal(20, Music().Parameters["DPC_MusicHorizontalSequence"]);
+
+		Object.FindObjectOfType<AudioController>().Tier_02 = 70;
+		Host.Frame();
+		CharacterBase healer = gm.ListOfCharacters.First(c => c.PlayerType == Players.enemy && c.characterType == CharacterType.Healer);
+		healer.characterStats.DefendMagicDamage(20 + healer.characterStats.MagicAbsortion);
+		Host.Frame();
+		Assert.Equal(11, Music().Parameters["DPC_MusicHorizontalSequence"]);
+
+		Object.FindObjectOfType<AudioManager>().UiSequentialConfirmAudio();
+		MusicKey key = MusicManager.instance.currentMusic.musicKeyMap[1];
+		Assert.Equal(new[] { (float)key.note, (float)key.scale }, RuntimeManager.History.Where(a => a.Action == "set" && a.Path == "event:/UI/SequentialConfirm" && a.Parameter.StartsWith("DPC_MusicKey")).Select(a => a.Value));
+	}
+}
