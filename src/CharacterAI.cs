@@ -1872,7 +1872,7 @@ public class CharacterAI : MonoBehaviour
                         {
                             GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                             NextHexPos = destToMove;
-                            GMaction.action.Add(new CharacterAction(CiR.Pos, skillT));
+                            GMaction.action.Add(new CharacterAction(CiR.Pos, skillT, Skill));
                             return true;
                         }
 
@@ -1940,7 +1940,6 @@ public class CharacterAI : MonoBehaviour
             // returned.
             if (l.Contains(enemy != null ? enemy.Pos : (sage != null ? sage.Pos : (deadCube != null ? deadCube.Pos : ally.Pos))))
             {
-                if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(poss) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 1943 " + (poss) + " ";  //TMPDBG
                 return poss;
             }
         }
@@ -1965,7 +1964,6 @@ public class CharacterAI : MonoBehaviour
             {
                 if (Hwalk.Count == 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Walkable)
                 {
-                    if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 1967 " + (Hwalk.First()) + " ";  //TMPDBG
                     return Hwalk.First();
                 }
                 else if (Hwalk.Count > 1)
@@ -1983,7 +1981,6 @@ public class CharacterAI : MonoBehaviour
                             // being tested.
                             if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Walkable)
                             {
-                                if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 1984 " + (AttackFromBehindReachableHex) + " ";  //TMPDBG
                                 return AttackFromBehindReachableHex;
                             }
                         }
@@ -1998,12 +1995,12 @@ public class CharacterAI : MonoBehaviour
         Hwalk.Remove(poss);
         Hwalk.Remove(ToDefeatPos);
         Hwalk.Reverse();
+        Hwalk.RemoveAll(r => GameManagerScript.CurrentGameManager.GetMatrixElementInPos(r) != MatrixElement.Walkable);
 
         if (Hwalk.Count > 0)
         {
             if (Hwalk.Count == 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Walkable)//1step and walkable
             {
-                if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 2003 " + (Hwalk.First()) + " ";  //TMPDBG
                 return Hwalk.First();
             }
             else if (Hwalk.Count == 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Character)
@@ -2011,11 +2008,8 @@ public class CharacterAI : MonoBehaviour
                 List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, poss, characterStats.baseCharInfo.Jump);
                 AllyAttackReachableHex.Remove(poss);
                 AllyAttackReachableHex.Remove(ToDefeatPos);
-                // When the single step is occupied, the target's own position is returned if the
-                // path found has at most 2 hexes.
                 if (AllyAttackReachableHex.Count <= 2)
                 {
-                    if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(ToDefeatPos) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 2014 " + (ToDefeatPos) + " ";  //TMPDBG
                     return ToDefeatPos;
                 }
                 else
@@ -2038,7 +2032,6 @@ public class CharacterAI : MonoBehaviour
                         // example, moving range 3 allows 4 entries.
                         if (AllyAttackReachableHex.Count <= characterBase.characterStats.MovingRange + 1)
                         {
-                            if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 2036 " + (AttackFromBehindReachableHex) + " ";  //TMPDBG
                             return AttackFromBehindReachableHex;
                         }
                     }
@@ -2053,7 +2046,6 @@ public class CharacterAI : MonoBehaviour
             // more than one was collected.
             if (AttackFromBehindReachableHexs.Count > 1)
             {
-                if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHexs.Last()) != MatrixElement.Walkable) LogThread += "TMPDBG occupied from line 2050 " + (AttackFromBehindReachableHexs.Last()) + " ";  //TMPDBG
                 return AttackFromBehindReachableHexs.Last();
             }
         }

@@ -220,6 +220,7 @@ public class GameManagerScript : MonoBehaviour
                     ActionMenuScript.CurrentActionMenu.SetSkillStatus(UIFirstMenuStatus.MoveToAct, true);
                     ActionMenuScript.CurrentActionMenu.BackFromSkillsToFirstMenu();
                 }
+                ActionMenuScript.CurrentActionMenu.SetDoItStatus(UIActMenuStatus.Active, true);
                 
                 SetHexToOffsetColor();
             }

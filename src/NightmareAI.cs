@@ -18,6 +18,7 @@ public class NightmareAI : CharacterAI {
             GMaction.action.Add(new CharacterAction(EnemyInPhysicalRangeList[0].Pos, CharacterStateType.Attack1));
             return;
         }
+        if (EnemyInMagicalRangeList.Count == 0) return;
 
         System.Random rand = new System.Random();
         int i = rand.Next(0, 100 + 1);

@@ -109,12 +109,18 @@ public class Tutorial2 : TutorialBase
             Next();
         }
 
-        // At the last step play becomes free.
+        // At the last step play becomes free; the EvilVessel soldier, if first in the game's turn
+        // list, is set to act.
         if (T2T == Tutorial2Type.T223)
         {
             UICanvasGroup.blocksRaycasts = true;
             GameManagerScript.CurrentGameManager.IsPlayable = true;
             ActionMenuScript.CurrentActionMenu.SetSkillStatus(UIFirstMenuStatus.MoveToAct, false);
+
+            if (GameManagerScript.CurrentGameManager.GMActionList[0].CB.characterType == CharacterType.Soldier && GameManagerScript.CurrentGameManager.GMActionList[0].CB.Breed == CharacterBreed.EvilVessel)
+            {
+                GameManagerScript.CurrentGameManager.GMActionList[0].CB.AIstatetype = AIStateType.Acting;
+            }
         }
     }
 

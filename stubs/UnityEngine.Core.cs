@@ -1004,7 +1004,11 @@ namespace UnityEngine
 
 		public void LookAt(Transform target)
 		{
-			LookAt(target.position);
+			// As Unity's, a missing target turns nothing.
+			if (target)
+			{
+				LookAt(target.position);
+			}
 		}
 
 		/// <summary>

@@ -49,7 +49,7 @@ public class BattleStartTests
 
 		Assert.Equal(gm.ListOfCharacters.OrderBy(c => c.ID), gm.GMActionList.Select(a => a.CB).OrderBy(c => c.ID));
 		List<QueueElementScript> slots = QueueListScript.CurrentQueueListManager.ListOfQueueElements;
-		Assert.Equal(gm.GMActionList.Select(a => a.CB), slots.Where(s => s.gameObject.activeSelf).Select(s => s.Character));
+		Assert.Equal(gm.GMActionList.Select(a => a.CB).Take(slots.Count), slots.Where(s => s.gameObject.activeSelf).Select(s => s.Character));
 
 		CharacterBase first = gm.GMActionList[0].CB;
 		if (first.PlayerType == Players.p1)

@@ -25,9 +25,13 @@ public class SkillTests : IDisposable
 		Application.logMessageReceived += OnLog;
 	}
 
+	/// <summary>
+	/// No test may leave an error or exception in the game's log.
+	/// </summary>
 	public void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	void OnLog(string message, string stackTrace, LogType type)
@@ -186,7 +190,6 @@ public class SkillTests : IDisposable
 
 		Click("Skills");
 		Assert.Equal(new[] { false, true, true, false }, Enumerable.Range(1, 4).Select(i => ButtonNamed("Skill" + i).IsInteractable()));
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -218,7 +221,6 @@ public class SkillTests : IDisposable
 		}
 		PassTurn();
 		Assert.Null(Effect(healer, SkillsType.Protect));
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -239,7 +241,6 @@ public class SkillTests : IDisposable
 		Assert.Same(soldier, At(4, 5));
 		Assert.Equal(MatrixElement.None, gm.GetMatrixElementInPos(new Vector2(4, 3)));
 		Assert.Equal(150 - soldier.characterStats.PhysicalDamage, enemy.characterStats.HP);
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -276,7 +277,6 @@ public class SkillTests : IDisposable
 		}
 		Assert.Null(Effect(soldier, SkillsType.Wound));
 		Assert.Equal(150 - 3 * bleed, soldier.characterStats.HP, 3);
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -297,7 +297,6 @@ public class SkillTests : IDisposable
 		Assert.Same(trickster, At(4, 4));
 		Assert.Same(enemy, At(5, 2));
 		Assert.Equal(MatrixElement.Character, gm.GetMatrixElementInPos(new Vector2(5, 2)));
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -320,7 +319,6 @@ public class SkillTests : IDisposable
 
 		PassTurn();
 		Assert.Empty(soldier.SEBSList);
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -345,7 +343,6 @@ public class SkillTests : IDisposable
 		}
 		Assert.Null(Effect(mystic, SkillsType.Poison));
 		Assert.Equal(100 * 0.9f * 0.9f * 0.9f * 0.9f, mystic.characterStats.HP, 3);
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -371,7 +368,6 @@ public class SkillTests : IDisposable
 		Assert.Equal(150 - (frost - enemy.characterStats.MagicAbsortion), enemy.characterStats.HP);
 		Assert.Equal(150 - (frost - soldier.characterStats.MagicAbsortion), soldier.characterStats.HP);
 		Assert.DoesNotContain(ParticlesSystemPool.Instance.EffectParticles, p => p.name == "Frost" && p.gameObject.activeSelf);
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -399,7 +395,6 @@ public class SkillTests : IDisposable
 		}
 		Assert.Equal(damage, soldier.characterStats.PhysicalDamage);
 		Assert.Null(Effect(soldier, SkillsType.Honour));
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	[Fact]
@@ -408,18 +403,18 @@ public class SkillTests : IDisposable
 		List<CharacterOnField> lineUp = new List<CharacterOnField>
 		{
 			BattleScene.Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 1, 4, 3, SkillsType.Bash),
-			BattleScene.Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.Soldier, 1, 3, 3, SkillsType.Frost),
+			BattleScene.Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, 1, 3, 3, SkillsType.Frost),
 			BattleScene.Unit(Players.enemy, CharacterBreed.Bocaboca, CharacterType.Soldier, 1, 4, 4, SkillsType.Bash),
 			BattleScene.Unit(Players.enemy, CharacterBreed.K_eru, CharacterType.Mystic, 1, 5, 3, SkillsType.Poison),
 		};
-		Battle(lineUp, true, (4, 3), (4, 4), (5, 3));
+		Battle(lineUp, true, (4, 3), (4, 4), (5, 3), (3, 3));
 		CharacterBase soldier = At(4, 3), nightmare = At(3, 3), bocaboca = At(4, 4), keru = At(5, 3);
-		bocaboca.GetComponent<CharacterAI>().enabled = keru.GetComponent<CharacterAI>().enabled = false;
+		new[] { bocaboca, keru, nightmare }.ToList().ForEach(m => m.GetComponent<CharacterAI>().enabled = false);
 
 		Skill(1, 3, 3);
 		DoIt();
 		Assert.Same(nightmare, At(3, 3));
-		foreach (CharacterBase monster in new[] { bocaboca, keru })
+		foreach (CharacterBase monster in new[] { bocaboca, keru, nightmare })
 		{
 			// As the computer does once it has chosen: the plan goes to the unit, which plays it.
 			monster.GMaction.action.Add(new CharacterAction(soldier.CurrentPosOnTheMatrix, CharacterStateType.Skill1, monster.SkillsList[0]));
@@ -429,6 +424,6 @@ public class SkillTests : IDisposable
 		Assert.Same(soldier, At(4, 1));
 		Assert.Equal(135, soldier.characterStats.HP, 3);
 		Assert.Equal(4, Effect(soldier, SkillsType.Poison).Turns);
-		Assert.True(errors.Count == 0, string.Join("\n", errors));
+		Assert.Equal("Frost_Event", gm.GMActionList.Single(a => a.CB == nightmare).EventBase.ActionToDo);
 	}
 }

@@ -113,6 +113,7 @@ public static class BattleScene
 			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, level, 4, 7, SkillsType.Heal, SkillsType.Justice, SkillsType.Haste, SkillsType.Holy),
 			Unit(Players.enemy, CharacterBreed.Bocaboca, CharacterType.Soldier, level, 2, 5, SkillsType.Bash),
 			Unit(Players.enemy, CharacterBreed.K_eru, CharacterType.Mystic, level, 6, 5, SkillsType.Poison),
+			Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, level, 5, 7, SkillsType.Frost),
 		};
 		board.S4GEsOnField = new List<S4GEOnField>
 		{

@@ -113,7 +113,7 @@ public static class TutorialScenes
 		Vessels(3, 3, 4, 1, 3, 1, 5, 1, 2, 3, 6, 0, 4, 7, 5, 6);
 		t.BackBtn = UnityEngine.Object.FindObjectOfType<ActionMenuScript>().BackBtn;
 		t.NextBtn = t.NextCmd;
-		// The lesson casts Vanish on the Mystic's first turn, so her Mystic comes with it charged.
+		// The lesson casts Vanish on the Mystic's first turn, so the player's Mystic comes with it charged.
 		var mystic = (GameObject)typeof(GameManagerScript).GetField("Mystic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<GameManagerScript>());
 		mystic.GetComponent<CharacterBase>().Skill3CoolDown = Utils.Deserialize<List<SkillClass>>("SkillList").First(s => s.SkillName == "Vanish").SkillCoolDown;
 		Steps(t.TutorialAnim, typeof(Tutorial3Type), s => t.NextCmd.gameObject.SetActive(s != (int)Tutorial3Type.T327));
@@ -141,7 +141,6 @@ public static class TutorialScenes
 		t.TutorialImageText.gameObject.AddComponent<Animator>();
 		t.NextCmd = Button("Next", t.TutorialImage.transform, "Next", () => t.Next());
 		t.BackCmd = Button("Previous", t.TutorialImage.transform, "Back", () => t.Back());
-		Placeholders(main.gameObject);
 		return t;
 	}
 

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Computer turns and shards in the example's Grassmere battle: an enemy decides and plays its turn
+/// by itself, a Nightmare with and without an enemy in reach, a shard charges and flares on its
+/// turn, and a shard worn down by a melee and then a ranged hit is captured. A player's turn ends
+/// by its timer (2 s here) unless the test plays it.
+/// </summary>
+[Collection("Host")]
+public class EnemyTurnTests
+{
+	GameManagerScript gm;
+
+	/// <summary>
+	/// Loads Grassmere with these units, acting in this order, and these shards; runs until the
+	/// first unit's turn.
+	/// </summary>
+	void Battle(List<S4GEOnField> shards, params CharacterOnField[] lineUp)
+	{
+		Debug.Output = null;
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "enemy-turn-tests", Guid.NewGuid().ToString());
+		Host.Reset();
+		UnityEngine.Random.InitState(5);
+		for (int i = 0; i < lineUp.Length; i++)
+		{
+			lineUp[i].FixedQueuePos = true;
+			lineUp[i].PosOnQueue = i;
+		}
+		Host.Build(() => new GameObject("LevelGenerator").AddComponent<LevelGeneratorScript>());
+		LevelGeneratorScript.Instance.CharactersOnField = lineUp.ToList();
+		LevelGeneratorScript.Instance.S4GEsOnField = shards;
+		LevelGeneratorScript.Instance.Level = 1;
+		Scenes.RegisterAll();
+		SceneManager.LoadScene("Grassmere");
+		gm = GameManagerScript.CurrentGameManager;
+		CharacterTimerScript.CurrentTimer.TurnTime = 2;
+		Assert.True(Host.RunUntil(() => gm.IsGameStarted && gm.NumberOfTurns == 1 && !CameraBScript.CameraIsMoving, 10));
+	}
+
+	static CharacterOnField Unit(Players side, CharacterBreed breed, CharacterType type, int x, int y, params SkillsType[] skills)
+	{
+		return BattleScene.Unit(side, breed, type, 1, x, y, skills);
+	}
+
+	static S4GEOnField Shard(ShardsType type, int x, int y, float resistance)
+	{
+		return new S4GEOnField { St = type, Level = 1, Power = 8, Defence = resistance / 2, Spirit = resistance / 2, Intelligence = 8, HexPos = new Vector2(x, y) };
+	}
+
+	CharacterBase At(int x, int y)
+	{
+		return gm.GetCharBaseFromPos(new Vector2(x, y));
+	}
+
+	/// <summary>
+	/// Runs until the next turn (of a unit or a shard) starts.
+	/// </summary>
+	void Next()
+	{
+		int turn = gm.NumberOfTurns;
+		Assert.True(Host.RunUntil(() => gm.NumberOfTurns > turn, 40));
+	}
+
+	static void Click(string name)
+	{
+		Button button = UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy);
+		Assert.True(button.IsInteractable(), name + " is not interactable");
+		button.onClick.Invoke();
+		Host.Run(0.1f);
+	}
+
+	static void Tap(int x, int y)
+	{
+		UnityEngine.Object.FindObjectsOfType<SingleFloorScript>().First(t => t.HexagonPos == new Vector2(x, y)).gameObject.SendMessage(Scenes.TapMessage);
+		Host.Frame();
+	}
+
+	[Fact]
+	public void AnEnemyDecidesItsTurnByItselfAndWalksTowardItsFoePastAShardAndAnAllyWithADeathCubeOnTheBoard()
+	{
+		// Its way to the foe goes round the shard at (4,5), then through its ally at (5,5).
+		Battle(new List<S4GEOnField> { Shard(ShardsType.Damage, 4, 5, 20) }, Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2),
+			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, 4, 7, SkillsType.Bash), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Trickster, 0, 0),
+			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 5, 5, SkillsType.Heal));
+		CharacterBase enemy = At(4, 7), ally = At(5, 5);
+		At(0, 0).characterStats.DefendMagicDamage(1000);
+		Assert.True(Host.RunUntil(() => gm.DeathCubes.Count == 1, 3));
+
+		Next();
+		Assert.Same(enemy, gm.GMActionList[0].CB);
+		Next();
+		Assert.Same(ally, gm.GMActionList[0].CB);
+		// Two steps along that way, the ally's cell left out.
+		Assert.Equal(new Vector2(5, 4), enemy.CurrentPosOnTheMatrix);
+		Assert.Equal(MatrixElement.Character, gm.GetMatrixElementInPos(new Vector2(5, 4)));
+		Assert.Equal(MatrixElement.Sage, gm.GetMatrixElementInPos(new Vector2(4, 5)));
+	}
+
+	[Fact]
+	public void ANightmareStrikesAnEnemyInMagicReachAndWithNoneInReachItsTurnStillEnds()
+	{
+		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, 8, 4, SkillsType.Frost), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2));
+		CharacterBase player = At(4, 2);
+		Next();
+		Assert.True(player.characterStats.HP < player.characterStats.BaseHP);
+		Assert.Same(player, gm.currentTouchedCharacter);
+
+		// Eight cells away: beyond its magic distance and move together.
+		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, 8, 4, SkillsType.Frost), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 0, 0));
+		player = At(0, 0);
+		Next();
+		Assert.Equal(player.characterStats.BaseHP, player.characterStats.HP);
+		Assert.Same(player, gm.currentTouchedCharacter);
+	}
+
+	[Fact]
+	public void AShardChargesTurnByTurnThenJoinsTheQueueAndFlaresOnItsTurn()
+	{
+		Battle(new List<S4GEOnField> { Shard(ShardsType.Damage, 4, 4, 20) },
+			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 3), Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 4, 8, SkillsType.Heal));
+		SAGEScript shard = UnityEngine.Object.FindObjectOfType<SAGEScript>();
+		CharacterBase player = At(4, 3);
+		shard.LoadingTurns = 2;
+
+		Next();
+		Assert.Equal(1, shard.LoadingTurns);
+		Assert.DoesNotContain(gm.GMActionList, a => a.S4GE == shard);
+		Next();
+		Assert.Equal(0, shard.LoadingTurns);
+		Assert.Equal(shard, gm.GMActionList.Last().S4GE);
+
+		// Its turn: it flares at the units around it, then goes to the back of the queue.
+		Assert.True(Host.RunUntil(() => gm.GMActionList[0].S4GE == shard, 40));
+		float hp = player.characterStats.HP;
+		Next();
+		Assert.True(player.characterStats.HP < hp);
+		Next();
+		Assert.Equal(shard, gm.GMActionList.Last().S4GE);
+	}
+
+	[Fact]
+	public void AShardWornDownByAMeleeAndThenARangedHitIsCapturedAndStrikesTheOtherSide()
+	{
+		Battle(new List<S4GEOnField> { Shard(ShardsType.Damage, 4, 4, 40) },
+			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 3), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Mystic, 4, 1),
+			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 4, 8, SkillsType.Heal));
+		SAGEScript shard = UnityEngine.Object.FindObjectOfType<SAGEScript>();
+		CharacterBase enemy = At(4, 8);
+
+		Click("Act");
+		Tap(4, 4);
+		Assert.Equal(CharacterStateType.Attack1, gm.currentTouchedCharacter.GMaction.action.Single().CharState);
+		Click("DoIt");
+		Next();
+		Assert.True(shard.gameObject.activeSelf);
+		Assert.Equal(MatrixElement.Sage, gm.GetMatrixElementInPos(new Vector2(4, 4)));
+
+		Click("Act");
+		Tap(4, 4);
+		Assert.Equal(CharacterStateType.Attack2, gm.currentTouchedCharacter.GMaction.action.Single().CharState);
+		Click("DoIt");
+		Next();
+		Assert.False(shard.gameObject.activeSelf);
+		Assert.Equal(MatrixElement.None, gm.GetMatrixElementInPos(new Vector2(4, 4)));
+		Assert.True(enemy.characterStats.HP < enemy.characterStats.BaseHP);
+	}
+}
