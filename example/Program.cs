@@ -229,7 +229,7 @@ public static class Program
 	{
 		var s = new StringBuilder();
 		int[,] m = matrix.GetCurrentPlayerMatrix(false);
-		s.AppendLine("Board (x across, y up; unit = class initial + side (1 player, e enemy) : HP; (S1) = its shadow, where it plans to go; h = tile height; ~ can move, ! can target):");
+		s.AppendLine("Board (x across, y up; unit = class initial + side (1 player, e enemy) : HP; (S1) = its shadow, where it plans to go; ShardN = a shard N turns from charged; h = tile height; ~ can move, ! can target):");
 		s.Append("    ");
 		for (int x = 0; x < m.GetLength(0); x++)
 		{
@@ -247,7 +247,7 @@ public static class Program
 				CharacterBase shadow = gm.CurrentCharShadow != null && gm.CurrentCharShadow.gameObject.activeInHierarchy ? gm.CurrentCharShadow.GetComponent<CharacterBase>() : null;
 				string cell = tile == null ? "" : unit != null ? Unit(unit) + ":" + Mathf.CeilToInt(unit.characterStats.HP)
 					: shadow != null && shadow.CurrentPosOnTheMatrix == pos ? "(" + Unit(shadow) + ")"
-					: UnityEngine.Object.FindObjectsOfType<SAGEScript>().Any(a => a.CurrentPosOnTheMatrix == pos) ? "Shard"
+					: UnityEngine.Object.FindObjectsOfType<SAGEScript>().FirstOrDefault(a => a.CurrentPosOnTheMatrix == pos) is SAGEScript shard ? "Shard" + shard.LoadingTurns
 					: gm.DeathCubes.Any(c => c != null && c.gameObject.activeInHierarchy && c.CurrentPosOnTheMatrix == pos) ? "Cube"
 					: tile.HeightType > 0 ? "h" + tile.HeightType : ".";
 				string mark = tile == null ? " " : tile.AttackCharOnMe ? "!" : tile.WalkOn ? "~" : " ";

@@ -1901,7 +1901,7 @@ public class GameManagerScript : MonoBehaviour
             if (gmA != null && gmA.CB.characterStats.HP <= 0)
             {
                 Debug.Log("Die");
-                if (gmA.EventBase != null && gmA.EventBase.ActionToDo != null && gmA.EventBase.ActionToDo == "Frost_Event")
+                if (gmA.EventBase != null && gmA.EventBase.ActionToDo != null && gmA.EventBase.ActionToDo == "Frost_Event" && gmA != GMActionList[0])
                 {
                     SkillContainer.Instance.FrostDeletePs(gmA.CB,
                         GetSingleFloorScriptOfExagonFromXY(gmA.EventBase.HexPos));

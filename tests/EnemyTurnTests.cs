@@ -9,9 +9,9 @@ using Xunit;
 
 /// <summary>
 /// Computer turns and shards in the example's Grassmere battle: an enemy decides and plays its turn
-/// by itself, a Nightmare with and without an enemy in reach, a shard charges and flares on its
-/// turn, and a shard worn down by a melee and then a ranged hit is captured. A player's turn ends
-/// by its timer (2 s here) unless the test plays it.
+/// by itself, a Nightmare with and without an enemy in reach, a Frost caster dies in its own frost,
+/// a shard charges and flares on its turn, and a shard worn down by a melee and then a ranged hit
+/// is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
 /// </summary>
 [Collection("Host")]
 public class EnemyTurnTests
@@ -118,6 +118,26 @@ public class EnemyTurnTests
 		Next();
 		Assert.Equal(player.characterStats.BaseHP, player.characterStats.HP);
 		Assert.Same(player, gm.currentTouchedCharacter);
+	}
+
+	[Fact]
+	public void AFrostCasterCaughtInItsOwnFrostLeavesADeathCubeAndTheQueueGoesOn()
+	{
+		Battle(new List<S4GEOnField>(), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Mystic, 3, 2, SkillsType.Poison, SkillsType.Slow, SkillsType.Vanish, SkillsType.Frost),
+			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, 4, 8, SkillsType.Bash), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 8, 0));
+		CharacterBase mystic = At(3, 2);
+		mystic.Skill4CoolDown = 4;
+		mystic.characterStats.DefendMagicDamage(70);
+
+		// Frost on the cell in front: the caster stands in its area.
+		Click("Skills");
+		Click("Skill4");
+		Tap(3, 3);
+		Click("DoIt");
+		Assert.True(Host.RunUntil(() => gm.GMActionList[0].CB == mystic && gm.GMActionList[0].EventBase != null && gm.GMActionList[0].EventBase.ActionToDo == "Frost_Event", 60));
+		Next();
+		Assert.True(Host.RunUntil(() => gm.GetMatrixElementInPos(new Vector2(3, 2)) == MatrixElement.DeathCube, 10));
+		Next();
 	}
 
 	[Fact]
