@@ -472,13 +472,6 @@ public static class BattleScene
 		return root.AddComponent<Animator>();
 	}
 
-	static TextMeshProUGUI Text(string name, Transform parent, string text = "")
-	{
-		TextMeshProUGUI t = Ui<TextMeshProUGUI>(name, parent);
-		t.text = text;
-		return t;
-	}
-
 	static Button Button(string name, Transform parent, params UnityAction[] onClick)
 	{
 		Button button = Ui<Button>(name, parent);

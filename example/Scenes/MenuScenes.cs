@@ -340,30 +340,6 @@ public static class MenuScenes
 		return group;
 	}
 
-	static TextMeshProUGUI Text(string name, Transform parent, string text = "")
-	{
-		TextMeshProUGUI t = Ui<TextMeshProUGUI>(name, parent);
-		t.text = text;
-		return t;
-	}
-
-	/// <summary>
-	/// A button calling the given methods; its label (when given) is a text of the same name, so
-	/// `show` tells what to click.
-	/// </summary>
-	static Button Button(string name, Transform parent, string label, params UnityAction[] onClick)
-	{
-		Button button = Ui<Button>(name, parent);
-		if (label != null)
-		{
-			Text(name, button.transform, label);
-		}
-		foreach (UnityAction call in onClick)
-		{
-			button.onClick.AddListener(call);
-		}
-		return button;
-	}
 
 	/// <summary>
 	/// A loading screen's tip animation: entering StateUI n shows tip n in the text.

@@ -182,22 +182,4 @@ public static class TutorialScenes
 		}
 	}
 
-	static TextMeshProUGUI Text(string name, Transform parent, string text = "")
-	{
-		TextMeshProUGUI t = Ui<TextMeshProUGUI>(name, parent);
-		t.text = text;
-		return t;
-	}
-
-	/// <summary>
-	/// A button calling the given method; its label is a text of the same name, so `show` tells
-	/// what to click.
-	/// </summary>
-	static Button Button(string name, Transform parent, string label, UnityAction onClick)
-	{
-		Button button = Ui<Button>(name, parent);
-		Text(name, button.transform, label);
-		button.onClick.AddListener(onClick);
-		return button;
-	}
 }
