@@ -1640,6 +1640,19 @@ namespace UnityEngine
 
 		internal const double Eps = 1e-5;
 
+		/// <summary>
+		/// As in the player, an exception on one of the game's own threads (an AI still deciding
+		/// when its scene is unloaded) is logged and ends that thread only.
+		/// </summary>
+		static Host()
+		{
+			System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e =>
+			{
+				Debug.LogException(e);
+				return true;
+			});
+		}
+
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
