@@ -1,11 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// Computer turns and shards in the example's Grassmere battle: an enemy decides and plays its turn
@@ -24,22 +21,7 @@ public class EnemyTurnTests
 	/// </summary>
 	void Battle(List<S4GEOnField> shards, params CharacterOnField[] lineUp)
 	{
-		Debug.Output = null;
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "enemy-turn-tests", Guid.NewGuid().ToString());
-		Host.Reset();
-		UnityEngine.Random.InitState(5);
-		for (int i = 0; i < lineUp.Length; i++)
-		{
-			lineUp[i].FixedQueuePos = true;
-			lineUp[i].PosOnQueue = i;
-		}
-		Host.Build(() => new GameObject("LevelGenerator").AddComponent<LevelGeneratorScript>());
-		LevelGeneratorScript.Instance.CharactersOnField = lineUp.ToList();
-		LevelGeneratorScript.Instance.S4GEsOnField = shards;
-		LevelGeneratorScript.Instance.Level = 1;
-		Scenes.RegisterAll();
-		SceneManager.LoadScene("Grassmere");
-		gm = GameManagerScript.CurrentGameManager;
+		gm = Play.Grassmere(5, lineUp.ToList(), shards, true);
 		CharacterTimerScript.CurrentTimer.TurnTime = 2;
 		Assert.True(Host.RunUntil(() => gm.IsGameStarted && gm.NumberOfTurns == 1 && !CameraBScript.CameraIsMoving, 10));
 	}
@@ -52,34 +34,6 @@ public class EnemyTurnTests
 	static S4GEOnField Shard(ShardsType type, int x, int y, float resistance)
 	{
 		return new S4GEOnField { St = type, Level = 1, Power = 8, Defence = resistance / 2, Spirit = resistance / 2, Intelligence = 8, HexPos = new Vector2(x, y) };
-	}
-
-	CharacterBase At(int x, int y)
-	{
-		return gm.GetCharBaseFromPos(new Vector2(x, y));
-	}
-
-	/// <summary>
-	/// Runs until the next turn (of a unit or a shard) starts.
-	/// </summary>
-	void Next()
-	{
-		int turn = gm.NumberOfTurns;
-		Assert.True(Host.RunUntil(() => gm.NumberOfTurns > turn, 40));
-	}
-
-	static void Click(string name)
-	{
-		Button button = UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy);
-		Assert.True(button.IsInteractable(), name + " is not interactable");
-		button.onClick.Invoke();
-		Host.Run(0.1f);
-	}
-
-	static void Tap(int x, int y)
-	{
-		UnityEngine.Object.FindObjectsOfType<SingleFloorScript>().First(t => t.HexagonPos == new Vector2(x, y)).gameObject.SendMessage(Scenes.TapMessage);
-		Host.Frame();
 	}
 
 	[Fact]

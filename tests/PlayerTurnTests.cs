@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The player's turn played as a player plays it, in the example's Grassmere battle: Move, Act with
@@ -22,23 +22,7 @@ public class PlayerTurnTests
 	/// </summary>
 	void Battle(params CharacterOnField[] lineUp)
 	{
-		Debug.Output = null;
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "player-turn-tests", System.Guid.NewGuid().ToString());
-		Host.Reset();
-		FMODUnity.RuntimeManager.Reset();
-		Random.InitState(3);
-		for (int i = 0; i < lineUp.Length; i++)
-		{
-			lineUp[i].FixedQueuePos = true;
-			lineUp[i].PosOnQueue = i;
-		}
-		Host.Build(() => new GameObject("LevelGenerator").AddComponent<LevelGeneratorScript>());
-		LevelGeneratorScript.Instance.CharactersOnField = lineUp.ToList();
-		LevelGeneratorScript.Instance.S4GEsOnField = new List<S4GEOnField>();
-		LevelGeneratorScript.Instance.Level = 1;
-		Scenes.RegisterAll();
-		SceneManager.LoadScene("Grassmere");
-		gm = GameManagerScript.CurrentGameManager;
+		gm = Play.Grassmere(3, lineUp.ToList(), new List<S4GEOnField>(), true);
 		Assert.True(Host.RunUntil(() => gm.IsGameStarted && gm.GMActionList.Count > 0 && gm.GMActionList[0].CB.CurrentPosOnTheMatrix == lineUp[0].HexPos, 8));
 		if (lineUp[0].PlayerType == Players.p1)
 		{
@@ -54,25 +38,6 @@ public class PlayerTurnTests
 	static CharacterOnField Enemy(CharacterType type, int x, int y)
 	{
 		return BattleScene.Unit(Players.enemy, CharacterBreed.EvilVessel, type, 1, x, y);
-	}
-
-	static void Click(string name)
-	{
-		Button button = Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy);
-		Assert.True(button.IsInteractable(), name + " is not interactable");
-		button.onClick.Invoke();
-		Host.Run(0.1f);
-	}
-
-	static void Tap(int x, int y)
-	{
-		Object.FindObjectsOfType<SingleFloorScript>().First(t => t.HexagonPos == new Vector2(x, y)).gameObject.SendMessage(Scenes.TapMessage);
-		Host.Frame();
-	}
-
-	CharacterBase At(int x, int y)
-	{
-		return gm.GetCharBaseFromPos(new Vector2(x, y));
 	}
 
 	string Planned()

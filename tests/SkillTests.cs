@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// Skills played as a player plays them in the example's Grassmere battle (Skills, a skill button, a
@@ -65,17 +64,7 @@ public class SkillTests : IDisposable
 	/// </summary>
 	void Battle(List<CharacterOnField> lineUp, bool charged, params (int x, int y)[] queue)
 	{
-		Debug.Output = null;
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "skill-tests-" + Guid.NewGuid());
-		Host.Reset();
-		UnityEngine.Random.InitState(1);
-		Host.Build(() => new GameObject("LevelGenerator").AddComponent<LevelGeneratorScript>());
-		LevelGeneratorScript.Instance.CharactersOnField = lineUp;
-		LevelGeneratorScript.Instance.S4GEsOnField = new List<S4GEOnField>();
-		LevelGeneratorScript.Instance.Level = 1;
-		Scenes.RegisterAll();
-		SceneManager.LoadScene("Grassmere");
-		gm = GameManagerScript.CurrentGameManager;
+		gm = Play.Grassmere(1, lineUp, new List<S4GEOnField>(), false);
 		Assert.True(Host.RunUntil(() => gm.GMActionList.Count == lineUp.Count, 1));
 		gm.GMActionList = queue.Select(c => gm.GMActionList.First(a => a.CB == At(c.x, c.y))).ToList();
 		QueueListScript.CurrentQueueListManager.GenerateQueueList(gm.GMActionList);
@@ -86,27 +75,12 @@ public class SkillTests : IDisposable
 		Assert.True(Host.RunUntil(() => gm.IsGameStarted && gm.currentTouchedCharacter == gm.GMActionList[0].CB, 10));
 	}
 
-	CharacterBase At(int x, int y)
-	{
-		return gm.GetCharBaseFromPos(new Vector2(x, y));
-	}
-
-	static Button ButtonNamed(string name)
-	{
-		return UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy);
-	}
-
-	static void Click(string name)
-	{
-		Button button = ButtonNamed(name);
-		Assert.True(button.IsInteractable(), name + " is off");
-		button.onClick.Invoke();
-		Host.Run(0.1f);
-	}
-
+	/// <summary>
+	/// A tap on the cell, and a tenth of a second for what it starts.
+	/// </summary>
 	static void Tap(int x, int y)
 	{
-		UnityEngine.Object.FindObjectsOfType<SingleFloorScript>().First(t => t.HexagonPos == new Vector2(x, y)).gameObject.SendMessage(Scenes.TapMessage);
+		Play.Tap(x, y);
 		Host.Run(0.1f);
 	}
 
@@ -124,21 +98,12 @@ public class SkillTests : IDisposable
 	}
 
 	/// <summary>
-	/// Runs until the next turn (of a unit or an event) starts.
-	/// </summary>
-	void Next()
-	{
-		int turn = gm.NumberOfTurns;
-		Assert.True(Host.RunUntil(() => gm.NumberOfTurns > turn, 30));
-	}
-
-	/// <summary>
 	/// Do it, then on to the next turn.
 	/// </summary>
 	void DoIt()
 	{
 		Click("DoIt");
-		Next();
+		Next(30);
 	}
 
 	/// <summary>
@@ -364,7 +329,7 @@ public class SkillTests : IDisposable
 
 		PassTurn();
 		Assert.Same(frostEvent, gm.GMActionList[0]);
-		Next();
+		Next(30);
 		Assert.Equal(150 - (frost - enemy.characterStats.MagicAbsortion), enemy.characterStats.HP);
 		Assert.Equal(150 - (frost - soldier.characterStats.MagicAbsortion), soldier.characterStats.HP);
 		Assert.DoesNotContain(ParticlesSystemPool.Instance.EffectParticles, p => p.name == "Frost" && p.gameObject.activeSelf);
@@ -419,7 +384,7 @@ public class SkillTests : IDisposable
 			// As the computer does once it has chosen: the plan goes to the unit, which plays it.
 			monster.GMaction.action.Add(new CharacterAction(soldier.CurrentPosOnTheMatrix, CharacterStateType.Skill1, monster.SkillsList[0]));
 			monster.DoAction();
-			Next();
+			Next(30);
 		}
 		Assert.Same(soldier, At(4, 1));
 		Assert.Equal(135, soldier.characterStats.HP, 3);
