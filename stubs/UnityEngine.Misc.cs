@@ -152,7 +152,7 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 
 		static string persistentPath = Path.Combine(
-			Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityStandIn", "HexTactics");
+			Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "UnityStandIn", "HexTactics");
 
 		/// <summary>
 		/// The program's output folder, without a trailing slash.
