@@ -27,8 +27,21 @@ public static class Program
 		SceneManager.LoadScene(scene);
 		Console.WriteLine("Scene " + SceneManager.GetActiveScene().name + " loaded. Commands: wait SECONDS, click NAME, set NAME VALUE, tap X Y, key KEY, show, quit");
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		GameObject loaded = null;
+		while (true)
 		{
+			// As in Unity, a scene's first frame runs before any input: a load ends every object not
+			// kept, this one too, and the new scene's first frame then runs before a command is read.
+			while (loaded == null)
+			{
+				loaded = new GameObject("Loaded");
+				Host.Frame();
+				Announce();
+			}
+			if ((line = Console.ReadLine()) == null)
+			{
+				break;
+			}
 			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0)
 			{
