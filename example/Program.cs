@@ -88,7 +88,7 @@ public static class Program
 				{
 					return verb == "set" ? "No active slider or scrollbar named \"" + name + "\" (set NAME VALUE)" : "No active button or toggle named \"" + arg + "\"";
 				}
-				if (!control.IsInteractable())
+				if (!Pressable(control))
 				{
 					return name + " is not interactable";
 				}
@@ -149,6 +149,22 @@ public static class Program
 			default:
 				return "Unknown command \"" + verb + "\"; the commands are: wait SECONDS, click NAME, set NAME VALUE, tap X Y, key KEY, show, quit";
 		}
+	}
+
+	/// <summary>
+	/// As Unity's event system: the control is interactable, and no CanvasGroup on it or on a parent
+	/// lets the pointer through (blocksRaycasts false).
+	/// </summary>
+	public static bool Pressable(Selectable control)
+	{
+		for (Transform t = control.transform; t != null; t = t.parent)
+		{
+			if (t.GetComponent<CanvasGroup>() is CanvasGroup group && !group.blocksRaycasts)
+			{
+				return false;
+			}
+		}
+		return control.IsInteractable();
 	}
 
 	/// <summary>

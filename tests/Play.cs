@@ -51,7 +51,7 @@ static class Play
 	internal static void Click(string name)
 	{
 		Button button = ButtonNamed(name);
-		Assert.True(button.IsInteractable(), name + " is not interactable");
+		Assert.True(Program.Pressable(button), name + " is not interactable");
 		button.onClick.Invoke();
 		Host.Run(0.1f);
 	}

@@ -123,6 +123,8 @@ public class TutorialTests
 		Assert.Equal(texts[(int)Tutorial2Type.T201], Shown());
 		Assert.Equal("S1 H1 M1 T1 Se He Me Te", Queue());
 		Assert.True(gm.GMActionList.Count == 8 && gm.currentTouchedCharacter == null);
+		// The battle's menu takes no press until a step asks for one, nor on a step that waits for a board tap.
+		Assert.Equal("Move is not interactable", Program.Command("click", "Move"));
 
 		Next(texts, (int)Tutorial2Type.T202, (int)Tutorial2Type.T209);
 		CharacterBase soldier = gm.currentTouchedCharacter;
@@ -132,6 +134,7 @@ public class TutorialTests
 		Assert.Equal(texts[(int)Tutorial2Type.T210], Shown());
 		Next(texts, (int)Tutorial2Type.T211, (int)Tutorial2Type.T211);
 		Assert.Equal("2,2", Marked(true));
+		Assert.Equal("Act is not interactable", Program.Command("click", "Act"));
 		Tap("2 2");
 		Host.Run(0.6f);
 		Assert.Equal(texts[(int)Tutorial2Type.T212], Shown());

@@ -81,6 +81,8 @@ public static class TutorialScenes
 	/// The guided Soldier turn: the Soldier walks to (2,2) and strikes the enemy Soldier on (1,1).
 	/// Next hides on the steps that wait for the player's move and at the end, where Menu and Next
 	/// tutorial show. Tutorial 2 dims and locks the action menu's Undo and drives Do it's animation.
+	/// Its MainCanvas group is the tutorial's own canvas (the panel, on top) and its UI group the
+	/// battle's canvas: a step that waits for the player lets the pointer through the one to the other.
 	/// </summary>
 	static void Tutorial2()
 	{
@@ -90,7 +92,8 @@ public static class TutorialScenes
 		t.BackBtn = actions.BackBtn;
 		t.BackBtn.gameObject.AddComponent<Image>();
 		t.ActBtnAnim = actions.DoItAnim.GetComponent<Animator>();
-		t.MainCanvas = actions.transform.parent.gameObject.AddComponent<CanvasGroup>();
+		t.UICanvasGroup = actions.transform.parent.gameObject.AddComponent<CanvasGroup>();
+		t.MainCanvas = t.MainTutCanvas.gameObject.AddComponent<CanvasGroup>();
 		t.SkipBackAnim = Ui<Animator>("SkipBack", t.TutorialImage.transform);
 		Button menu = Button("BackToMenu", t.TutorialImage.transform, "Menu", t.BackToMenu);
 		Button next = Button("NextTutorial", t.TutorialImage.transform, "Next tutorial", t.NextTutorial);
