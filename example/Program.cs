@@ -121,10 +121,18 @@ public static class Program
 				Announce();
 				return "";
 			case "tap":
+				if (UnityEngine.Object.FindObjectsOfType<Collider>().FirstOrDefault(c => c.name == arg && c.gameObject.activeInHierarchy) is Collider named)
+				{
+					// The pointer goes down and up on the collider's point on screen, for the game's own raycast.
+					Input.SetMouse(Camera.main.WorldToScreenPoint(named.bounds.center), true, true);
+					Host.Frame();
+					Announce();
+					return "";
+				}
 				string[] xy = arg.Split(' ');
 				if (xy.Length != 2 || !int.TryParse(xy[0], out int x) || !int.TryParse(xy[1], out int y))
 				{
-					return "tap needs a cell, e.g. tap 2 3";
+					return "tap needs a cell or a collider's name, e.g. tap 2 3 or tap Log";
 				}
 				SingleFloorScript tile = UnityEngine.Object.FindObjectsOfType<SingleFloorScript>().FirstOrDefault(t => t.HexagonPos == new Vector2(x, y));
 				if (tile == null)

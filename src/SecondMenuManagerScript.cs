@@ -15,14 +15,14 @@ public class SecondMenuManagerScript : MonoBehaviour {
     public TextMeshProUGUI Tip;
     public TextMeshProUGUI Tap;
     /// <summary>
-    /// Static, so it is shared across instances and scenes. MenuManagerScript sets it after
-    /// loading.
+    /// Static, so it is shared across instances and scenes. Start sets it when this map is shown,
+    /// as MenuManagerScript.TouchEnabler does after loading.
     /// </summary>
     public static bool TouchEnable = false;
 
     // Use this for initialization
     void Start () {
-		
+		TouchEnable = true;
 	}
 	
 	// Update is called once per frame

@@ -130,21 +130,21 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void OlderWorldMapLoadsTheTappedStageOnceTheMenuEnablesTaps()
+	public void OlderWorldMapLoadsTheTappedStageBehindATipAndItsLogMarkerOpensTheLog()
 	{
 		SecondMenuManagerScript.TouchEnable = false;
 		Start("SecondMenu");
 		Host.Frame();
-		Vector3 stage = Camera.main.WorldToScreenPoint(Find<BoxCollider>("Waterfall Passage").transform.position);
-		Input.SetMouse(stage, true, true);
+		Assert.Equal("", Program.Command("tap", "Ground"));
 		Host.Run(1);
 		Assert.Equal("SecondMenu", Scene());
-		new GameObject().AddComponent<MenuManagerScript>().TouchEnabler();
-		Input.SetMouse(stage, true, true);
-		Host.Frame();
+		Program.Command("tap", "Waterfall Passage");
 		Assert.StartsWith("Tip: ", Find<TextMeshProUGUI>("Tip").text);
 		Assert.True(Host.RunUntil(() => Scene() == "Waterfall Passage", 1));
-		SecondMenuManagerScript.TouchEnable = false;
+		SceneManager.LoadScene("SecondMenu");
+		Host.Frame();
+		Program.Command("tap", "Log");
+		Assert.Equal("LogScene", Scene());
 	}
 
 	[Fact]

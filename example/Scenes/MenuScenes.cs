@@ -263,14 +263,15 @@ public static class MenuScenes
 	}
 
 	/// <summary>
-	/// The older world map, seen from straight above: a "Floor" tile named after each stage (a tap on
-	/// it loads that stage, once SecondMenuManagerScript.TouchEnable is set), a "Log" tile that opens
-	/// the log, their labels, and the loading screen with its tip and progress.
+	/// The older world map, seen from straight above: the ground, a "Floor" tile named after each stage
+	/// on it (a tap on it loads that stage), a "Log" tile that opens the log, their labels, and the
+	/// loading screen with its tip and progress.
 	/// </summary>
 	static void SecondMenu()
 	{
 		MainCamera(new Vector3(0, 20, 0), new Vector3(90, 0, 0));
 		SecondMenuManagerScript manager = Add<SecondMenuManagerScript>("SecondMenuManager");
+		Add<BoxCollider>("Ground", null, new Vector3(0, -1, 0)).size = new Vector3(40, 1, 40);
 		Transform canvas = Canvas();
 		List<string> tiles = Utils.Deserialize<List<LvlClass>>("LevelsList").Select(s => s.Name).Concat(new[] { "Log" }).ToList();
 		for (int i = 0; i < tiles.Count; i++)
