@@ -25,7 +25,7 @@ public static class Program
 			return;
 		}
 		SceneManager.LoadScene(scene);
-		Console.WriteLine("Scene " + SceneManager.GetActiveScene().name + " loaded. Commands: wait SECONDS, click NAME, set NAME VALUE, tap X Y, key KEY, show, quit");
+		Console.WriteLine("Scene " + SceneManager.GetActiveScene().name + " loaded. Commands: wait SECONDS, click NAME, set NAME VALUE, tap X Y, tap NAME, key KEY, show, quit");
 		string line;
 		GameObject loaded = null;
 		while (true)
