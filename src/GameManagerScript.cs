@@ -497,6 +497,21 @@ public class GameManagerScript : MonoBehaviour
         }
     }
 
+    /// <summary>
+    ///     Marks the difficulty played as earned in the stage's save (under the scene's name), keeping
+    ///     what it holds, so the stage's star for it shows on the world map
+    /// </summary>
+    private void SaveStageStar()
+    {
+        string stage = SceneManager.GetActiveScene().name;
+        string saved = PlayerPrefs.GetString(stage);
+        LevelInfoSave stars = string.IsNullOrEmpty(saved) ? new LevelInfoSave { Name = stage } : Utils.DeserializeFromString<LevelInfoSave>(saved);
+        stars.Easy = MatrixManager.Difficulty == WorldMapDifficultyState.Easy ? WorldMapButtonState.on : stars.Easy;
+        stars.Hard = MatrixManager.Difficulty == WorldMapDifficultyState.Hard ? WorldMapButtonState.on : stars.Hard;
+        stars.Waves = MatrixManager.Difficulty == WorldMapDifficultyState.Waves ? WorldMapButtonState.on : stars.Waves;
+        PlayerPrefs.SetString(stage, Utils.SerializeToString(stars));
+    }
+
     public void ResetGameManager()
     {
         GMStatus = GameManagerStatus.none;
@@ -1782,6 +1797,7 @@ public class GameManagerScript : MonoBehaviour
             if (PlayerLevel == MatrixManager.Level)
                 PlayerPrefs.SetInt("Level", MatrixManager.Level + 1);
             SaveCharactersLevels();
+            SaveStageStar();
             MusicManager.instance.StopMusic();
             WinLoseCanvas.alpha = 1f;
             FakeParticleWin.SetActive(true);

@@ -42,6 +42,11 @@ public class MatrixManagerScript : MonoBehaviour
 	/// </summary>
 	public int Level;
 
+	/// <summary>
+	/// The difficulty played, whose star a win earns.
+	/// </summary>
+	public WorldMapDifficultyState Difficulty;
+
 	private int[,] Matrix;
 
 	private SingleFloorScript[,] Tiles;
@@ -58,6 +63,7 @@ public class MatrixManagerScript : MonoBehaviour
 			CharactersOnField = levelGenerator.CharactersOnField;
 			S4GEsOnField = levelGenerator.S4GEsOnField;
 			Level = levelGenerator.Level;
+			Difficulty = levelGenerator.Difficulty;
 		}
 
 		int width = 0;

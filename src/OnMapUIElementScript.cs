@@ -103,7 +103,7 @@ public class OnMapUIElementScript : MonoBehaviour
         StageExplainerScript.Instance.Easy = Easy;
         StageExplainerScript.Instance.Hard = Hard;
         StageExplainerScript.Instance.Waves = Waves;
-        StageExplainerScript.Instance.Difficulty = Difficulty;
+        StageExplainerScript.Instance.DifficultySelected((int)Difficulty);
     }
 
     public IEnumerator ShowSECo()

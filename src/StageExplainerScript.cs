@@ -89,6 +89,7 @@ public class StageExplainerScript : MonoBehaviour
         LevelGeneratorScript.Instance.CharactersOnField = Difficulty == WorldMapDifficultyState.Easy ? Easy.CharactersOnField : Difficulty == WorldMapDifficultyState.Hard ? Hard.CharactersOnField : Waves.CharactersOnField;
         LevelGeneratorScript.Instance.S4GEsOnField = Difficulty == WorldMapDifficultyState.Easy ? Easy.S4GEsOnField : Difficulty == WorldMapDifficultyState.Hard ? Hard.S4GEsOnField : Waves.S4GEsOnField;
         LevelGeneratorScript.Instance.Level = LevelValue;
+        LevelGeneratorScript.Instance.Difficulty = Difficulty;
         PlayAnimation.SetInteger("StateUI", UnityEngine.Random.Range(1, 6));
         LoadingCanvas.alpha = 1f;
         LoadingBG1.SetActive(true);

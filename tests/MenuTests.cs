@@ -120,6 +120,11 @@ public class MenuTests
 		Assert.Equal(new[] { "02", stage.Name, stage.Description }, new[] { "StageNumber", "StageName", "StageDescription" }.Select(n => Find<TextMeshProUGUI>(n).text));
 		LevelInfoContainer hard = Find<OnMapUIElementScript>("Memory Shrine").Hard;
 		Click("Hard");
+		Click("Close");
+		Click("Memory Shrine");
+		Host.Run(2.1f);
+		Assert.True(StageExplainerScript.Instance.Difficulty == WorldMapDifficultyState.Easy && Find<WorldMapButtonScript>("Easy").Selected.enabled && !Find<WorldMapButtonScript>("Hard").Selected.enabled);
+		Click("Hard");
 		Click("Play");
 		Assert.True(Host.RunUntil(() => Scene() == "Memory Shrine", 5.1f));
 		MatrixManagerScript board = Object.FindObjectOfType<MatrixManagerScript>();
@@ -127,6 +132,27 @@ public class MenuTests
 		Host.Frame();
 		Assert.Equal(hard.CharactersOnField.Select(u => u.HexPos.ToString()).OrderBy(p => p), GameManagerScript.CurrentGameManager.ListOfCharacters.Select(c => c.CurrentPosOnTheMatrix.ToString()).OrderBy(p => p));
 		Assert.Equal("Memory Shrine", Camera.main.GetComponent<PostProcessingBehaviour>().profile.name);
+	}
+
+	[Fact]
+	public void AWinFromTheMapEarnsTheStarOfTheDifficultyPlayedAndKeepsTheOthers()
+	{
+		Start("WorldmapExpanded");
+		foreach (string difficulty in new[] { "Easy", "Hard" })
+		{
+			Host.Run(2.1f);
+			Click("Grassmere");
+			Host.Run(2.1f);
+			Click(difficulty);
+			Click("Play");
+			Assert.True(Host.RunUntil(() => Scene() == "Grassmere" && GameManagerScript.CurrentGameManager.IsGameStarted, 13));
+			GameManagerScript.CurrentGameManager.ListOfCharacters.Where(c => c.PlayerType == Players.enemy).ToList().ForEach(c => c.characterStats.DefendMagicDamage(1000));
+			Assert.True(Host.RunUntil(() => GameManagerScript.CurrentGameManager.FeedbackPanel.activeSelf, 5));
+			Click("MainMenu");
+			Host.Frame();
+			OnMapUIElementScript grassmere = Find<OnMapUIElementScript>("Grassmere");
+			Assert.Equal(new[] { true, difficulty == "Hard", false }, new[] { grassmere.Star1, grassmere.Star2, grassmere.Star3 }.Select(s => s.enabled));
+		}
 	}
 
 	[Fact]
