@@ -251,7 +251,8 @@ public class CharacterStats : MonoBehaviour
 
         CharacterName = CB.characterType.ToString();
         string SaveObj = PlayerPrefs.GetString(CharacterName);
-        if (!string.IsNullOrEmpty(SaveObj))
+        // Only a player unit reads the save; an enemy of the same class starts afresh.
+        if (!string.IsNullOrEmpty(SaveObj) && CB.PlayerType == Players.p1)
         {
             SOC = Utils.DeserializeFromString<SaveClassObject>(SaveObj);
             // The character type is overwritten after loading, so the stored type never overrides
@@ -268,7 +269,7 @@ public class CharacterStats : MonoBehaviour
         // Kept so damage or heal materials can later be swapped back to the original set.
         OriginalMat = SMR.materials;
 
-        // Must run after SOC is assigned, because StatsSetup reads and overwrites SOC.Level.
+        // Must run after SOC is assigned, because StatsSetup reads and raises SOC.Level.
         StatsSetup();
     }
 
@@ -313,9 +314,8 @@ public class CharacterStats : MonoBehaviour
     /// </summary>
     public void StatsSetup()
     {
-        // The level always comes from CharacterBase.InitialLevel, replacing any loaded or default
-        // level.
-        SOC.Level = CB.InitialLevel;
+        // The saved level where it is higher than the line-up's (CharacterBase.InitialLevel).
+        SOC.Level = Mathf.Max(SOC.Level, CB.InitialLevel);
 
         // Each stat grows linearly with level above 1. Example: Power 10, PowerFactor 2, level 4
         // gives 10 + 2*3 = 16.
@@ -440,13 +440,21 @@ public class CharacterStats : MonoBehaviour
     }
 
     /// <summary>
-    /// Assign the level point value in order to know the level up of each character
+    /// Assign the level point value in order to know the level up of each character: each attack
+    /// and each kill earns the enemy's level in points; a level is gained when they reach
+    /// SOC.NextLevelPoints, which then grows by SOC.LevelUpFactor
     /// </summary>
     /// <param name="LPT">Lpt.</param>
     /// <param name="EnemyLevel">Enemy level.</param>
     public void SetLevelPoint(LevelPointsType LPT, int EnemyLevel)
     {
-
+        SOC.LevelPoints += EnemyLevel;
+        if (SOC.LevelPoints >= SOC.NextLevelPoints)
+        {
+            SOC.LevelPoints -= SOC.NextLevelPoints;
+            SOC.NextLevelPoints *= SOC.LevelUpFactor;
+            SOC.Level++;
+        }
     }
 
 }

@@ -94,7 +94,7 @@ public class InfoCanvasScript : MonoBehaviour
 		CharacterStats stats = cb.characterStats;
 		DesNameText.text = UnitName(cb);
 		DesHPText.text = HPString(cb);
-		DesLevelText.text = "Lv " + cb.InitialLevel;
+		DesLevelText.text = "Lv " + stats.SOC.Level;
 		DesClassText.text = cb.characterType.ToString();
 		DesStatsText.text = "Power " + (int)stats.Power + "\nDefence " + (int)stats.Defence + "\nSpirit " + (int)stats.Spirit
 			+ "\nIntelligence " + (int)stats.Intelligence + "\nMove " + stats.MovingRange;
@@ -130,7 +130,7 @@ public class InfoCanvasScript : MonoBehaviour
 		CharPortrait.sprite = cb.CharImage;
 		CharNameText.text = UnitName(cb);
 		CharHPText.text = HPString(cb);
-		CharLevelText.text = "Lv " + cb.InitialLevel;
+		CharLevelText.text = "Lv " + cb.characterStats.SOC.Level;
 		CharClassText.text = cb.characterType.ToString();
 		FadePanel(CharInfoPanel, true);
 	}

@@ -10,6 +10,21 @@ public class SaveClassObject
 	public int Level;
 
 	/// <summary>
+	/// The points earned toward the next level (CharacterStats.SetLevelPoint).
+	/// </summary>
+	public float LevelPoints;
+
+	/// <summary>
+	/// The points the next level needs; each level gained multiplies it by LevelUpFactor.
+	/// </summary>
+	public float NextLevelPoints;
+
+	/// <summary>
+	/// The class's level-up factor, from its base info.
+	/// </summary>
+	public float LevelUpFactor;
+
+	/// <summary>
 	/// Parameterless constructor for XmlSerializer.
 	/// </summary>
 	public SaveClassObject()
@@ -17,12 +32,13 @@ public class SaveClassObject
 	}
 
 	/// <summary>
-	/// A fresh save at level 1 for the class. The level-up factor stays in the class's base info,
-	/// where CharacterStats reads it.
+	/// A fresh save at level 1 for the class, its first level-up needing LevelUpFactor points.
 	/// </summary>
 	public SaveClassObject(float levelUpFactor, CharacterType ct)
 	{
 		CT = ct;
 		Level = 1;
+		LevelUpFactor = levelUpFactor;
+		NextLevelPoints = levelUpFactor;
 	}
 }

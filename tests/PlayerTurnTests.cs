@@ -263,24 +263,27 @@ public class PlayerTurnTests
 	}
 
 	[Fact]
-	public void AWinSavesThePlayerUnitsLevelsWhereTheNextBattleReadsThem()
+	public void AnAttackAndAKillEarnALevelThatAWinSavesAndOnlyThePlayersUnitStartsTheNextBattleAt()
 	{
-		Battle(P1(CharacterType.Soldier, 4, 1), P1(CharacterType.Mystic, 3, 1), Enemy(CharacterType.Healer, 4, 7));
-		Assert.Equal("", PlayerPrefs.GetString("Soldier"));
-		At(4, 7).characterStats.DefendMagicDamage(1000);
-		Assert.True(Host.RunUntil(() => gm.matchEnded, 1));
-		foreach (CharacterType type in new[] { CharacterType.Soldier, CharacterType.Mystic })
-		{
-			SaveClassObject saved = Utils.DeserializeFromString<SaveClassObject>(PlayerPrefs.GetString(type.ToString()));
-			Assert.Equal(type, saved.CT);
-			Assert.Equal(1, saved.Level);
-		}
+		Battle(P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Healer, 4, 2), Enemy(CharacterType.Soldier, 0, 0));
+		CharacterBase soldier = gm.currentTouchedCharacter, healer = At(4, 2);
+		healer.characterStats.HP = 1;
+		Click("Act");
+		Tap(4, 2);
+		Click("DoIt");
+		Assert.True(Host.RunUntil(() => !healer.gameObject.activeSelf, 10));
+		At(0, 0).characterStats.DefendMagicDamage(1000);
+		Assert.True(Host.RunUntil(() => gm.matchEnded, 3));
+		Assert.Equal(2, Utils.DeserializeFromString<SaveClassObject>(PlayerPrefs.GetString("Soldier")).Level);
 
-		string soldier = PlayerPrefs.GetString("Soldier");
+		float hp = soldier.characterStats.BaseHP, power = soldier.characterStats.Power;
 		Host.Run(2.1f);
 		Click("Restart");
-		Assert.True(Host.RunUntil(() => GameManagerScript.CurrentGameManager.IsGameStarted, 7));
-		Assert.Equal(soldier, PlayerPrefs.GetString("Soldier"));
+		gm = GameManagerScript.CurrentGameManager;
+		Assert.True(Host.RunUntil(() => gm.currentTouchedCharacter != null && !CameraBScript.CameraIsMoving, 12));
+		CharacterStats stats = gm.currentTouchedCharacter.characterStats;
+		Assert.True(stats.SOC.Level == 2 && stats.BaseHP > hp && stats.Power > power && At(0, 0).characterStats.SOC.Level == 1);
+		Assert.Equal("Lv 2", InfoCanvasScript.CurrentInfoCanvas.CharLevelText.text);
 	}
 
 	[Fact]
