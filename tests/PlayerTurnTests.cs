@@ -274,7 +274,10 @@ public class PlayerTurnTests
 		Assert.True(Host.RunUntil(() => !healer.gameObject.activeSelf, 10));
 		At(0, 0).characterStats.DefendMagicDamage(1000);
 		Assert.True(Host.RunUntil(() => gm.matchEnded, 3));
-		Assert.Equal(2, Utils.DeserializeFromString<SaveClassObject>(PlayerPrefs.GetString("Soldier")).Level);
+		// The attack and the kill of a level 1 foe earn 2 points: past the first threshold, 1.1 (the
+		// class's LevelUpFactor), which then grows by that factor.
+		SaveClassObject saved = Utils.DeserializeFromString<SaveClassObject>(PlayerPrefs.GetString("Soldier"));
+		Assert.Equal(new[] { 2, 0.9f, 1.21f }, new[] { saved.Level, saved.LevelPoints, saved.NextLevelPoints }.Select(v => (float)System.Math.Round(v, 3)));
 
 		float hp = soldier.characterStats.BaseHP, power = soldier.characterStats.Power;
 		Host.Run(2.1f);
