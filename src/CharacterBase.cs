@@ -280,7 +280,7 @@ public class CharacterBase : MonoBehaviour
 		// can only happen when both fail.
 		if (rnd < chanceOfDefending)
 		{
-			FMODUnity.RuntimeManager.PlayOneShot(audioManager.dodge);
+			FMODUnity.RuntimeManager.PlayOneShot(audioManager.defend);
 			Damage = 0;
 			Enm.Defend(GameManagerScript.CurrentGameManager.GetTransformOfExagonFromXY(CurrentPosOnTheMatrix).position);
 			Utils.WriteLog("Char Defend ", Color.green);
@@ -757,8 +757,9 @@ public class CharacterBase : MonoBehaviour
 		}
 		BarsInBattlefield.BISelected(true);
 		// A pending Trick swap (OldPosTarget set) takes priority as the movement origin over both
-		// the shadow and the unit.
-		SingleFloorScript BrotherSingleFloorScript = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(OldPosTarget != new Vector2(-1, -1) ? OldPosTarget : (GameManagerScript.CurrentGameManager.CurrentCharShadow != null ? GameManagerScript.CurrentGameManager.CurrentCharShadow.GetComponent<CharacterBase>().GetComponent<CharacterBase>().CurrentPosOnTheMatrix : CurrentPosOnTheMatrix));
+		// the shadow and the unit. The shadow counts only when no Walk is queued (it is then a Charge's
+		// or a Trick's): a new Walk replaces the queued one, so it starts from the unit.
+		SingleFloorScript BrotherSingleFloorScript = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(OldPosTarget != new Vector2(-1, -1) ? OldPosTarget : (GameManagerScript.CurrentGameManager.CurrentCharShadow != null && !GMaction.action.Any(r => r.CharState == CharacterStateType.Walk) ? GameManagerScript.CurrentGameManager.CurrentCharShadow.GetComponent<CharacterBase>().GetComponent<CharacterBase>().CurrentPosOnTheMatrix : CurrentPosOnTheMatrix));
 		// Reachable tiles are limited by MovingRange and by height differences up to the unit's
 		// Jump value.
 		List<Vector2> Exagons = GameManagerScript.CurrentGameManager.GetHexagonsInRadiusWithHeigt(characterStats.MovingRange, BrotherSingleFloorScript, true, false, true, characterStats.baseCharInfo.Jump, true);

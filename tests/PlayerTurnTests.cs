@@ -89,6 +89,19 @@ public class PlayerTurnTests
 	}
 
 	[Fact]
+	public void ASecondMoveReplacesThePlannedWalkWithinTheUnitsRangeFromItsOwnCell()
+	{
+		Battle(P1(CharacterType.Mystic, 3, 1), Enemy(CharacterType.Healer, 8, 4));
+		Click("Move");
+		Tap(3, 4);
+		Click("Move");
+		Tap(3, 7);
+		Assert.Equal("Walk@3,4", Planned());
+		Tap(2, 2);
+		Assert.Equal("Walk@2,2", Planned());
+	}
+
+	[Fact]
 	public void ActPlansAnAttackAndPreviewsDamageAndAHitChanceThatDependsOnTheSide()
 	{
 		Battle(P1(CharacterType.Mystic, 4, 2), Enemy(CharacterType.Soldier, 4, 4), Enemy(CharacterType.Healer, 0, 0));
@@ -197,6 +210,23 @@ public class PlayerTurnTests
 		// The enemy faces FrontL: from the cell below it hits its FrontR side, from above its BackL.
 		int[] front = Rolls(new Vector2(4, 3)), back = Rolls(new Vector2(4, 5));
 		Assert.True(front[0] > back[0] && front[1] < back[1], string.Join(",", front.Concat(back)));
+	}
+
+	[Fact]
+	public void ADefendedHitPlaysTheDefendSoundAndADodgedOneTheDodgeSound()
+	{
+		Battle(P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Soldier, 4, 4), Enemy(CharacterType.Healer, 0, 0));
+		CharacterBase attacker = gm.currentTouchedCharacter, target = At(4, 4);
+		var heard = new HashSet<string>();
+		for (int i = 0; i < 300; i++)
+		{
+			FMODUnity.RuntimeManager.Reset();
+			target.UnderPhysicalAttack(attacker.transform, 20, HexSideType.Front, true);
+			heard.UnionWith(Popups().Where(p => p == "DEF" || p == "DODGE").Select(p => p + " " + FMODUnity.RuntimeManager.History.First(a => a.Action == "oneshot").Path));
+			gm.ChildStats.Children.ForEach(c => c.Container.SetActive(false));
+			target.characterStats.HP = target.characterStats.BaseHP;
+		}
+		Assert.Equal(new[] { "DEF event:/SFX/Defend", "DODGE event:/SFX/Dodge" }, heard.OrderBy(h => h));
 	}
 
 	[Fact]
