@@ -1055,6 +1055,7 @@ public class CharacterAI : MonoBehaviour
 
         // Iterates a copy because writing to ResSkill while enumerating it would throw.
         Dictionary<KeyValuePair<CharUIMode, AISkillClass>, float> tmpResSkill = new Dictionary<KeyValuePair<CharUIMode, AISkillClass>, float>(ResSkill);
+        List<CharUIMode> ReadySkills = new List<CharUIMode>();
         foreach (KeyValuePair<KeyValuePair<CharUIMode, AISkillClass>, float> RC in tmpResSkill)
         {
             ResSkill[RC.Key] = 0;
@@ -1066,10 +1067,11 @@ public class CharacterAI : MonoBehaviour
             {
                 case CharUIMode.Skill1:
                     // A skill counts as ready only when its cooldown counter equals the skill's
-                    // full cooldown value. Any other value scores 0, but the skill is still tried
+                    // full cooldown value. Any other value scores 0, and the skill is not tried
                     // below.
                     if (characterBase.Skill1CoolDown == SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == characterBase.SkillsList[0].ToString()).First().SkillCoolDown)
                     {
+                        ReadySkills.Add(RS.Key.Key);
                         foreach (string tag in RS.Key.Value.Tags)
                         {
                             SV += GetTagValue(tag);
@@ -1080,6 +1082,7 @@ public class CharacterAI : MonoBehaviour
                 case CharUIMode.Skill2:
                     if (characterBase.Skill2CoolDown == SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == characterBase.SkillsList[1].ToString()).First().SkillCoolDown)
                     {
+                        ReadySkills.Add(RS.Key.Key);
                         foreach (string tag in RS.Key.Value.Tags)
                         {
                             SV += GetTagValue(tag);
@@ -1090,6 +1093,7 @@ public class CharacterAI : MonoBehaviour
                 case CharUIMode.Skill3:
                     if (characterBase.Skill3CoolDown == SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == characterBase.SkillsList[2].ToString()).First().SkillCoolDown)
                     {
+                        ReadySkills.Add(RS.Key.Key);
                         foreach (string tag in RS.Key.Value.Tags)
                         {
                             SV += GetTagValue(tag);
@@ -1100,6 +1104,7 @@ public class CharacterAI : MonoBehaviour
                 case CharUIMode.Skill4:
                     if (characterBase.Skill4CoolDown == SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == characterBase.SkillsList[3].ToString()).First().SkillCoolDown)
                     {
+                        ReadySkills.Add(RS.Key.Key);
                         foreach (string tag in RS.Key.Value.Tags)
                         {
                             SV += GetTagValue(tag);
@@ -1113,9 +1118,9 @@ public class CharacterAI : MonoBehaviour
 
         bool resut = false;
         CharactersRangeList.RemoveAll(r => r.characterBase == null);
-        // Every skill is tried in score order, including those scored 0. The loop stops at the
-        // first one whose method returns true.
-        foreach (KeyValuePair<KeyValuePair<CharUIMode, AISkillClass>, float> item in ResSkill.OrderByDescending(r => r.Value).ToList())
+        // Every ready skill is tried in score order, including those scored 0. The loop stops at
+        // the first one whose method returns true.
+        foreach (KeyValuePair<KeyValuePair<CharUIMode, AISkillClass>, float> item in ResSkill.OrderByDescending(r => r.Value).Where(r => ReadySkills.Contains(r.Key.Key)).ToList())
         {
             switch (item.Key.Key)
             {

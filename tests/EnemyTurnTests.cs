@@ -58,6 +58,19 @@ public class EnemyTurnTests
 	}
 
 	[Fact]
+	public void AnEnemyUsesASkillOnlyOnceItsCooldownIsFull()
+	{
+		// Poison's cooldown is 2: not ready on K'eru's first turn, ready on its second.
+		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.K_eru, CharacterType.Mystic, 4, 5, SkillsType.Poison), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2));
+		CharacterBase player = At(4, 2);
+		Next();
+		Assert.DoesNotContain(player.SEBSList, s => s.SType == SkillsType.Poison);
+		Next();
+		Next();
+		Assert.Contains(player.SEBSList, s => s.SType == SkillsType.Poison);
+	}
+
+	[Fact]
 	public void ANightmareStrikesAnEnemyInMagicReachAndWithNoneInReachItsTurnStillEnds()
 	{
 		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, 8, 4, SkillsType.Frost), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2));
