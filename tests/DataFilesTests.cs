@@ -26,7 +26,7 @@ public class DataFilesTests
 		var values = Utils.Deserialize<List<CharBaseBaseInfo>>("Values");
 		foreach (CharacterBreed breed in Enum.GetValues(typeof(CharacterBreed)))
 			foreach (var type in Classes)
-				Assert.True(values.Count(r => r.CType == type && r.CBreed == breed && r.BaseHP > 0 && r.MovingRange > 0) == 1, breed + " " + type);
+				Assert.True(values.Count(r => r.CType == type && r.CBreed == breed && r.BaseHP > 0 && (r.MovingRange > 0) != (breed == CharacterBreed.Nightmare)) == 1, breed + " " + type);
 	}
 
 	[Fact]

@@ -73,17 +73,18 @@ public class EnemyTurnTests
 	[Fact]
 	public void ANightmareStrikesAnEnemyInMagicReachAndWithNoneInReachItsTurnStillEnds()
 	{
-		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, 8, 4, SkillsType.Frost), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2));
-		CharacterBase player = At(4, 2);
+		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, 8, 4, SkillsType.Frost), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 4));
+		CharacterBase player = At(4, 4);
 		Next();
 		Assert.True(player.characterStats.HP < player.characterStats.BaseHP);
 		Assert.Same(player, gm.currentTouchedCharacter);
 
-		// Eight cells away: beyond its magic distance and move together.
-		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, 8, 4, SkillsType.Frost), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 0, 0));
-		player = At(0, 0);
+		// Six cells away: beyond its magic distance, and it never moves.
+		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, 8, 4, SkillsType.Frost), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2));
+		player = At(4, 2);
 		Next();
 		Assert.Equal(player.characterStats.BaseHP, player.characterStats.HP);
+		Assert.NotNull(At(8, 4));
 		Assert.Same(player, gm.currentTouchedCharacter);
 	}
 
