@@ -1982,9 +1982,7 @@ public class CharacterAI : MonoBehaviour
                         List<Vector2> AttackRange = GameManagerScript.CurrentGameManager.GetHexagonsInRadius(AttackDistance, ssFofAtkHex, true, false, false, 1);
                         if (AttackRange.Contains(enemy != null ? enemy.Pos : (ally != null ? ally.Pos : (deadCube != null ? deadCube.Pos : sage.Pos))))
                         {
-                            // The walkable check reads the first hex of Hwalk, not the candidate
-                            // being tested.
-                            if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Walkable)
+                            if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) == MatrixElement.Walkable)
                             {
                                 return AttackFromBehindReachableHex;
                             }
@@ -2000,7 +1998,10 @@ public class CharacterAI : MonoBehaviour
         Hwalk.Remove(poss);
         Hwalk.Remove(ToDefeatPos);
         Hwalk.Reverse();
-        Hwalk.RemoveAll(r => GameManagerScript.CurrentGameManager.GetMatrixElementInPos(r) != MatrixElement.Walkable);
+        // A way through units that holds a taken cell is traded for the way round them, so every
+        // hex examined below is free and the list stays a path.
+        if (Hwalk.Any(r => GameManagerScript.CurrentGameManager.GetMatrixElementInPos(r) != MatrixElement.Walkable))
+            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump).Where(r => r != poss && r != ToDefeatPos).Reverse().ToList();
 
         if (Hwalk.Count > 0)
         {

@@ -6,7 +6,8 @@ using static Play;
 
 /// <summary>
 /// Computer turns and shards in the example's Grassmere battle: an enemy decides and plays its turn
-/// by itself, a Nightmare with and without an enemy in reach, a Frost caster dies in its own frost,
+/// by itself, a melee enemy finds a free cell beside its foe, a skill waits for its cooldown, a
+/// Nightmare with and without an enemy in reach, a Frost caster dies in its own frost,
 /// a shard charges and flares on its turn, and a shard worn down by a melee and then a ranged hit
 /// is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
 /// </summary>
@@ -39,7 +40,7 @@ public class EnemyTurnTests
 	[Fact]
 	public void AnEnemyDecidesItsTurnByItselfAndWalksTowardItsFoePastAShardAndAnAllyWithADeathCubeOnTheBoard()
 	{
-		// Its way to the foe goes round the shard at (4,5), then through its ally at (5,5).
+		// Its way to the foe goes round the shard at (4,5) and its ally at (5,5), by (3,5).
 		Battle(new List<S4GEOnField> { Shard(ShardsType.Damage, 4, 5, 20) }, Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2),
 			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, 4, 7, SkillsType.Bash), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Trickster, 0, 0),
 			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 5, 5, SkillsType.Heal));
@@ -51,10 +52,21 @@ public class EnemyTurnTests
 		Assert.Same(enemy, gm.GMActionList[0].CB);
 		Next();
 		Assert.Same(ally, gm.GMActionList[0].CB);
-		// Two steps along that way, the ally's cell left out.
-		Assert.Equal(new Vector2(5, 4), enemy.CurrentPosOnTheMatrix);
-		Assert.Equal(MatrixElement.Character, gm.GetMatrixElementInPos(new Vector2(5, 4)));
+		// Two steps along that way.
+		Assert.Equal(new Vector2(3, 5), enemy.CurrentPosOnTheMatrix);
+		Assert.Equal(MatrixElement.Character, gm.GetMatrixElementInPos(new Vector2(3, 5)));
 		Assert.Equal(MatrixElement.Sage, gm.GetMatrixElementInPos(new Vector2(4, 5)));
+	}
+
+	[Fact]
+	public void AMeleeEnemyWalksToAFreeCellBesideItsFoeWhenTheWayThroughUnitsEndsOnATakenOne()
+	{
+		// From (5,4) the way to the foe at (4,2) through units ends on its ally at (5,2); (4,3) is free, two steps away.
+		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, 5, 4), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2),
+			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 5, 2, SkillsType.Heal));
+		CharacterBase enemy = At(5, 4);
+		Next();
+		Assert.Equal(new Vector2(4, 3), enemy.CurrentPosOnTheMatrix);
 	}
 
 	[Fact]
