@@ -159,16 +159,16 @@ public class AudioManager : MonoBehaviour
 
     int GetMusicKeyNote()
     {
-        // musicTier packs the player's tier (tens) with the enemy's (units); the player's tier indexes the key map.
-        int letter = (int)MusicManager.instance.currentMusic.musicKeyMap[MusicManager.instance.musicTier / 10].note;
-        Debug.LogFormat("Note: {0}, Number: {1}", MusicManager.instance.currentMusic.musicKeyMap[MusicManager.instance.musicTier / 10].note, letter);
+        // musicTier indexes the key map, so the map needs an entry for every tier that can be set.
+        int letter = (int)MusicManager.instance.currentMusic.musicKeyMap[MusicManager.instance.musicTier].note;
+        Debug.LogFormat("Note: {0}, Number: {1}", MusicManager.instance.currentMusic.musicKeyMap[MusicManager.instance.musicTier].note, letter);
         return letter;
     }
 
     int GetMusicKeyScale() 
     {
-        int scale = (int)MusicManager.instance.currentMusic.musicKeyMap[MusicManager.instance.musicTier / 10].scale;
-        Debug.LogFormat("Scale: {0}, Number: {1}", MusicManager.instance.currentMusic.musicKeyMap[MusicManager.instance.musicTier / 10].scale, scale);
+        int scale = (int)MusicManager.instance.currentMusic.musicKeyMap[MusicManager.instance.musicTier].scale;
+        Debug.LogFormat("Scale: {0}, Number: {1}", MusicManager.instance.currentMusic.musicKeyMap[MusicManager.instance.musicTier].scale, scale);
         return scale;
 
     }

@@ -90,7 +90,7 @@ public class AudioTests
 	/// <summary>
 	/// Team life 470 on each side. The player's loses a fifth: tier 2 against the enemy's 0 (code 20).
 	/// With the tier-2 slider lowered to 70 and the enemy hurt a little, both are tier 1 (code 11), and
-	/// the rising confirm takes the key of the player's tier from the track's key map.
+	/// the rising confirm takes the key of that tier from the track's key map.
 	/// </summary>
 	[Fact]
 	public void TheBattleMusicFollowsTheTeamsLife()
@@ -110,7 +110,7 @@ public class AudioTests
 		Assert.Equal(11, Music().Parameters["DPC_MusicHorizontalSequence"]);
 
 		Object.FindObjectOfType<AudioManager>().UiSequentialConfirmAudio();
-		MusicKey key = MusicManager.instance.currentMusic.musicKeyMap[1];
+		MusicKey key = MusicManager.instance.currentMusic.musicKeyMap[11];
 		Assert.Equal(new[] { (float)key.note, (float)key.scale }, RuntimeManager.History.Where(a => a.Action == "set" && a.Path == "event:/UI/SequentialConfirm" && a.Parameter.StartsWith("DPC_MusicKey")).Select(a => a.Value));
 	}
 }

@@ -206,14 +206,16 @@ public static class BattleScene
 	}
 
 	/// <summary>
-	/// A track with its key at each of the four music tiers (0 to 3).
+	/// A track with its key at each music tier that MusicManager sets (the player's tier 0 to 3 times
+	/// 10 plus the enemy's, 0 to 33): the key of the player's tier.
 	/// </summary>
 	static MusicPiece Piece(string name)
 	{
+		MusicNote[] notes = { MusicNote.C, MusicNote.A, MusicNote.D, MusicNote.E };
 		return new MusicPiece
 		{
 			musicName = "event:/Music/" + name,
-			musicKeyMap = new[] { MusicNote.C, MusicNote.A, MusicNote.D, MusicNote.E }.Select((n, i) => new MusicKey { note = n, scale = i == 0 ? MusicScale.Major : MusicScale.Minor }).ToList(),
+			musicKeyMap = Enumerable.Range(0, 34).Select(t => new MusicKey { note = notes[t / 10], scale = t < 10 ? MusicScale.Major : MusicScale.Minor }).ToList(),
 		};
 	}
 
