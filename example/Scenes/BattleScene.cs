@@ -432,7 +432,8 @@ public static class BattleScene
 	}
 
 	/// <summary>
-	/// The tips canvas with one tip of each type, and the buttons that open and close it.
+	/// The tips canvas with one tip of each type, QUEUE's open from the start, and the buttons that
+	/// open and close it.
 	/// </summary>
 	static Animator Tips(Transform canvas, GameManagerScript gm)
 	{
@@ -465,6 +466,7 @@ public static class BattleScene
 		{
 			UITipScript uiTip = Ui<UITipScript>("Tip" + tip.Key, root.transform);
 			uiTip.Tip = new TipClass { TipType = tip.Key, Tip = tip.Value };
+			uiTip.isOpen = tip.Key == TipsType.QUEUE;
 			if (tip.Key == TipsType.MOVE || tip.Key == TipsType.ATTACK || tip.Key == TipsType.SKILLS)
 			{
 				uiTip.Tip.Pre_requisite.Add(TipsType.ACTIONS);
