@@ -1032,6 +1032,7 @@ public class CharacterBase : MonoBehaviour
 			List<ParticleSystem> DeathPs = new List<ParticleSystem>();
 			DeathPs.Add(ParticlesSystemPool.Instance.GetEffectParticleByName("Death").Where(r => r.gameObject.activeInHierarchy == false).First());
 			StartCoroutine(SkillContainer.Instance.StartEffectWithOneTarget(DeathPs, CurrentPosOnTheMatrix, 4, 0));
+			StartCoroutine(CurrentAnimator.SetAnimation(AnimationStateType.Die, 0));
 			// The Life effect plays the death animation and then revives the unit. Without Life,
 			// the object is deactivated after 1 s.
 			if (SEBSList.Where(r => r.SType == SkillsType.Life).ToList().Count > 0)

@@ -1386,7 +1386,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The shared asset an Animator plays. The host gives it states: each state is chosen by one value of one
-	/// parameter and has a length, a loop flag, animation events and behaviours.
+	/// parameter and has a length, a loop flag, animation events, behaviours and an exit time.
 	/// </summary>
 	public class RuntimeAnimatorController : Object
 	{
@@ -1396,6 +1396,7 @@ namespace UnityEngine
 			internal object value;
 			internal float length;
 			internal bool loop;
+			internal float exitTime;
 			internal AnimationEvent[] events = new AnimationEvent[0];
 			internal readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 		}
@@ -1417,6 +1418,15 @@ namespace UnityEngine
 		public void AddBehaviour(string parameter, object value, StateMachineBehaviour behaviour)
 		{
 			(Find(parameter, value) ?? Add(parameter, value)).behaviours.Add(behaviour);
+		}
+
+		/// <summary>
+		/// The state's transitions have an exit time (seconds into its clip), as Unity's "Has Exit Time": the
+		/// state is not left before then, and at that time the parameter's value then picks the next state.
+		/// </summary>
+		public void SetExitTime(string parameter, object value, float time)
+		{
+			(Find(parameter, value) ?? Add(parameter, value)).exitTime = time;
 		}
 
 		State Add(string parameter, object value)
@@ -1525,7 +1535,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			if (playing.TryGetValue(parameter, out Playing previous) && previous.state == state)
+			if (playing.TryGetValue(parameter, out Playing previous) && (previous.state == state || clock + Host.Eps < previous.start + previous.state.exitTime))
 			{
 				return;
 			}
@@ -1564,7 +1574,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// One frame: the states advance; due events are sent, a finished state exits, a looping one restarts.
+		/// One frame: the states advance; due events are sent, a finished state exits, a looping one restarts, one
+		/// at its exit time goes to the state of its parameter's value.
 		/// </summary>
 		internal void Tick()
 		{
@@ -1597,6 +1608,10 @@ namespace UnityEngine
 					}
 					playing.Remove(entry.Key);
 					Notify(s, false);
+				}
+				if (s.exitTime > 0f && playing.TryGetValue(entry.Key, out Playing held) && held == p && p.start + s.exitTime <= clock + Host.Eps)
+				{
+					Set(entry.Key, parameters[entry.Key], false);
 				}
 			}
 		}

@@ -81,6 +81,28 @@ public class AudioTests
 		Assert.Empty(errors);
 	}
 
+	/// <summary>
+	/// A unit's own sounds, from its clips: the Soldier's steps, its hit when the Healer it attacks
+	/// strikes back (mid-clip, after the attack's DoAction: the turn still goes on), and the Healer's
+	/// death.
+	/// </summary>
+	[Fact]
+	public void AUnitsStepsHitAndDeathPlayItsOwnSounds()
+	{
+		gm = Play.Grassmere(5, new List<CharacterOnField> { BattleScene.Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 1, 4, 2), BattleScene.Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 1, 4, 5) }, new List<S4GEOnField>(), true);
+		Assert.True(Host.RunUntil(() => gm.currentTouchedCharacter != null && !CameraBScript.CameraIsMoving, 12));
+		Play.Click("Move");
+		Play.Tap(4, 4);
+		Play.Click("Act");
+		Play.Tap(4, 5);
+		Play.Click("DoIt");
+		Play.Next();
+		Play.At(4, 5).characterStats.DefendMagicDamage(1000);
+		Host.Run(1);
+		string[] sounds = RuntimeManager.History.Where(a => a.Path.StartsWith("event:/SFX/Characters/")).Select(a => a.Path.Substring(22)).Distinct().ToArray();
+		Assert.Equal(new[] { "Soldier/Walk", "Soldier/Attack1", "Healer_Enemy/Attack1", "Soldier/Hit", "Healer_Enemy/Die" }, sounds);
+	}
+
 	static void Click(string name)
 	{
 		Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy).onClick.Invoke();

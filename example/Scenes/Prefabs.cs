@@ -11,20 +11,34 @@ using static Scenes;
 public static class Prefabs
 {
 	/// <summary>
-	/// The units' controller: the states whose clips carry events, on the "AnimState" integer.
-	/// Attack1/Attack2 hit, then hand back to the turn (DoAction); Skill1..4 run the skill, then
-	/// DoAction; GainSage plays the shard cue and sound. The other states (Idle, Walk, Hit, HealBuff,
-	/// Die, ...) have no events, so they get no state: setting them never cuts an attack or skill short.
+	/// The units' controller, on the "AnimState" integer. Attack1/Attack2 hit, then hand back to the
+	/// turn (DoAction); Skill1..4 run the skill, then DoAction: their transitions wait for that
+	/// DoAction (exit time), so a hit, buff or idle set meanwhile never cuts them short. Walk and
+	/// WalkHurt loop their step sound till Idle or IdleHurt; Jump, Hit, HealBuff and Die play theirs;
+	/// GainSage plays the shard cue and sound.
 	/// </summary>
 	public static RuntimeAnimatorController UnitController()
 	{
 		var c = new RuntimeAnimatorController { name = "Unit" };
 		c.AddState("AnimState", (int)AnimationStateType.Attack1, 1.2f, false, Event("PlayAction", 0.2f, "Attack1"), Event("PhysicalAttack", 0.4f), Event("DoAction", 0.7f));
 		c.AddState("AnimState", (int)AnimationStateType.Attack2, 1.2f, false, Event("PlayAction", 0.2f, "Attack2"), Event("MagicalAttack", 0.4f), Event("DoAction", 0.7f));
+		c.SetExitTime("AnimState", (int)AnimationStateType.Attack1, 0.7f);
+		c.SetExitTime("AnimState", (int)AnimationStateType.Attack2, 0.7f);
 		for (int i = 1; i <= 4; i++)
 		{
 			c.AddState("AnimState", (int)AnimationStateType.Skill1 + i - 1, 1.2f, false, Event("PlayAction", 0.2f, "Skill" + i), Event("Skill" + i, 0.5f), Event("DoAction", 1.0f));
+			c.SetExitTime("AnimState", (int)AnimationStateType.Skill1 + i - 1, 1.0f);
 		}
+		c.AddState("AnimState", (int)AnimationStateType.Idle, 0f, true);
+		c.AddState("AnimState", (int)AnimationStateType.IdleHurt, 0f, true);
+		c.AddState("AnimState", (int)AnimationStateType.Walk, 1f, true, Event("PlayAction", 0.5f, "Walk"));
+		c.AddState("AnimState", (int)AnimationStateType.WalkHurt, 1.2f, true, Event("PlayAction", 0.6f, "Walk"));
+		foreach (AnimationStateType clip in new[] { AnimationStateType.Jump, AnimationStateType.Hit, AnimationStateType.HealBuff })
+		{
+			c.AddState("AnimState", (int)clip, 0.6f, false, Event("PlayAction", 0.1f, clip.ToString()));
+		}
+		c.AddState("AnimState", (int)AnimationStateType.Die, 1.5f, false, Event("PlayAction", 0.2f, "Die"));
+		c.SetExitTime("AnimState", (int)AnimationStateType.Die, 1f);
 		c.AddState("AnimState", (int)AnimationStateType.GainSage, 1f, false);
 		c.AddBehaviour("AnimState", (int)AnimationStateType.GainSage, new ShardCollectionAudio());
 		c.AddBehaviour("AnimState", (int)AnimationStateType.GainSage, new AudioBehaviours { eventName = "event:/SFX/GainSage" });
@@ -54,7 +68,7 @@ public static class Prefabs
 		box.size = new Vector3(0.8f, 0.8f, 0.8f);
 		cb.OutLineScript = root.AddComponent<Outline>();
 		CharacterAudio audio = root.AddComponent<CharacterAudio>();
-		audio.gameAudioEventList = new[] { GameAudioEventName.Attack1, GameAudioEventName.Attack2, GameAudioEventName.Walk, GameAudioEventName.Hit, GameAudioEventName.Die }
+		audio.gameAudioEventList = new[] { GameAudioEventName.Attack1, GameAudioEventName.Attack2, GameAudioEventName.Walk, GameAudioEventName.Jump, GameAudioEventName.Hit, GameAudioEventName.HealBuff, GameAudioEventName.Die }
 			.Select(e => new GameAudioEvent { gameEventName = e, fmodEventName = "event:/SFX/Characters/" + name + "/" + e }).ToList();
 
 		GameObject model = Go("Model", root.transform);
