@@ -72,6 +72,13 @@ public class SkillContainer : MonoBehaviour
         HighLightActionAroundYou(GameManagerScript.CurrentGameManager.GMActionList[0].CB,2,false,true,true,true);
 
     }
+    public void Life()
+    {
+        GameManagerScript.CurrentGameManager.charUIMode = GetSkillUIMode(GameManagerScript.CurrentGameManager.GMActionList[0].CB.SkillsList, "Life");
+
+        //HighHexOnYourFront/HighHexOnYourBack
+        HighLightActionAroundYou(GameManagerScript.CurrentGameManager.GMActionList[0].CB, 2, false, true, true, true);
+    }
     public void Justice()
     {
         GameManagerScript.CurrentGameManager.charUIMode = GetSkillUIMode(GameManagerScript.CurrentGameManager.GMActionList[0].CB.SkillsList, "Justice");

@@ -362,6 +362,36 @@ public class SkillTests : IDisposable
 		Assert.Null(Effect(soldier, SkillsType.Honour));
 	}
 
+	/// <summary>
+	/// The example's own line-up: the Healer blesses the Soldier with Life; the Soldier walks up to
+	/// the enemy Soldier, strikes it (Pain), takes Glory and challenges it (Honour);
+	/// falling, the Soldier comes back with half its health.
+	/// </summary>
+	[Fact]
+	public void TheLineUpsPainGloryHonourAndLifeArePlayedFromTheSkillMenuAndLifeRevives()
+	{
+		Battle(BattleScene.LineUp(1), true, (4, 1), (4, 2));
+		CharacterBase soldier = At(4, 2), enemy = At(4, 6);
+
+		Skill(3, 4, 2);
+		DoIt();
+		Assert.NotNull(Effect(soldier, SkillsType.Life));
+		Click("Move");
+		Tap(4, 5);
+		Skill(1, 4, 6);
+		Skill(2);
+		Skill(3, 4, 6);
+		DoIt();
+		Assert.NotNull(Effect(soldier, SkillsType.Glory));
+		Assert.NotNull(Effect(soldier, SkillsType.Honour));
+		Assert.NotNull(Effect(enemy, SkillsType.Honour));
+		Assert.Equal(new[] { 0, 0, 0 }, new[] { soldier.Skill1CoolDown, soldier.Skill2CoolDown, soldier.Skill3CoolDown });
+
+		soldier.characterStats.DefendMagicDamage(1000);
+		Assert.True(Host.RunUntil(() => soldier.characterStats.HP == soldier.characterStats.BaseHP / 2, 8));
+		Assert.True(soldier.gameObject.activeSelf);
+	}
+
 	[Fact]
 	public void MonsterBreedsPlayTheirSkillsAndNightmareStandsABash()
 	{
