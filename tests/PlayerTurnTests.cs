@@ -311,6 +311,17 @@ public class PlayerTurnTests
 		}
 	}
 
+	/// <summary>
+	/// The QUEUE tip is the open one from the scene's start, so the tips canvas opens on it at once.
+	/// </summary>
+	[Fact]
+	public void OpenTipsBeforeAnyTipHasShownShowsTheQueueTip()
+	{
+		Play.Grassmere(3, new List<CharacterOnField> { P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Healer, 4, 7) }, new List<S4GEOnField>(), true);
+		Click("OpenTips");
+		Assert.Equal("The queue at the top shows who acts next.", UICanvasTipManager.Instance.TipText.text);
+	}
+
 	[Fact]
 	public void ZoomButtonsStepTheCameraThroughItsStates()
 	{
