@@ -110,7 +110,7 @@ public class AudioTests
 	}
 
 	/// <summary>
-	/// The player's team life is 470 (the enemy's 620). It loses a fifth: tier 2 against the enemy's 0 (code 20).
+	/// Team life 470 on each side. The player's loses a fifth: tier 2 against the enemy's 0 (code 20).
 	/// With the tier-2 slider lowered to 70 and the enemy hurt a little, both are tier 1 (code 11), and
 	/// the rising confirm takes the key of that tier from the track's key map.
 	/// </summary>

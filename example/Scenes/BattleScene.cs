@@ -112,9 +112,8 @@ public static class BattleScene
 
 	/// <summary>
 	/// The stage's units: the player's four Vessels at the near side, the enemies (computer-driven,
-	/// of the stage's level) at the far side. The enemy Soldiers carry Bash, Cripple, Charge and
-	/// Protect, and Pain, Glory and Honour, which the player's Soldier carries too; the player's Healer
-	/// carries Life (the computer has no use for it).
+	/// of the stage's level) at the far side. Both Soldiers carry Pain, Glory, Honour and Protect; the
+	/// player's Healer carries Life, which the computer has no use for.
 	/// </summary>
 	public static List<CharacterOnField> LineUp(int level)
 	{
@@ -124,8 +123,7 @@ public static class BattleScene
 			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Trickster, 1, 5, 1, SkillsType.Wound, SkillsType.Trick, SkillsType.Trap, SkillsType.Shadow),
 			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Healer, 1, 4, 1, SkillsType.Heal, SkillsType.Justice, SkillsType.Life, SkillsType.Holy),
 			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Mystic, 1, 3, 1, SkillsType.Poison, SkillsType.Slow, SkillsType.Vanish, SkillsType.Frost),
-			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, level, 4, 6, SkillsType.Bash, SkillsType.Cripple, SkillsType.Charge, SkillsType.Protect),
-			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, level, 3, 6, SkillsType.Pain, SkillsType.Glory, SkillsType.Honour),
+			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, level, 4, 6, SkillsType.Pain, SkillsType.Glory, SkillsType.Honour, SkillsType.Protect),
 			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, level, 4, 7, SkillsType.Heal, SkillsType.Justice, SkillsType.Haste, SkillsType.Holy),
 			Unit(Players.enemy, CharacterBreed.Bocaboca, CharacterType.Soldier, level, 2, 5, SkillsType.Bash),
 			Unit(Players.enemy, CharacterBreed.K_eru, CharacterType.Mystic, level, 6, 5, SkillsType.Poison),
