@@ -81,6 +81,28 @@ public class AudioTests
 		Assert.Empty(errors);
 	}
 
+	/// <summary>
+	/// A unit's own sounds, from its clips: the Soldier's steps, its hit when the Healer it attacks
+	/// strikes back (mid-clip, after the attack's DoAction: the turn still goes on), and the Healer's
+	/// death.
+	/// </summary>
+	[Fact]
+	public void AUnitsStepsHitAndDeathPlayItsOwnSounds()
+	{
+		gm = Play.Grassmere(5, new List<CharacterOnField> { BattleScene.Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 1, 4, 2), BattleScene.Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 1, 4, 5) }, new List<S4GEOnField>(), true);
+		Assert.True(Host.RunUntil(() => gm.currentTouchedCharacter != null && !CameraBScript.CameraIsMoving, 12));
+		Play.Click("Move");
+		Play.Tap(4, 4);
+		Play.Click("Act");
+		Play.Tap(4, 5);
+		Play.Click("DoIt");
+		Play.Next();
+		Play.At(4, 5).characterStats.DefendMagicDamage(1000);
+		Host.Run(1);
+		string[] sounds = RuntimeManager.History.Where(a => a.Path.StartsWith("event:/SFX/Characters/")).Select(a => a.Path.Substring(22)).Distinct().ToArray();
+		Assert.Equal(new[] { "Soldier/Walk", "Soldier/Attack1", "Healer_Enemy/Attack1", "Soldier/Hit", "Healer_Enemy/Die" }, sounds);
+	}
+
 	static void Click(string name)
 	{
 		Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy).onClick.Invoke();
@@ -90,7 +112,7 @@ public class AudioTests
 	/// <summary>
 	/// Team life 470 on each side. The player's loses a fifth: tier 2 against the enemy's 0 (code 20).
 	/// With the tier-2 slider lowered to 70 and the enemy hurt a little, both are tier 1 (code 11), and
-	/// the rising confirm takes the key of the player's tier from the track's key map.
+	/// the rising confirm takes the key of that tier from the track's key map.
 	/// </summary>
 	[Fact]
 	public void TheBattleMusicFollowsTheTeamsLife()
@@ -110,7 +132,7 @@ public class AudioTests
 		Assert.Equal(11, Music().Parameters["DPC_MusicHorizontalSequence"]);
 
 		Object.FindObjectOfType<AudioManager>().UiSequentialConfirmAudio();
-		MusicKey key = MusicManager.instance.currentMusic.musicKeyMap[1];
+		MusicKey key = MusicManager.instance.currentMusic.musicKeyMap[11];
 		Assert.Equal(new[] { (float)key.note, (float)key.scale }, RuntimeManager.History.Where(a => a.Action == "set" && a.Path == "event:/UI/SequentialConfirm" && a.Parameter.StartsWith("DPC_MusicKey")).Select(a => a.Value));
 	}
 }

@@ -102,23 +102,32 @@ public static class BattleScene
 			}
 		}
 
-		// The player's four Vessels at the near side, the enemies (computer-driven) at the far side.
-		board.CharactersOnField = new List<CharacterOnField>
-		{
-			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 1, 4, 2, SkillsType.Bash, SkillsType.Cripple, SkillsType.Charge, SkillsType.Protect),
-			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Trickster, 1, 5, 1, SkillsType.Wound, SkillsType.Trick, SkillsType.Trap, SkillsType.Shadow),
-			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Healer, 1, 4, 1, SkillsType.Heal, SkillsType.Justice, SkillsType.Haste, SkillsType.Holy),
-			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Mystic, 1, 3, 1, SkillsType.Poison, SkillsType.Slow, SkillsType.Vanish, SkillsType.Frost),
-			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, level, 4, 6, SkillsType.Bash, SkillsType.Cripple, SkillsType.Charge, SkillsType.Protect),
-			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, level, 4, 7, SkillsType.Heal, SkillsType.Justice, SkillsType.Haste, SkillsType.Holy),
-			Unit(Players.enemy, CharacterBreed.Bocaboca, CharacterType.Soldier, level, 2, 5, SkillsType.Bash),
-			Unit(Players.enemy, CharacterBreed.K_eru, CharacterType.Mystic, level, 6, 5, SkillsType.Poison),
-			Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, level, 5, 7, SkillsType.Frost),
-		};
+		board.CharactersOnField = LineUp(level);
 		board.S4GEsOnField = new List<S4GEOnField>
 		{
 			new S4GEOnField { St = ShardsType.Heal, Level = level, Power = 8, Defence = 10, Spirit = 10, Intelligence = 8, PowerFactor = 1, DefenceFactor = 1, SpiritFactor = 1, IntelligenceFactor = 1, HexPos = new Vector2(4, 4) },
 			new S4GEOnField { St = ShardsType.Damage, Level = level, Power = 8, Defence = 10, Spirit = 10, Intelligence = 8, PowerFactor = 1, DefenceFactor = 1, SpiritFactor = 1, IntelligenceFactor = 1, HexPos = new Vector2(7, 4) },
+		};
+	}
+
+	/// <summary>
+	/// The stage's units: the player's four Vessels at the near side, the enemies (computer-driven,
+	/// of the stage's level) at the far side. Both Soldiers carry Pain, Glory, Honour and Protect; the
+	/// player's Healer carries Life, which the computer has no use for.
+	/// </summary>
+	public static List<CharacterOnField> LineUp(int level)
+	{
+		return new List<CharacterOnField>
+		{
+			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 1, 4, 2, SkillsType.Pain, SkillsType.Glory, SkillsType.Honour, SkillsType.Protect),
+			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Trickster, 1, 5, 1, SkillsType.Wound, SkillsType.Trick, SkillsType.Trap, SkillsType.Shadow),
+			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Healer, 1, 4, 1, SkillsType.Heal, SkillsType.Justice, SkillsType.Life, SkillsType.Holy),
+			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Mystic, 1, 3, 1, SkillsType.Poison, SkillsType.Slow, SkillsType.Vanish, SkillsType.Frost),
+			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, level, 4, 6, SkillsType.Pain, SkillsType.Glory, SkillsType.Honour, SkillsType.Protect),
+			Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, level, 4, 7, SkillsType.Heal, SkillsType.Justice, SkillsType.Haste, SkillsType.Holy),
+			Unit(Players.enemy, CharacterBreed.Bocaboca, CharacterType.Soldier, level, 2, 5, SkillsType.Bash),
+			Unit(Players.enemy, CharacterBreed.K_eru, CharacterType.Mystic, level, 6, 5, SkillsType.Poison),
+			Unit(Players.enemy, CharacterBreed.Nightmare, CharacterType.None, level, 5, 7, SkillsType.Frost),
 		};
 	}
 
@@ -206,14 +215,16 @@ public static class BattleScene
 	}
 
 	/// <summary>
-	/// A track with its key at each of the four music tiers (0 to 3).
+	/// A track with its key at each music tier that MusicManager sets (the player's tier 0 to 3 times
+	/// 10 plus the enemy's, 0 to 33): the key of the player's tier.
 	/// </summary>
 	static MusicPiece Piece(string name)
 	{
+		MusicNote[] notes = { MusicNote.C, MusicNote.A, MusicNote.D, MusicNote.E };
 		return new MusicPiece
 		{
 			musicName = "event:/Music/" + name,
-			musicKeyMap = new[] { MusicNote.C, MusicNote.A, MusicNote.D, MusicNote.E }.Select((n, i) => new MusicKey { note = n, scale = i == 0 ? MusicScale.Major : MusicScale.Minor }).ToList(),
+			musicKeyMap = Enumerable.Range(0, 34).Select(t => new MusicKey { note = notes[t / 10], scale = t < 10 ? MusicScale.Major : MusicScale.Minor }).ToList(),
 		};
 	}
 
@@ -430,7 +441,8 @@ public static class BattleScene
 	}
 
 	/// <summary>
-	/// The tips canvas with one tip of each type, and the buttons that open and close it.
+	/// The tips canvas with one tip of each type, QUEUE's open from the start, and the buttons that
+	/// open and close it.
 	/// </summary>
 	static Animator Tips(Transform canvas, GameManagerScript gm)
 	{
@@ -463,6 +475,7 @@ public static class BattleScene
 		{
 			UITipScript uiTip = Ui<UITipScript>("Tip" + tip.Key, root.transform);
 			uiTip.Tip = new TipClass { TipType = tip.Key, Tip = tip.Value };
+			uiTip.isOpen = tip.Key == TipsType.QUEUE;
 			if (tip.Key == TipsType.MOVE || tip.Key == TipsType.ATTACK || tip.Key == TipsType.SKILLS)
 			{
 				uiTip.Tip.Pre_requisite.Add(TipsType.ACTIONS);
