@@ -1135,6 +1135,8 @@ public class CharacterBase : MonoBehaviour
 			// A revived unit comes back with half its base HP, for example 120 → 60.
 			characterStats.HP = characterStats.BaseHP / 2;
 			isDead = false;
+			// Back on the field: it left ListOfCharacters when it fell.
+			GameManagerScript.CurrentGameManager.ListOfCharacters.Add(this);
 
 			if (CubeGO != null)
 			{

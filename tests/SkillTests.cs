@@ -390,6 +390,7 @@ public class SkillTests : IDisposable
 		soldier.characterStats.DefendMagicDamage(1000);
 		Assert.True(Host.RunUntil(() => soldier.characterStats.HP == soldier.characterStats.BaseHP / 2, 8));
 		Assert.True(soldier.gameObject.activeSelf);
+		Assert.Contains(soldier, GameManagerScript.CurrentGameManager.ListOfCharacters);
 	}
 
 	[Fact]
