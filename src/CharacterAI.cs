@@ -548,8 +548,10 @@ public class CharacterAI : MonoBehaviour
                 {
                     cB = GameManagerScript.CurrentGameManager.GetCharBaseFromPos(hex);
                     // A cube and a character are never both added for the same hex, because the
-                    // matrix element is one or the other.
-                    CharactersRangeList.Add(new CharacterInRange(i, hex, cB));
+                    // matrix element is one or the other. A unit fallen under Life keeps its hex
+                    // but is off the field (no characterBase) until it comes back.
+                    if (cB != null)
+                        CharactersRangeList.Add(new CharacterInRange(i, hex, cB));
                 }
             }
         }
