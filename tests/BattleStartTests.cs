@@ -61,7 +61,7 @@ public class BattleStartTests
 		else
 		{
 			Assert.True(first.GetComponent<CharacterAI>().CanIAct);
-			Assert.True(Host.RunUntil(() => first.AIstatetype == AIStateType.Waiting, 40));
+			Assert.True(Host.RunUntil(() => !first.GetComponent<CharacterAI>().CanIAct, 40));
 		}
 	}
 }
