@@ -1984,7 +1984,8 @@ public class CharacterAI : MonoBehaviour
                         List<Vector2> AttackRange = GameManagerScript.CurrentGameManager.GetHexagonsInRadius(AttackDistance, ssFofAtkHex, true, false, false, 1);
                         if (AttackRange.Contains(enemy != null ? enemy.Pos : (ally != null ? ally.Pos : (deadCube != null ? deadCube.Pos : sage.Pos))))
                         {
-                            if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) == MatrixElement.Walkable)
+                            if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) == MatrixElement.Walkable
+                                && GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, AttackFromBehindReachableHex, poss, characterStats.baseCharInfo.Jump).Count <= characterStats.MovingRange + 1)
                             {
                                 return AttackFromBehindReachableHex;
                             }

@@ -6,7 +6,8 @@ using static Play;
 
 /// <summary>
 /// Computer turns and shards in the example's Grassmere battle: an enemy decides and plays its turn
-/// by itself, a melee enemy finds a free cell beside its foe, a skill waits for its cooldown, a
+/// by itself, a melee enemy finds a free cell beside its foe, a ranged one walks no farther than its
+/// Move to cast, a skill waits for its cooldown, a
 /// Nightmare with and without an enemy in reach, a Frost caster dies in its own frost,
 /// a shard charges and flares on its turn, and a shard worn down by a melee and then a ranged hit
 /// is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
@@ -67,6 +68,22 @@ public class EnemyTurnTests
 		CharacterBase enemy = At(5, 4);
 		Next();
 		Assert.Equal(new Vector2(4, 3), enemy.CurrentPosOnTheMatrix);
+	}
+
+	[Fact]
+	public void ARangedEnemyWalksNoFartherThanItsMoveToUseASkillAndElseStrikesFromWhereItStands()
+	{
+		// Poison reaches 2 cells: beside the foe at (4,4) is 5 steps round the shards, beyond the Mystic's Move of 3; its magic (3) reaches from (4,7).
+		Battle(new List<S4GEOnField> { Shard(ShardsType.Damage, 3, 5, 20), Shard(ShardsType.Damage, 4, 5, 20), Shard(ShardsType.Damage, 5, 5, 20) },
+			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 4), Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Mystic, 4, 7, SkillsType.Poison));
+		CharacterBase enemy = At(4, 7), player = At(4, 4);
+		enemy.Skill1CoolDown = 2;
+		List<Vector2> reach = gm.GetHexagonsInRadiusWithHeigt(3, gm.GetSingleFloorScriptOfExagonFromXY(new Vector2(4, 7)), true, false, true, 1, true);
+		reach.Add(new Vector2(4, 7));
+		Next();
+		Next();
+		Assert.Contains(enemy.CurrentPosOnTheMatrix, reach);
+		Assert.True(player.characterStats.HP < player.characterStats.BaseHP);
 	}
 
 	[Fact]
