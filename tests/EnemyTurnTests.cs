@@ -7,10 +7,9 @@ using static Play;
 /// <summary>
 /// Computer turns and shards in the example's Grassmere battle: an enemy decides and plays its turn
 /// by itself, a melee enemy finds a free cell beside its foe, a ranged one walks no farther than its
-/// Move to cast, a skill waits for its cooldown, a
-/// Nightmare with and without an enemy in reach, a Frost caster dies in its own frost,
-/// a shard charges and flares on its turn, and a shard worn down by a melee and then a ranged hit
-/// is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
+/// Move to cast, a skill waits for its cooldown, a Nightmare with and without an enemy in reach, a
+/// Frost caster dies in its own frost, a shard charges and flares on its turn, and a shard worn down
+/// by a melee and then a ranged hit is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
 /// </summary>
 [Collection("Host")]
 public class EnemyTurnTests

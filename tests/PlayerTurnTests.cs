@@ -8,8 +8,8 @@ using static Play;
 
 /// <summary>
 /// The player's turn played as a player plays it, in the example's Grassmere battle: Move (twice), Act
-/// with the preview, Undo and Back, Do it, hits and their sounds, death and death cubes, win and lose, saved levels, tips
-/// and the zoom buttons.
+/// with the preview, Undo and Back, Do it, hits and their sounds, death and death cubes, win and lose,
+/// saved levels, tips and the zoom buttons.
 /// </summary>
 [Collection("Host")]
 public class PlayerTurnTests

@@ -401,7 +401,7 @@ public class SkillTests : IDisposable
 		Assert.DoesNotContain(thrown, m => m != "");
 		Assert.True(Host.RunUntil(() => soldier.characterStats.HP == soldier.characterStats.BaseHP / 2, 8));
 		Assert.True(soldier.gameObject.activeSelf);
-		Assert.Contains(soldier, GameManagerScript.CurrentGameManager.ListOfCharacters);
+		Assert.Contains(soldier, gm.ListOfCharacters);
 	}
 
 	[Fact]
