@@ -66,6 +66,11 @@ public class MenuManagerScript : MonoBehaviour
         VP.Play();
     }
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= HandleLog;
+    }
+
     private void Update()
     {
 

@@ -28,9 +28,9 @@ public class SecondMenuManagerScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
     {
-        // For touches, Input.mousePosition reflects the first touch, and this check fires on every
-        // frame a touch is held.
-        if (Input.touches.Length > 0 || Input.GetMouseButtonUp(0)) 
+        // For touches, Input.mousePosition reflects the first touch, and this check fires on the
+        // frame it lifts, as the mouse does on release.
+        if (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Ended || Input.GetMouseButtonUp(0)) 
         {
             if (TouchEnable)
             {

@@ -60,8 +60,7 @@ public class Tutorial1 : TutorialBase
 
     public void BackToMenu()
     {
-        // Both BackToMenu and NextTutorial load the same scene.
-        SceneManager.LoadScene("GameScene_Lvl2");
+        SceneManager.LoadScene("SecondMenu");
     }
 
     public void NextTutorial()

@@ -173,6 +173,28 @@ public class MenuTests
 		Assert.Equal("LogScene", Scene());
 	}
 
+	/// <summary>
+	/// A finger held on a stage for a few frames, then lifted: one load, after which the map loads
+	/// what it is asked to.
+	/// </summary>
+	[Fact]
+	public void OlderWorldMapLoadsAHeldStageOnce()
+	{
+		Start("SecondMenu");
+		Host.Frame();
+		Vector2 stage = Camera.main.WorldToScreenPoint(Find<Collider>("Waterfall Passage").bounds.center);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Stationary, TouchPhase.Ended })
+		{
+			Input.SetTouches(new[] { new Touch { position = stage, phase = phase } });
+			Host.Frame();
+		}
+		Assert.True(Host.RunUntil(() => Scene() == "Waterfall Passage", 1));
+		SceneManager.LoadScene("SecondMenu");
+		Host.Frame();
+		Program.Command("tap", "Log");
+		Assert.Equal("LogScene", Scene());
+	}
+
 	[Fact]
 	public void MenuAndMapHelpersTurnSnapAndDim()
 	{

@@ -115,6 +115,15 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void Tutorial1sMenuButtonGoesBackToTheMapAsTutorial2s()
+	{
+		Start<Tutorial1Text>("Tutorial_01", "Tutorial_01", r => (int)r.TutorialEnumerator, r => r.TutorialEnumeratorText);
+		Host.Run(1.2f);
+		Object.FindObjectOfType<Tutorial1>().BackToMenu();
+		Assert.Equal("SecondMenu", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
 	public void Tutorial2PlaysTheScriptedSoldierTurnStepByStepAndEndsOnItsButtons()
 	{
 		var texts = Start<Tutorial2Text>("GameScene_Lvl2", "Tutorial_02", r => (int)r.TutorialEnumerator, r => r.TutorialEnumeratorText);
