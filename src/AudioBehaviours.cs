@@ -17,7 +17,7 @@ public class AudioBehaviours : StateMachineBehaviour
 
   public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
   {
-    if(eventName == null)
+    if(string.IsNullOrEmpty(eventName))
     {
       Debug.Log("FMOD Event Not Set");
     return;
@@ -47,6 +47,7 @@ public class AudioBehaviours : StateMachineBehaviour
   {
     // ALLOWFADEOUT lets the event play its fade-out instead of cutting off at once.
     instance.stop(STOP_MODE.ALLOWFADEOUT);
+    instance.release();
     instance.clearHandle();
   }
 

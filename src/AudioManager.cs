@@ -47,12 +47,12 @@ public class AudioManager : MonoBehaviour
     
     public void GameplayStartingMist()
     {
-        if (confirm != null && confirm != string.Empty)
+        if (startingMist != null && startingMist != string.Empty)
         {
             SetMusicalValueThenPlayAndForget(startingMist);
             Debug.Log("Sequential Confirm: " + startingMist);
         }
-        else PrintEventNotSet("Confirm");
+        else PrintEventNotSet("Starting Mist");
     }
 
     #region MenuSounds
@@ -67,12 +67,12 @@ public class AudioManager : MonoBehaviour
 
     public void UiSequentialConfirmAudio()
     {
-        if (confirm != null && confirm != string.Empty)
+        if (sequentialConfirm != null && sequentialConfirm != string.Empty)
         {
             SetMusicalValueThenPlayAndForget(sequentialConfirm);
             Debug.Log("Sequential Confirm: " + sequentialConfirmNumber);
         }
-        else PrintEventNotSet("Confirm");
+        else PrintEventNotSet("Sequential Confirm");
     }
 
     public void UiDoItAudio()
@@ -124,6 +124,7 @@ public class AudioManager : MonoBehaviour
         instance = RuntimeManager.CreateInstance(instanceName);
         instance.setParameterValue(parameterName, parameterValue);
         instance.start();
+        instance.release();
         instance.clearHandle();
     }
 
@@ -151,8 +152,8 @@ public class AudioManager : MonoBehaviour
             eventInstance.setParameterValue("DPC_MusicKey_Scale", (int)GetMusicKeyScale());
 
             eventInstance.start();
-            eventInstance.clearHandle();
             eventInstance.release();
+            eventInstance.clearHandle();
         }
         else PrintEventNotSet(eventName);
     }

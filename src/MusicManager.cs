@@ -161,16 +161,16 @@ public class MusicManager : MonoBehaviour
     {
         if (canShardGainAudioPlay == true)
         {
-            // Setting 1 then 0 in the same call acts as a one-shot trigger for the cue; the flag
-            // stops it repeating until ShardGainAudioReset runs.
+            // FMOD applies a parameter at its next update, so the cue stays at 1 until
+            // ShardGainAudioReset sets it back to 0; the flag stops it repeating until then.
             ChangeMusicParameter("DPC_ShardGain", 1);
-            ChangeMusicParameter("DPC_ShardGain", 0);
             canShardGainAudioPlay = false;
         }
     }
 
     public void ShardGainAudioReset()
     {
+        ChangeMusicParameter("DPC_ShardGain", 0);
         canShardGainAudioPlay = true;
     }
 
@@ -197,8 +197,9 @@ public class MusicManager : MonoBehaviour
         else
         {
             // Reached only when both handles are cleared, for example after
-            // StopAndReleaseMusicInstances; no music is started then.
-            Debug.LogError("Music Instantiation Error");
+            // StopAndReleaseMusicInstances; the new music starts in the first slot.
+            InitializeMusicInstance(out musicEventInstance1, newMusic.musicName);
+            currentMusic = newMusic;
         }
 
     }
@@ -235,6 +236,7 @@ public class MusicManager : MonoBehaviour
     void ReleaseMusicInstance(ref FMOD.Studio.EventInstance eventInstance)
     {
         eventInstance.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+        eventInstance.release();
         // Clearing the handle makes isValid false, which is what ChangeMusic and
         // ChangeMusicParameter use to pick the active slot.
         eventInstance.clearHandle();
@@ -248,18 +250,19 @@ public class MusicManager : MonoBehaviour
 
     public void StopAndReleaseMusicInstances()
     { //Used when leaving back to the main menu
-        // After this both handles are cleared, so later ChangeMusic calls log an error until a new
-        // instance is created.
+        // After this both handles are cleared, so the next ChangeMusic starts a new instance.
         bus.stopAllEvents(FMOD.Studio.STOP_MODE.IMMEDIATE);
         musicEventInstance1.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
         musicEventInstance2.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
         if (musicEventInstance1.isValid())
         {
+            musicEventInstance1.release();
             musicEventInstance1.clearHandle();
         }
 
         if (musicEventInstance2.isValid())
         {
+            musicEventInstance2.release();
             musicEventInstance2.clearHandle();
         }
     }

@@ -47,6 +47,28 @@ public class AudioTests
 	}
 
 	/// <summary>
+	/// The stage panel's difficulty (rising confirm), Close (back) and Play (do it): each sound's
+	/// instance is released once started.
+	/// </summary>
+	[Fact]
+	public void TheStagePanelsSoundsAreReleasedOnceStarted()
+	{
+		Load("WorldmapExpanded");
+		Host.Run(2.1f);
+		Click("Grassmere");
+		Click("Hard");
+		Click("Close");
+		Click("Grassmere");
+		Click("Play");
+		Assert.Equal(new[] { 3, 3 }, new[] { Count("create", "event:/UI/"), Count("release", "event:/UI/") });
+	}
+
+	static int Count(string action, string path)
+	{
+		return RuntimeManager.History.Count(a => a.Action == action && a.Path.StartsWith(path));
+	}
+
+	/// <summary>
 	/// From the world map into Grassmere and back: each scene's own track plays (the music manager is
 	/// the map's, kept), the battle's stops on the win, and the music manager throws nowhere.
 	/// </summary>
@@ -82,6 +104,63 @@ public class AudioTests
 	}
 
 	/// <summary>
+	/// A battle, then the world map, then the main menu, with the music released on the way back to
+	/// it: each track that stops is released, and the menu's plays.
+	/// </summary>
+	[Fact]
+	public void EachStoppedTrackIsReleasedAndTheMenusPlaysAfterTheMusicIsReleased()
+	{
+		Load("Grassmere");
+		Host.Frame();
+		SceneManager.LoadScene("WorldmapExpanded");
+		Host.Frame();
+		MusicManager.instance.StopAndReleaseMusicInstances();
+		SceneManager.LoadScene("MenuScene");
+		Host.Frame();
+		Assert.Equal("event:/Music/MainMenu", Music().Path);
+		Assert.Equal(Count("create", "event:/Music/") - 1, Count("release", "event:/Music/"));
+	}
+
+	static List<CharacterOnField> SoldierAndHealer(bool enemyFirst)
+	{
+		var lineUp = new List<CharacterOnField> { BattleScene.Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 1, 4, 2), BattleScene.Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 1, 4, 5) };
+		if (enemyFirst)
+		{
+			lineUp.Reverse();
+		}
+		return lineUp;
+	}
+
+	/// <summary>
+	/// The queue moves on after the enemy's turn: its slide sound loops meanwhile and is released
+	/// when it stops.
+	/// </summary>
+	[Fact]
+	public void TheQueuesSlideSoundIsReleasedWhenItStops()
+	{
+		Play.Grassmere(5, SoldierAndHealer(true), new List<S4GEOnField>(), true);
+		Assert.True(Host.RunUntil(() => Count("stop", "event:/UI/QueueSlide") > 0, 40));
+		Assert.Equal(1, Count("release", "event:/UI/QueueSlide"));
+	}
+
+	/// <summary>
+	/// A unit that takes a shard plays GainSage: FMOD reads a parameter at its update, once a frame,
+	/// so the music's shard cue holds 1 past the frame and goes back to 0 when the state ends.
+	/// </summary>
+	[Fact]
+	public void TheShardCueHoldsWhileTheCapturersGainSagePlays()
+	{
+		gm = Play.Grassmere(5, SoldierAndHealer(false), new List<S4GEOnField>(), true);
+		Assert.True(Host.RunUntil(() => gm.currentTouchedCharacter != null, 12));
+		CharacterBase healer = Play.At(4, 5);
+		healer.StartCoroutine(healer.CurrentAnimator.SetAnimation(AnimationStateType.GainSage, 0));
+		Host.Run(0.1f);
+		Assert.Equal(1, Music().Parameters["DPC_ShardGain"]);
+		Host.Run(0.5f);
+		Assert.Equal(0, Music().Parameters["DPC_ShardGain"]);
+	}
+
+	/// <summary>
 	/// A unit's own sounds, from its clips: the Soldier's steps, its hit when the Healer it attacks
 	/// strikes back (mid-clip, after the attack's DoAction: the turn still goes on), and the Healer's
 	/// death.
@@ -89,7 +168,7 @@ public class AudioTests
 	[Fact]
 	public void AUnitsStepsHitAndDeathPlayItsOwnSounds()
 	{
-		gm = Play.Grassmere(5, new List<CharacterOnField> { BattleScene.Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 1, 4, 2), BattleScene.Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Healer, 1, 4, 5) }, new List<S4GEOnField>(), true);
+		gm = Play.Grassmere(5, SoldierAndHealer(false), new List<S4GEOnField>(), true);
 		Assert.True(Host.RunUntil(() => gm.currentTouchedCharacter != null && !CameraBScript.CameraIsMoving, 12));
 		Play.Click("Move");
 		Play.Tap(4, 4);
