@@ -322,9 +322,9 @@ public class CharacterAI : MonoBehaviour
                 {
                     if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(HexAroundPos) == MatrixElement.Walkable)
                     {
-                        // Compares the height step between the current hex and the neighbour
-                        // against the unit's Jump value.
-                        if (Mathf.Abs((int)singleFloorScript.HeightType - (int)HexAround.HeightType) > characterStats.baseCharInfo.Jump)
+                        // The height step between the current hex and the neighbour must be
+                        // within the unit's Jump value.
+                        if (Mathf.Abs((int)singleFloorScript.HeightType - (int)HexAround.HeightType) <= characterStats.baseCharInfo.Jump)
                         {
 
 
@@ -340,7 +340,7 @@ public class CharacterAI : MonoBehaviour
                                     {
                                         if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(HexAroundAroundPos) == MatrixElement.Walkable)
                                         {
-                                            if (Mathf.Abs((int)singleFloorScript.HeightType - (int)HexAround.HeightType) > characterStats.baseCharInfo.Jump)
+                                            if (Mathf.Abs((int)HexAround.HeightType - (int)HexAroundAround.HeightType) <= characterStats.baseCharInfo.Jump)
                                             {
 
                                                 // Only the far hex is queued. Returning here stops
@@ -460,12 +460,13 @@ public class CharacterAI : MonoBehaviour
                         foreach (AllyInRange ally in TotalAllyNear.OrderBy(a => a.characterBase.characterStats.HP).ThenBy(r => r.Range).ToList())
                         {
                             Vector2 destmoveClosetoAlly = GetBestPosOnMovementRange(null, null, ally, null, 0);
-                            // An adjacent ally is walked to with whatever
-                            // GetBestPosOnMovementRange returned, even (-1,-1). The (-1,-1) check
-                            // below applies only to farther allies.
+                            // The unit already stands beside an adjacent ally, so it walks only
+                            // if a hex was found, and stops looking either way. A farther ally
+                            // with no hex, (-1,-1), is skipped.
                             if (ally.Range == 1)
                             {
-                                GMaction.action.Add(new CharacterAction(destmoveClosetoAlly, CharacterStateType.Walk));
+                                if (destmoveClosetoAlly != new Vector2(-1, -1))
+                                    GMaction.action.Add(new CharacterAction(destmoveClosetoAlly, CharacterStateType.Walk));
                                 break;
                             }
                             else if (destmoveClosetoAlly == new Vector2(-1, -1))
@@ -592,9 +593,7 @@ public class CharacterAI : MonoBehaviour
 
             SageInMagicalRangeList = new List<SageInRange>();
 
-            // The cube filter here uses the physical reach, not MagicDistance, so the magical cube
-            // list matches the physical one.
-            CharactersRangeList.Where(r => r.characterBase == null && !(r.Range > characterStats.PhysicalAttackRange + characterStats.MovingRange))
+            CharactersRangeList.Where(r => r.characterBase == null && !(r.Range > characterStats.MagicDistance + characterStats.MovingRange))
                 .ToList().ForEach(a => DeadCubeInMagicalRangeList.Add(new CubeInRange(a.Range, a.Pos, ((CubeInRange)a).DeadCube)));
         }
 
@@ -608,9 +607,7 @@ public class CharacterAI : MonoBehaviour
 
         SageOutRangeList = new List<SageInRange>();
 
-        // The condition is the same as the in-range cube filter, so this list holds cubes within
-        // reach, not beyond it.
-        CharactersRangeList.Where(r => r.characterBase == null && !(r.Range > characterStats.PhysicalAttackRange + characterStats.MovingRange))
+        CharactersRangeList.Where(r => r.characterBase == null && r.Range > characterStats.PhysicalAttackRange + characterStats.MovingRange)
             .ToList().ForEach(a => DeadCubeOutRangeList.Add(new CubeInRange(a.Range, a.Pos, ((CubeInRange)a).DeadCube)));
 
 
@@ -774,9 +771,7 @@ public class CharacterAI : MonoBehaviour
                         if (destToMove != new Vector2(-1, -1))
                         {
                             SingleFloorScript ssFofDestHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(destToMove);
-                            // The radius is taken around CharHexSS, so it uses the hex
-                            // PopulateLists started from, not destToMove.
-                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius((int)characterStats.MagicDistance, CharHexSS, false, false, false, 1);
+                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius((int)characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
                             if (enemyInAtkRangeFromNewHex.Contains(much.Pos))
                             {
                                 GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
@@ -818,7 +813,7 @@ public class CharacterAI : MonoBehaviour
                         if (destToMove != new Vector2(-1, -1))
                         {
                             SingleFloorScript ssFofDestHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(destToMove);
-                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius((int)characterStats.MagicDistance, CharHexSS, false, false, false, 1);
+                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius((int)characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
                             if (enemyInAtkRangeFromNewHex.Contains(much.Pos))
                             {
                                 GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
@@ -1407,10 +1402,10 @@ public class CharacterAI : MonoBehaviour
     public bool Justice(CharacterStateType skillNum)
     {
         List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
-        && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType != SkillsType.Shadow).ToList().Count == 0)
+        && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
         List<CharacterInRange> AllyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
-        && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType != SkillsType.Shadow).ToList().Count == 0)
+        && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
 
 
@@ -1605,8 +1600,8 @@ public class CharacterAI : MonoBehaviour
         return false;
     }
     /// <summary>
-    /// Returns false in every case, even after queuing Charge actions, so SkillDecider goes on to
-    /// try the next skill.
+    /// Queues one Charge, to the far end of the first line that holds an enemy and ends on a free
+    /// hex, and returns true; returns false when no line fits.
     /// </summary>
     public bool Charge(CharacterStateType skillNum)
     {
@@ -1621,9 +1616,8 @@ public class CharacterAI : MonoBehaviour
 
         foreach (HexSideType dir in dirs)
         {
-            // The full direction list is passed on each pass, so the loop variable dir is not used
-            // in the call.
-            List<Vector2> CastArea = GameManagerScript.CurrentGameManager.GetHexagonsInLine(3, CharHexSS, dirs, new Vector2(-1, -1), out realCnt, true, 0, false);
+            // One line per direction, with the hexes that hold units, so the enemies on it are seen.
+            List<Vector2> CastArea = GameManagerScript.CurrentGameManager.GetHexagonsInLine(3, CharHexSS, new List<HexSideType> { dir }, new Vector2(-1, -1), out realCnt, true, 0, true);
             List<CharacterBase> ToAttackInCastArea = new List<CharacterBase>();
             foreach (Vector2 pos in CastArea)
             {
@@ -1639,11 +1633,10 @@ public class CharacterAI : MonoBehaviour
                         }
                     }
                 }
-                // Checked inside the position loop, so the same Charge can be queued more than
-                // once per direction.
                 if (ToAttackInCastArea.Count >= 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(CastArea.Last()) == MatrixElement.Walkable)
                 {
                     GMaction.action.Add(new CharacterAction(CastArea.Last(), skillNum, SkillsType.Charge));
+                    return true;
                 }
             }
         }
@@ -2017,9 +2010,9 @@ public class CharacterAI : MonoBehaviour
                 List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, poss, characterStats.baseCharInfo.Jump);
                 AllyAttackReachableHex.Remove(poss);
                 AllyAttackReachableHex.Remove(ToDefeatPos);
-                if (AllyAttackReachableHex.Count <= 2)
+                if (AllyAttackReachableHex.Count > 0 && AllyAttackReachableHex.Count <= 2)
                 {
-                    return ToDefeatPos;
+                    return AllyAttackReachableHex.First();
                 }
                 else
                 {

@@ -7,9 +7,10 @@ using static Play;
 /// <summary>
 /// Computer turns and shards in the example's Grassmere battle: an enemy decides and plays its turn
 /// by itself, a melee enemy finds a free cell beside its foe, a ranged one walks no farther than its
-/// Move to cast, a skill waits for its cooldown, a Nightmare with and without an enemy in reach, a
-/// Frost caster dies in its own frost, a shard charges and flares on its turn, and a shard worn down
-/// by a melee and then a ranged hit is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
+/// Move to cast, a caster walks to bring its foe into magic reach, a Charge runs once through a foe,
+/// a wounded enemy flees where it can climb, a skill waits for its cooldown, a Nightmare with and
+/// without an enemy in reach, a Frost caster dies in its own frost, a shard charges and flares on
+/// its turn, and a shard worn down by a melee and then a ranged hit is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
 /// </summary>
 [Collection("Host")]
 public class EnemyTurnTests
@@ -83,6 +84,42 @@ public class EnemyTurnTests
 		Next();
 		Assert.Contains(enemy.CurrentPosOnTheMatrix, reach);
 		Assert.True(player.characterStats.HP < player.characterStats.BaseHP);
+	}
+
+	[Fact]
+	public void AMagicEnemyWalksToBringAFoeBeyondItsMagicDistanceIntoReachAndStrikes()
+	{
+		// The foe is 5 cells away: 2 beyond the Mystic's magic distance of 3, within its Move.
+		Battle(new List<S4GEOnField>(), Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Mystic, 4, 7), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 2));
+		CharacterBase enemy = At(4, 7), player = At(4, 2);
+		Next();
+		Assert.Equal(new Vector2(4, 4), enemy.CurrentPosOnTheMatrix);
+		Assert.True(player.characterStats.HP < player.characterStats.BaseHP);
+	}
+
+	[Fact]
+	public void AnEnemyChargesOnceThroughItsFoeToTheFreeCellAtTheEndOfTheLine()
+	{
+		Battle(new List<S4GEOnField>(), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 6), Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, 4, 7, SkillsType.Charge));
+		CharacterBase enemy = At(4, 7), player = At(4, 6);
+		enemy.Skill1CoolDown = 3;
+		Next();
+		Next();
+		Assert.Equal(new Vector2(4, 4), enemy.CurrentPosOnTheMatrix);
+		// It charges once: one Charge and a strike leave the foe more than three Charges would.
+		Assert.True(player.characterStats.HP > player.characterStats.BaseHP - 3 * enemy.characterStats.PhysicalDamage);
+	}
+
+	[Fact]
+	public void AWoundedEnemyStepsTwoCellsAwayFromItsFoeOnlyWhereItCanClimbEachStep()
+	{
+		// Hurt and alone on its side, it flees its foe at (1,5): (1,3), then not (1,2), two levels up, but (0,2), one level up.
+		Battle(new List<S4GEOnField>(), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 1, 5), Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, 1, 4));
+		CharacterBase enemy = At(1, 4);
+		enemy.characterStats.HP = 60;
+		Next();
+		Next();
+		Assert.Equal(new Vector2(0, 2), enemy.CurrentPosOnTheMatrix);
 	}
 
 	[Fact]
