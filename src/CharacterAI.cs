@@ -1627,7 +1627,9 @@ public class CharacterAI : MonoBehaviour
                     if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(pos) > MatrixElement.DeathCube)
                     {
                         CharacterBase cb = GameManagerScript.CurrentGameManager.GetCharBaseFromPos(pos);
-                        if (cb.PlayerType != characterBase.PlayerType)
+                        // A unit fallen under Life holds its hex with no characterBase until it
+                        // comes back.
+                        if (cb != null && cb.PlayerType != characterBase.PlayerType)
                         {
                             ToAttackInCastArea.Add(cb);
                         }
@@ -1849,9 +1851,9 @@ public class CharacterAI : MonoBehaviour
             if (ME > MatrixElement.DeathCube)//character
             {
                 CharacterBase cb = GameManagerScript.CurrentGameManager.GetCharBaseFromPos(Pos);
-                // Frost is cast only when the neighbour is on the same side as the origin
-                // character, and only if no walk is queued yet.
-                if (cb.PlayerType == CiR.characterBase.PlayerType)//Allies
+                // Frost is cast only when the neighbour is on the field (not fallen under Life)
+                // and on the same side as the origin character, and only if no walk is queued yet.
+                if (cb != null && cb.PlayerType == CiR.characterBase.PlayerType)//Allies
                 {
                     if (GMaction.action.Where(r => r.CharState == CharacterStateType.Walk).ToList().Count == 0)
                     {

@@ -7,10 +7,11 @@ using static Play;
 /// <summary>
 /// Computer turns and shards in the example's Grassmere battle: an enemy decides and plays its turn
 /// by itself, a melee enemy finds a free cell beside its foe, a ranged one walks no farther than its
-/// Move to cast, a caster walks to bring its foe into magic reach, a Charge runs once through a foe,
-/// a wounded enemy flees where it can climb, a skill waits for its cooldown, a Nightmare with and
-/// without an enemy in reach, a Frost caster dies in its own frost, a shard charges and flares on
-/// its turn, and a shard worn down by a melee and then a ranged hit is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
+/// Move to cast, a caster walks to bring its foe into magic reach, a Charge runs once through a foe
+/// and is weighed beside a foe fallen under Life, a wounded enemy flees where it can climb, a skill
+/// waits for its cooldown, a Nightmare with and without an enemy in reach, a Frost caster dies in
+/// its own frost, a shard charges and flares on its turn, and a shard worn down by a melee and then
+/// a ranged hit is captured. A player's turn ends by its timer (2 s here) unless the test plays it.
 /// </summary>
 [Collection("Host")]
 public class EnemyTurnTests
@@ -108,6 +109,20 @@ public class EnemyTurnTests
 		Assert.Equal(new Vector2(4, 4), enemy.CurrentPosOnTheMatrix);
 		// It charges once: one Charge and a strike leave the foe more than three Charges would.
 		Assert.True(player.characterStats.HP > player.characterStats.BaseHP - 3 * enemy.characterStats.PhysicalDamage);
+	}
+
+	[Fact]
+	public void AnEnemyWithChargeDecidesWhileAFoeFallenUnderLifeHoldsItsCellOnTheLine()
+	{
+		Battle(new List<S4GEOnField>(), Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Trickster, 0, 0), Unit(Players.enemy, CharacterBreed.EvilVessel, CharacterType.Soldier, 4, 7, SkillsType.Charge),
+			Unit(Players.p1, CharacterBreed.Vessel, CharacterType.Soldier, 4, 6));
+		CharacterBase enemy = At(4, 7), fallen = At(4, 6);
+		enemy.Skill1CoolDown = 3;
+		// Blessed with Life, the Soldier falls and holds its cell, on the Charge's line, while the enemy decides.
+		fallen.AddSEBListElement(new StatsEffectBySkill(5, 100, StatsEffectedType.Death, fallen.characterStats.HP, SkillsType.Life, true));
+		fallen.characterStats.DefendMagicDamage(1000);
+		Assert.True(Host.RunUntil(() => fallen.isDead, 1));
+		Assert.Empty(Decide(enemy));
 	}
 
 	[Fact]

@@ -63,6 +63,23 @@ static class Play
 	}
 
 	/// <summary>
+	/// Has the computer unit decide a turn on its worker thread from where it stands; returns the
+	/// exceptions that the decision logged.
+	/// </summary>
+	internal static List<string> Decide(CharacterBase unit)
+	{
+		var thrown = new List<string>();
+		Application.LogCallback log = (message, stack, type) => { if (type == LogType.Exception) thrown.Add(message); };
+		Application.logMessageReceived += log;
+		CharacterAI ai = unit.GetComponent<CharacterAI>();
+		ai.NextHexPos = new Vector2(-1, -1);
+		ai.StartNewThread();
+		ai.thread.Join();
+		Application.logMessageReceived -= log;
+		return thrown;
+	}
+
+	/// <summary>
 	/// Runs until the next turn (of a unit, a shard or an event) starts, within these seconds (40 unless said).
 	/// </summary>
 	internal static void Next(float seconds = 40)

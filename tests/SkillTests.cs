@@ -390,15 +390,7 @@ public class SkillTests : IDisposable
 		soldier.characterStats.DefendMagicDamage(1000);
 		Assert.True(Host.RunUntil(() => soldier.isDead, 1));
 		// An enemy deciding while the fallen Soldier still holds its cell.
-		var thrown = new List<string>();
-		Application.LogCallback log = (message, stack, type) => thrown.Add(type == LogType.Exception ? message : "");
-		Application.logMessageReceived += log;
-		CharacterAI ai = enemy.GetComponent<CharacterAI>();
-		ai.NextHexPos = new Vector2(-1, -1);
-		ai.StartNewThread();
-		ai.thread.Join();
-		Application.logMessageReceived -= log;
-		Assert.DoesNotContain(thrown, m => m != "");
+		Assert.Empty(Decide(enemy));
 		Assert.True(Host.RunUntil(() => soldier.characterStats.HP == soldier.characterStats.BaseHP / 2, 8));
 		Assert.True(soldier.gameObject.activeSelf);
 		Assert.Contains(soldier, gm.ListOfCharacters);
