@@ -209,9 +209,9 @@ public class CameraBScript : MonoBehaviour
         if (finalCamPos != new Vector3(-1, -1, -1))
         {
           
-            // Sets the target yaw to 360 when the current yaw is 180 or more, so the tween runs
+            // A target yaw of 0 becomes 360 when the current yaw is 180 or more, so the tween runs
             // upward instead of sweeping back through 0.
-            if (transform.eulerAngles.y >= 180)
+            if (transform.eulerAngles.y >= 180 && finalCamPos.y == 0)
             {
                 finalCamPos.y = 360;
             }

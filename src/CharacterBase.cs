@@ -191,8 +191,8 @@ public class CharacterBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns true only when HP has dropped below zero after the hit. If HP lands exactly on 0
-	/// this returns false, and the death is picked up later in Update, which checks HP &lt;= 0.
+	/// Returns true when the hit leaves HP at zero or below; the death itself is then handled in
+	/// Update, which checks HP &lt;= 0 too.
 	/// </summary>
 	public virtual bool UnderPhysicalAttack(Transform Enemy, float Damage, HexSideType EnemySide, bool isCounterAttack = false)
 	{
@@ -342,7 +342,7 @@ public class CharacterBase : MonoBehaviour
 
 		// Death is decided before any counterattack, so a unit that dies is never queued to strike
 		// back.
-		if (characterStats.HP < 0)
+		if (characterStats.HP <= 0)
 		{
 			return true;
 		}
@@ -519,7 +519,7 @@ public class CharacterBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Same return rule as the physical path: true only when HP is below zero. Magic hits have no
+	/// Same return rule as the physical path: true when HP is at zero or below. Magic hits have no
 	/// defend, dodge, critical or counter rolls.
 	/// </summary>
 	public virtual bool UnderMagicAttack(Transform Enemy, float Damage)
@@ -565,7 +565,7 @@ public class CharacterBase : MonoBehaviour
 			StartCoroutine(CurrentAnimator.SetAnimation(AnimationStateType.Hit, 0));
 		}
 		
-		if (characterStats.HP < 0)
+		if (characterStats.HP <= 0)
 		{
 			return true;
 		}
@@ -631,9 +631,10 @@ public class CharacterBase : MonoBehaviour
 			}
 
 		}
-		// When both angles are blocked, the search moves to the next range index. It has no upper
-		// limit, so once it passes the end of CameraPosList the list index throws.
-		CloseCameraSearch(rangeToUse + 1);
+		// When both angles are blocked, the search moves to the next range index, while there is
+		// one; past the last the camera stays where it is.
+		if (rangeToUse + 1 < CameraPosList.Count)
+			CloseCameraSearch(rangeToUse + 1);
 	}
 
 	/// <summary>
@@ -1135,8 +1136,9 @@ public class CharacterBase : MonoBehaviour
 			// A revived unit comes back with half its base HP, for example 120 → 60.
 			characterStats.HP = characterStats.BaseHP / 2;
 			isDead = false;
-			// Back on the field: it left ListOfCharacters when it fell.
+			// Back on the field: it left ListOfCharacters when it fell, and its body dissolved.
 			GameManagerScript.CurrentGameManager.ListOfCharacters.Add(this);
+			Body.material.SetFloat("_DissolveAmount", 0);
 
 			if (CubeGO != null)
 			{

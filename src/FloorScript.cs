@@ -36,9 +36,7 @@ public class FloorScript : MonoBehaviour
             for (int i = 0; i < MatrixHeight; i++)
             {
 
-                // Allocates an empty object that is then replaced by the instantiated prefab,
-                // leaving the empty one in the scene.
-                GameObject QuadToInst = new GameObject();
+                GameObject QuadToInst = null;
                 // The first and last columns are always plain tiles; inner ones pick any of the
                 // seven types evenly, assuming FloorType's first seven values match these cases.
                 FloorType floorType = j == 0 || j == MatrixWidth - 1 ? FloorType.Base : (FloorType)Random.Range(0, 7);

@@ -1243,7 +1243,7 @@ public class GameManagerScript : MonoBehaviour
             }
 
             if (HexSidePosOnMatrix == new Vector2(-1, 1)) trueSide = HexSideType.BackR;
-            if (HexSidePosOnMatrix == new Vector2(-1, -1)) trueSide = HexSideType.FrontL;
+            if (HexSidePosOnMatrix == new Vector2(-1, -1)) trueSide = HexSideType.FrontR;
         }
 
         else if (targetCurrentSide == HexSideType.FrontL)
@@ -1284,7 +1284,7 @@ public class GameManagerScript : MonoBehaviour
                     trueSide = HexSideType.Front;
             }
 
-            if (HexSidePosOnMatrix == new Vector2(1, 1)) trueSide = HexSideType.FrontR;
+            if (HexSidePosOnMatrix == new Vector2(1, 1)) trueSide = HexSideType.Front;
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.FrontR;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
@@ -1311,7 +1311,7 @@ public class GameManagerScript : MonoBehaviour
             }
 
             if (HexSidePosOnMatrix == new Vector2(1, 1)) trueSide = HexSideType.Back;
-            if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.FrontL;
+            if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.BackL;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
                 if (targetCurrenrPosOnMatrix.x < 4)
@@ -1331,23 +1331,23 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, 0))
             {
                 if (targetCurrenrPosOnMatrix.x < 4)
-                    trueSide = HexSideType.Back;
+                    trueSide = HexSideType.Front;
                 if (targetCurrenrPosOnMatrix.x >= 4)
                     trueSide = HexSideType.FrontL;
             }
 
             if (HexSidePosOnMatrix == new Vector2(1, 1)) trueSide = HexSideType.FrontL;
-            if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.Back;
+            if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.Front;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
                 if (targetCurrenrPosOnMatrix.x < 4)
-                    trueSide = HexSideType.Front;
+                    trueSide = HexSideType.Back;
                 if (targetCurrenrPosOnMatrix.x >= 4)
                     trueSide = HexSideType.BackR;
             }
 
-            if (HexSidePosOnMatrix == new Vector2(-1, 1)) trueSide = HexSideType.Front;
-            if (HexSidePosOnMatrix == new Vector2(-1, -1)) trueSide = HexSideType.FrontL;
+            if (HexSidePosOnMatrix == new Vector2(-1, 1)) trueSide = HexSideType.Back;
+            if (HexSidePosOnMatrix == new Vector2(-1, -1)) trueSide = HexSideType.BackR;
         }
 
         return trueSide;

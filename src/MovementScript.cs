@@ -153,8 +153,9 @@ public class MovementScript : MonoBehaviour
         }
         yield return new WaitForEndOfFrame();
         Debug.Log("walk  "+CharacterB.characterType);
-        // The floor is set to the requested target even when no path was found.
-        CharacterB.CurrentSFS = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(TargetHexagon);
+        // The floor is the one the character stands on: the target's once the path is walked, its
+        // own when no path was found.
+        CharacterB.CurrentSFS = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(CharacterB.CurrentPosOnTheMatrix);
         // DoAction runs even when no move happened, so the turn still continues.
         CharacterB.DoAction(false);
     }

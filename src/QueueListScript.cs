@@ -257,7 +257,7 @@ public class QueueListScript : MonoBehaviour
 		for (var a = 0; a < QueueElemrnts; a++)
 		{
 			ListOfQueueElements[a].gameObject.SetActive(true);
-			if (GameManagerScript.CurrentGameManager.GMActionList[a].EventBase == null || GameManagerScript.CurrentGameManager.GMActionList[a].EventBase.ActionToDo == null)
+			if (GameManagerScript.CurrentGameManager.GMActionList[a].EventBase == null || GameManagerScript.CurrentGameManager.GMActionList[a].EventBase.ActionToDo == null && GameManagerScript.CurrentGameManager.GMActionList[a].S4GE == null)
 				ListOfQueueElements[a].SetNewChar(GameManagerScript.CurrentGameManager.GMActionList[a].CB);
 			else
 				ListOfQueueElements[a].SetEvent(GameManagerScript.CurrentGameManager.GMActionList[a].CB, GameManagerScript.CurrentGameManager.GMActionList[a].EventBase.Icon);
@@ -267,7 +267,7 @@ public class QueueListScript : MonoBehaviour
 		var DiffX = Screen.width / 2 + 100 - ListOfQueueElements[pos].GetComponent<RectTransform>().anchoredPosition.x;
 		ListOfQueueElements[pos].GetComponent<RectTransform>().anchoredPosition = new Vector2(Screen.width / 2 + 100, ListOfQueueElements[pos].GetComponent<RectTransform>().anchoredPosition.y);
 		ListOfQueueElements[pos].gameObject.SetActive(true);
-		if (GameManagerScript.CurrentGameManager.GMActionList[pos].EventBase == null || GameManagerScript.CurrentGameManager.GMActionList[pos].EventBase.ActionToDo == null)
+		if (GameManagerScript.CurrentGameManager.GMActionList[pos].EventBase == null || GameManagerScript.CurrentGameManager.GMActionList[pos].EventBase.ActionToDo == null && GameManagerScript.CurrentGameManager.GMActionList[pos].S4GE == null)
 			ListOfQueueElements[pos].SetNewChar(GMAction.CB);
 		else
 			ListOfQueueElements[pos].SetEvent(GMAction.CB, GMAction.EventBase.Icon);
@@ -301,7 +301,7 @@ public class QueueListScript : MonoBehaviour
 				ListOfQueueElements[a].gameObject.SetActive(true);
 				// Reads the event check from the manager's live list but the character from the
 				// copy, so both must have the same order.
-				if (GameManagerScript.CurrentGameManager.GMActionList[a].EventBase == null || GameManagerScript.CurrentGameManager.GMActionList[a].EventBase.ActionToDo == null)
+				if (GameManagerScript.CurrentGameManager.GMActionList[a].EventBase == null || GameManagerScript.CurrentGameManager.GMActionList[a].EventBase.ActionToDo == null && GameManagerScript.CurrentGameManager.GMActionList[a].S4GE == null)
 					ListOfQueueElements[a].SetNewChar(MyActionList[a].CB);
 				else
 					ListOfQueueElements[a].SetEvent(MyActionList[a].CB, MyActionList[a].EventBase.Icon);

@@ -1120,10 +1120,6 @@ public class SkillContainer : MonoBehaviour
                 yield return new WaitForSecondsRealtime(1.0f);
 
                 StartCoroutine(StartEffectWithOneTarget(ParticlesSystemPool.Instance.GetEffectParticleByName("Trap"), characterBase.characterAction.Position, 2.0f));
-                yield return new WaitForSecondsRealtime(3.0f);
-                // The Trap cast is turned off only on a hit. The shadow and miss paths return
-                // without this line.
-                Cast.gameObject.SetActive(false);
 
             }
 
@@ -1133,6 +1129,9 @@ public class SkillContainer : MonoBehaviour
             //Add Miss  Animation
             characterBase.Miss(GameManagerScript.CurrentGameManager.GetTransformOfExagonFromXY(characterBase.characterAction.Position).position);
         }
+        // The Trap cast is turned off on a hit, on a shadow and on a miss alike.
+        yield return new WaitForSecondsRealtime(3.0f);
+        Cast.gameObject.SetActive(false);
 
 
     }

@@ -127,6 +127,28 @@ public class PlayerTurnTests
 		Assert.Equal("90%", info.HitChanceText.text);
 	}
 
+	/// <summary>
+	/// The preview's side of the target is the side the attacker stands on, turned by the way the
+	/// target faces (HexSideType's sides go round the hex in order).
+	/// </summary>
+	[Fact]
+	public void ThePreviewTakesTheAttackersSideTurnedByTheTargetsFacing()
+	{
+		gm = Play.Grassmere(3, new List<CharacterOnField> { P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Healer, 4, 7) }, new List<S4GEOnField>(), true);
+		foreach (int x in new[] { 3, 5 })
+		{
+			SingleFloorScript target = gm.GetSingleFloorScriptOfExagonFromXY(new Vector2(x, 4));
+			for (int facing = 0; facing < 6; facing++)
+			{
+				for (int from = 0; from < 6; from++)
+				{
+					Vector2 attacker = target.GetBrotherDir((HexSideType)from);
+					Assert.Equal((HexSideType)((from - facing + 6) % 6), gm.GetHexDirectionRespectTarget(target.HexagonPos, attacker, (HexSideType)facing));
+				}
+			}
+		}
+	}
+
 	[Fact]
 	public void UndoRemovesTheLastPlannedActionAndBackLeavesTheSkillMenu()
 	{
@@ -210,6 +232,23 @@ public class PlayerTurnTests
 		// The enemy faces FrontL: from the cell below it hits its FrontR side, from above its BackL.
 		int[] front = Rolls(new Vector2(4, 3)), back = Rolls(new Vector2(4, 5));
 		Assert.True(front[0] > back[0] && front[1] < back[1], string.Join(",", front.Concat(back)));
+	}
+
+	[Fact]
+	public void AHitThatLeavesExactlyZeroHPIsAKill()
+	{
+		Battle(P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Soldier, 4, 4), Enemy(CharacterType.Healer, 0, 0));
+		CharacterBase attacker = gm.currentTouchedCharacter, target = At(4, 4);
+		target.characterStats.HP = 1;
+		bool killed;
+		// A hit that gets through takes at least 1 HP; one defended or dodged takes none.
+		do
+		{
+			killed = target.UnderPhysicalAttack(attacker.transform, 0, HexSideType.Front);
+		}
+		while (target.characterStats.HP == 1);
+		Assert.Equal(0, target.characterStats.HP);
+		Assert.True(killed);
 	}
 
 	[Fact]

@@ -245,6 +245,16 @@ public class SkillTests : IDisposable
 	}
 
 	[Fact]
+	public void TrapOnAnEmptyCellMissesAndItsCastEndsAsOnAHit()
+	{
+		Battle(LineUp(), true, (5, 2));
+		Skill(3, 5, 3);
+		DoIt();
+		Host.Run(3);
+		Assert.DoesNotContain(ParticlesSystemPool.Instance.CastParticles, p => p.name == "Trap" && p.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void TrickSwapsAtOnceOnTheBoardIsUndoneByUndoAndHappensWhenPlayed()
 	{
 		Battle(LineUp(), true, (5, 2));
@@ -365,7 +375,7 @@ public class SkillTests : IDisposable
 	/// <summary>
 	/// The example's own line-up: the Healer blesses the Soldier with Life; the Soldier walks up to
 	/// the enemy Soldier, strikes it (Pain), takes Glory and challenges it (Honour);
-	/// falling, the Soldier comes back with half its health.
+	/// falling, the Soldier comes back, seen again, with half its health.
 	/// </summary>
 	[Fact]
 	public void TheLineUpsPainGloryHonourAndLifeArePlayedFromTheSkillMenuAndLifeRevives()
@@ -402,6 +412,7 @@ public class SkillTests : IDisposable
 		Assert.True(Host.RunUntil(() => soldier.characterStats.HP == soldier.characterStats.BaseHP / 2, 8));
 		Assert.True(soldier.gameObject.activeSelf);
 		Assert.Contains(soldier, gm.ListOfCharacters);
+		Assert.Equal(0, soldier.Body.material.GetFloat("_DissolveAmount"));
 	}
 
 	[Fact]
