@@ -1210,9 +1210,9 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.BackR;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.FrontL;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.BackL;
             }
 
@@ -1236,9 +1236,9 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.FrontL;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.BackR;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.FrontR;
             }
 
@@ -1262,9 +1262,9 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.Back;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.Front;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.FrontL;
             }
 
@@ -1288,9 +1288,9 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.FrontR;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.BackL;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.Back;
             }
 
@@ -1314,9 +1314,9 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.BackL;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.FrontR;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.Front;
             }
 
@@ -1340,9 +1340,9 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.Front;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.Back;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.BackR;
             }
 

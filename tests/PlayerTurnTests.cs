@@ -117,14 +117,14 @@ public class PlayerTurnTests
 		// From behind-left of the enemy (facing FrontL) the dodge is 4 + 0.3 * Intelligence 6.
 		Assert.Equal("94%", info.HitChanceText.text);
 
-		// Planned from a cell on its front-left side instead, the dodge is 8 + 1.8.
+		// Planned from its front-left neighbour instead, the cell it faces, the dodge is 10 + 1.8.
 		Click("Undo");
 		Click("Move");
 		Tap(3, 4);
 		Click("Act");
 		Tap(4, 4);
 		Assert.Equal("Walk@3,4 Attack2@4,4", Planned());
-		Assert.Equal("90%", info.HitChanceText.text);
+		Assert.Equal("88%", info.HitChanceText.text);
 	}
 
 	/// <summary>
@@ -135,7 +135,7 @@ public class PlayerTurnTests
 	public void ThePreviewTakesTheAttackersSideTurnedByTheTargetsFacing()
 	{
 		gm = Play.Grassmere(3, new List<CharacterOnField> { P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Healer, 4, 7) }, new List<S4GEOnField>(), true);
-		foreach (int x in new[] { 3, 5 })
+		foreach (int x in new[] { 3, 4, 5 })
 		{
 			SingleFloorScript target = gm.GetSingleFloorScriptOfExagonFromXY(new Vector2(x, 4));
 			for (int facing = 0; facing < 6; facing++)
