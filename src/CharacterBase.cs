@@ -403,9 +403,9 @@ public class CharacterBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This maps the side the attacker reports to the side of this unit that was hit, given
-	/// CurrentSide. The Back case hands Front and Back through unchanged, while the others are
-	/// rotated. Any side not listed falls back to Front.
+	/// This maps the side the attacker reports (the way it faces, toward this unit) to the side of
+	/// this unit that was hit: the attacker stands on the opposite side, turned by CurrentSide, so
+	/// the Back case hands every side through unchanged. Any side not listed falls back to Front.
 	/// </summary>
 	public HexSideType FromWhereAmIAttacked(HexSideType enemySide)
 	{
@@ -432,32 +432,32 @@ public class CharacterBase : MonoBehaviour
 				switch (enemySide)
 				{
 					case HexSideType.Front:
-						return HexSideType.FrontL;
+						return HexSideType.BackR;
 					case HexSideType.FrontR:
 						return HexSideType.Back;
 					case HexSideType.FrontL:
-						return HexSideType.BackL;
+						return HexSideType.FrontR;
 					case HexSideType.Back:
-						return HexSideType.BackR;
+						return HexSideType.FrontL;
 					case HexSideType.BackL:
 						return HexSideType.Front;
 					case HexSideType.BackR:
-						return HexSideType.FrontR;
+						return HexSideType.BackL;
 				}
 				break;
 			case HexSideType.FrontL:
 				switch (enemySide)
 				{
 					case HexSideType.Front:
-						return HexSideType.FrontR;
+						return HexSideType.BackL;
 					case HexSideType.FrontR:
-						return HexSideType.BackR;
+						return HexSideType.FrontL;
 					case HexSideType.FrontL:
 						return HexSideType.Back;
 					case HexSideType.Back:
-						return HexSideType.BackL;
+						return HexSideType.FrontR;
 					case HexSideType.BackL:
-						return HexSideType.FrontL;
+						return HexSideType.BackR;
 					case HexSideType.BackR:
 						return HexSideType.Front;
 				}
@@ -468,15 +468,15 @@ public class CharacterBase : MonoBehaviour
 					case HexSideType.Front:
 						return HexSideType.Front;
 					case HexSideType.FrontR:
-						return HexSideType.BackL;
+						return HexSideType.FrontR;
 					case HexSideType.FrontL:
-						return HexSideType.BackR;
+						return HexSideType.FrontL;
 					case HexSideType.Back:
 						return HexSideType.Back;
 					case HexSideType.BackL:
-						return HexSideType.FrontR;
+						return HexSideType.BackL;
 					case HexSideType.BackR:
-						return HexSideType.FrontL;
+						return HexSideType.BackR;
 				}
 				break;
 			case HexSideType.BackL:
@@ -487,13 +487,13 @@ public class CharacterBase : MonoBehaviour
 					case HexSideType.FrontR:
 						return HexSideType.Front;
 					case HexSideType.FrontL:
-						return HexSideType.FrontR;
+						return HexSideType.BackL;
 					case HexSideType.Back:
 						return HexSideType.BackR;
 					case HexSideType.BackL:
 						return HexSideType.Back;
 					case HexSideType.BackR:
-						return HexSideType.BackL;
+						return HexSideType.FrontR;
 				}
 				break;
 			case HexSideType.BackR:

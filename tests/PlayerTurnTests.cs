@@ -128,13 +128,14 @@ public class PlayerTurnTests
 	}
 
 	/// <summary>
-	/// The preview's side of the target is the side the attacker stands on, turned by the way the
-	/// target faces (HexSideType's sides go round the hex in order).
+	/// The preview's side of the target, and the side the hit lands on, is the side the attacker
+	/// stands on, turned by the way the target faces (HexSideType's sides go round the hex in order).
 	/// </summary>
 	[Fact]
-	public void ThePreviewTakesTheAttackersSideTurnedByTheTargetsFacing()
+	public void ThePreviewAndTheHitTakeTheAttackersSideTurnedByTheTargetsFacing()
 	{
-		gm = Play.Grassmere(3, new List<CharacterOnField> { P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Healer, 4, 7) }, new List<S4GEOnField>(), true);
+		Battle(P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Healer, 4, 7));
+		CharacterBase unit = At(4, 7);
 		foreach (int x in new[] { 3, 4, 5 })
 		{
 			SingleFloorScript target = gm.GetSingleFloorScriptOfExagonFromXY(new Vector2(x, 4));
@@ -143,7 +144,9 @@ public class PlayerTurnTests
 				for (int from = 0; from < 6; from++)
 				{
 					Vector2 attacker = target.GetBrotherDir((HexSideType)from);
+					unit.CurrentSide = (HexSideType)facing;
 					Assert.Equal((HexSideType)((from - facing + 6) % 6), gm.GetHexDirectionRespectTarget(target.HexagonPos, attacker, (HexSideType)facing));
+					Assert.Equal((HexSideType)((from - facing + 6) % 6), unit.FromWhereAmIAttacked(gm.GetHexDirection(target.HexagonPos, attacker)));
 				}
 			}
 		}
@@ -206,7 +209,8 @@ public class PlayerTurnTests
 		Assert.Equal(new[] { new Vector2(4, 1), new Vector2(4, 2), new Vector2(4, 3), new Vector2(4, 4) }, cells);
 		float lost = target.characterStats.BaseHP - target.characterStats.HP;
 		Assert.True(lost > 0);
-		Assert.Equal(new[] { ((int)-lost).ToString() }, Popups());
+		// Struck from behind-left (the Healer faces FrontL), the hit is critical with this seed.
+		Assert.Equal(new[] { "CRIT", ((int)-lost).ToString() }, Popups());
 		Assert.True(Host.RunUntil(() => gm.GMActionList[0].CB == target && gm.GMActionList.Last().CB == soldier, 6));
 	}
 
@@ -229,8 +233,8 @@ public class PlayerTurnTests
 			}
 			return new[] { missed, critical };
 		}
-		// The enemy faces FrontL: from the cell below it hits its FrontR side, from above its BackL.
-		int[] front = Rolls(new Vector2(4, 3)), back = Rolls(new Vector2(4, 5));
+		// The enemy faces FrontL: from the cell above it hits its FrontR side, from below its BackL.
+		int[] front = Rolls(new Vector2(4, 5)), back = Rolls(new Vector2(4, 3));
 		Assert.True(front[0] > back[0] && front[1] < back[1], string.Join(",", front.Concat(back)));
 	}
 
