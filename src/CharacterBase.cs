@@ -191,8 +191,8 @@ public class CharacterBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns true only when HP has dropped below zero after the hit. If HP lands exactly on 0
-	/// this returns false, and the death is picked up later in Update, which checks HP &lt;= 0.
+	/// Returns true when the hit leaves HP at zero or below; the death itself is then handled in
+	/// Update, which checks HP &lt;= 0 too.
 	/// </summary>
 	public virtual bool UnderPhysicalAttack(Transform Enemy, float Damage, HexSideType EnemySide, bool isCounterAttack = false)
 	{
@@ -342,7 +342,7 @@ public class CharacterBase : MonoBehaviour
 
 		// Death is decided before any counterattack, so a unit that dies is never queued to strike
 		// back.
-		if (characterStats.HP < 0)
+		if (characterStats.HP <= 0)
 		{
 			return true;
 		}
@@ -403,9 +403,9 @@ public class CharacterBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This maps the side the attacker reports to the side of this unit that was hit, given
-	/// CurrentSide. The Back case hands Front and Back through unchanged, while the others are
-	/// rotated. Any side not listed falls back to Front.
+	/// This maps the side the attacker reports (the way it faces, toward this unit) to the side of
+	/// this unit that was hit: the attacker stands on the opposite side, turned by CurrentSide, so
+	/// the Back case hands every side through unchanged. Any side not listed falls back to Front.
 	/// </summary>
 	public HexSideType FromWhereAmIAttacked(HexSideType enemySide)
 	{
@@ -432,32 +432,32 @@ public class CharacterBase : MonoBehaviour
 				switch (enemySide)
 				{
 					case HexSideType.Front:
-						return HexSideType.FrontL;
+						return HexSideType.BackR;
 					case HexSideType.FrontR:
 						return HexSideType.Back;
 					case HexSideType.FrontL:
-						return HexSideType.BackL;
+						return HexSideType.FrontR;
 					case HexSideType.Back:
-						return HexSideType.BackR;
+						return HexSideType.FrontL;
 					case HexSideType.BackL:
 						return HexSideType.Front;
 					case HexSideType.BackR:
-						return HexSideType.FrontR;
+						return HexSideType.BackL;
 				}
 				break;
 			case HexSideType.FrontL:
 				switch (enemySide)
 				{
 					case HexSideType.Front:
-						return HexSideType.FrontR;
+						return HexSideType.BackL;
 					case HexSideType.FrontR:
-						return HexSideType.BackR;
+						return HexSideType.FrontL;
 					case HexSideType.FrontL:
 						return HexSideType.Back;
 					case HexSideType.Back:
-						return HexSideType.BackL;
+						return HexSideType.FrontR;
 					case HexSideType.BackL:
-						return HexSideType.FrontL;
+						return HexSideType.BackR;
 					case HexSideType.BackR:
 						return HexSideType.Front;
 				}
@@ -468,15 +468,15 @@ public class CharacterBase : MonoBehaviour
 					case HexSideType.Front:
 						return HexSideType.Front;
 					case HexSideType.FrontR:
-						return HexSideType.BackL;
+						return HexSideType.FrontR;
 					case HexSideType.FrontL:
-						return HexSideType.BackR;
+						return HexSideType.FrontL;
 					case HexSideType.Back:
 						return HexSideType.Back;
 					case HexSideType.BackL:
-						return HexSideType.FrontR;
+						return HexSideType.BackL;
 					case HexSideType.BackR:
-						return HexSideType.FrontL;
+						return HexSideType.BackR;
 				}
 				break;
 			case HexSideType.BackL:
@@ -487,13 +487,13 @@ public class CharacterBase : MonoBehaviour
 					case HexSideType.FrontR:
 						return HexSideType.Front;
 					case HexSideType.FrontL:
-						return HexSideType.FrontR;
+						return HexSideType.BackL;
 					case HexSideType.Back:
 						return HexSideType.BackR;
 					case HexSideType.BackL:
 						return HexSideType.Back;
 					case HexSideType.BackR:
-						return HexSideType.BackL;
+						return HexSideType.FrontR;
 				}
 				break;
 			case HexSideType.BackR:
@@ -519,7 +519,7 @@ public class CharacterBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Same return rule as the physical path: true only when HP is below zero. Magic hits have no
+	/// Same return rule as the physical path: true when HP is at zero or below. Magic hits have no
 	/// defend, dodge, critical or counter rolls.
 	/// </summary>
 	public virtual bool UnderMagicAttack(Transform Enemy, float Damage)
@@ -565,7 +565,7 @@ public class CharacterBase : MonoBehaviour
 			StartCoroutine(CurrentAnimator.SetAnimation(AnimationStateType.Hit, 0));
 		}
 		
-		if (characterStats.HP < 0)
+		if (characterStats.HP <= 0)
 		{
 			return true;
 		}
@@ -631,9 +631,10 @@ public class CharacterBase : MonoBehaviour
 			}
 
 		}
-		// When both angles are blocked, the search moves to the next range index. It has no upper
-		// limit, so once it passes the end of CameraPosList the list index throws.
-		CloseCameraSearch(rangeToUse + 1);
+		// When both angles are blocked, the search moves to the next range index, while there is
+		// one; past the last the camera stays where it is.
+		if (rangeToUse + 1 < CameraPosList.Count)
+			CloseCameraSearch(rangeToUse + 1);
 	}
 
 	/// <summary>
@@ -1135,8 +1136,9 @@ public class CharacterBase : MonoBehaviour
 			// A revived unit comes back with half its base HP, for example 120 → 60.
 			characterStats.HP = characterStats.BaseHP / 2;
 			isDead = false;
-			// Back on the field: it left ListOfCharacters when it fell.
+			// Back on the field: it left ListOfCharacters when it fell, and its body dissolved.
 			GameManagerScript.CurrentGameManager.ListOfCharacters.Add(this);
+			Body.material.SetFloat("_DissolveAmount", 0);
 
 			if (CubeGO != null)
 			{

@@ -1210,9 +1210,9 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.BackR;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.FrontL;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.BackL;
             }
 
@@ -1236,14 +1236,14 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.FrontL;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.BackR;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.FrontR;
             }
 
             if (HexSidePosOnMatrix == new Vector2(-1, 1)) trueSide = HexSideType.BackR;
-            if (HexSidePosOnMatrix == new Vector2(-1, -1)) trueSide = HexSideType.FrontL;
+            if (HexSidePosOnMatrix == new Vector2(-1, -1)) trueSide = HexSideType.FrontR;
         }
 
         else if (targetCurrentSide == HexSideType.FrontL)
@@ -1262,9 +1262,9 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.Back;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.Front;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.FrontL;
             }
 
@@ -1284,13 +1284,13 @@ public class GameManagerScript : MonoBehaviour
                     trueSide = HexSideType.Front;
             }
 
-            if (HexSidePosOnMatrix == new Vector2(1, 1)) trueSide = HexSideType.FrontR;
+            if (HexSidePosOnMatrix == new Vector2(1, 1)) trueSide = HexSideType.Front;
             if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.FrontR;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.BackL;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.Back;
             }
 
@@ -1311,12 +1311,12 @@ public class GameManagerScript : MonoBehaviour
             }
 
             if (HexSidePosOnMatrix == new Vector2(1, 1)) trueSide = HexSideType.Back;
-            if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.FrontL;
+            if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.BackL;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
                     trueSide = HexSideType.FrontR;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.Front;
             }
 
@@ -1331,23 +1331,23 @@ public class GameManagerScript : MonoBehaviour
             if (HexSidePosOnMatrix == new Vector2(1, 0))
             {
                 if (targetCurrenrPosOnMatrix.x < 4)
-                    trueSide = HexSideType.Back;
+                    trueSide = HexSideType.Front;
                 if (targetCurrenrPosOnMatrix.x >= 4)
                     trueSide = HexSideType.FrontL;
             }
 
             if (HexSidePosOnMatrix == new Vector2(1, 1)) trueSide = HexSideType.FrontL;
-            if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.Back;
+            if (HexSidePosOnMatrix == new Vector2(1, -1)) trueSide = HexSideType.Front;
             if (HexSidePosOnMatrix == new Vector2(-1, 0))
             {
-                if (targetCurrenrPosOnMatrix.x < 4)
-                    trueSide = HexSideType.Front;
-                if (targetCurrenrPosOnMatrix.x >= 4)
+                if (targetCurrenrPosOnMatrix.x <= 4)
+                    trueSide = HexSideType.Back;
+                if (targetCurrenrPosOnMatrix.x > 4)
                     trueSide = HexSideType.BackR;
             }
 
-            if (HexSidePosOnMatrix == new Vector2(-1, 1)) trueSide = HexSideType.Front;
-            if (HexSidePosOnMatrix == new Vector2(-1, -1)) trueSide = HexSideType.FrontL;
+            if (HexSidePosOnMatrix == new Vector2(-1, 1)) trueSide = HexSideType.Back;
+            if (HexSidePosOnMatrix == new Vector2(-1, -1)) trueSide = HexSideType.BackR;
         }
 
         return trueSide;

@@ -117,14 +117,39 @@ public class PlayerTurnTests
 		// From behind-left of the enemy (facing FrontL) the dodge is 4 + 0.3 * Intelligence 6.
 		Assert.Equal("94%", info.HitChanceText.text);
 
-		// Planned from a cell on its front-left side instead, the dodge is 8 + 1.8.
+		// Planned from its front-left neighbour instead, the cell it faces, the dodge is 10 + 1.8.
 		Click("Undo");
 		Click("Move");
 		Tap(3, 4);
 		Click("Act");
 		Tap(4, 4);
 		Assert.Equal("Walk@3,4 Attack2@4,4", Planned());
-		Assert.Equal("90%", info.HitChanceText.text);
+		Assert.Equal("88%", info.HitChanceText.text);
+	}
+
+	/// <summary>
+	/// The preview's side of the target, and the side the hit lands on, is the side the attacker
+	/// stands on, turned by the way the target faces (HexSideType's sides go round the hex in order).
+	/// </summary>
+	[Fact]
+	public void ThePreviewAndTheHitTakeTheAttackersSideTurnedByTheTargetsFacing()
+	{
+		Battle(P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Healer, 4, 7));
+		CharacterBase unit = At(4, 7);
+		foreach (int x in new[] { 3, 4, 5 })
+		{
+			SingleFloorScript target = gm.GetSingleFloorScriptOfExagonFromXY(new Vector2(x, 4));
+			for (int facing = 0; facing < 6; facing++)
+			{
+				for (int from = 0; from < 6; from++)
+				{
+					Vector2 attacker = target.GetBrotherDir((HexSideType)from);
+					unit.CurrentSide = (HexSideType)facing;
+					Assert.Equal((HexSideType)((from - facing + 6) % 6), gm.GetHexDirectionRespectTarget(target.HexagonPos, attacker, (HexSideType)facing));
+					Assert.Equal((HexSideType)((from - facing + 6) % 6), unit.FromWhereAmIAttacked(gm.GetHexDirection(target.HexagonPos, attacker)));
+				}
+			}
+		}
 	}
 
 	[Fact]
@@ -184,7 +209,8 @@ public class PlayerTurnTests
 		Assert.Equal(new[] { new Vector2(4, 1), new Vector2(4, 2), new Vector2(4, 3), new Vector2(4, 4) }, cells);
 		float lost = target.characterStats.BaseHP - target.characterStats.HP;
 		Assert.True(lost > 0);
-		Assert.Equal(new[] { ((int)-lost).ToString() }, Popups());
+		// Struck from behind-left (the Healer faces FrontL), the hit is critical with this seed.
+		Assert.Equal(new[] { "CRIT", ((int)-lost).ToString() }, Popups());
 		Assert.True(Host.RunUntil(() => gm.GMActionList[0].CB == target && gm.GMActionList.Last().CB == soldier, 6));
 	}
 
@@ -207,9 +233,26 @@ public class PlayerTurnTests
 			}
 			return new[] { missed, critical };
 		}
-		// The enemy faces FrontL: from the cell below it hits its FrontR side, from above its BackL.
-		int[] front = Rolls(new Vector2(4, 3)), back = Rolls(new Vector2(4, 5));
+		// The enemy faces FrontL: from the cell above it hits its FrontR side, from below its BackL.
+		int[] front = Rolls(new Vector2(4, 5)), back = Rolls(new Vector2(4, 3));
 		Assert.True(front[0] > back[0] && front[1] < back[1], string.Join(",", front.Concat(back)));
+	}
+
+	[Fact]
+	public void AHitThatLeavesExactlyZeroHPIsAKill()
+	{
+		Battle(P1(CharacterType.Soldier, 4, 1), Enemy(CharacterType.Soldier, 4, 4), Enemy(CharacterType.Healer, 0, 0));
+		CharacterBase attacker = gm.currentTouchedCharacter, target = At(4, 4);
+		target.characterStats.HP = 1;
+		bool killed;
+		// A hit that gets through takes at least 1 HP; one defended or dodged takes none.
+		do
+		{
+			killed = target.UnderPhysicalAttack(attacker.transform, 0, HexSideType.Front);
+		}
+		while (target.characterStats.HP == 1);
+		Assert.Equal(0, target.characterStats.HP);
+		Assert.True(killed);
 	}
 
 	[Fact]
