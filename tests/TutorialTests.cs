@@ -85,7 +85,7 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void Tutorial1StepsThroughItsScreensShowsEachClassAndItsLastButtonsLoadTutorial2()
+	public void Tutorial1StepsThroughItsScreensShowsEachClassAndItsNextTutorialButtonLoadsTutorial2()
 	{
 		var texts = Start<Tutorial1Text>("Tutorial_01", "Tutorial_01", r => (int)r.TutorialEnumerator, r => r.TutorialEnumeratorText);
 		Tutorial1 t = Object.FindObjectOfType<Tutorial1>();
