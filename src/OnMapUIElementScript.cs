@@ -97,8 +97,8 @@ public class OnMapUIElementScript : MonoBehaviour
     public void OpenStageExplainer()
     {
         StageExplainerScript.Instance.LevelValue = LevelValue;
-        // The coroutine's first step runs before the difficulty data below is assigned. If the
-        // camera is not moving, Show runs with the previous stage's containers.
+        // The coroutine's first step runs before the difficulty data below is assigned; Show reads
+        // only LevelValue and the stage's name, which are set already.
         StartCoroutine(ShowSECo());
         StageExplainerScript.Instance.Easy = Easy;
         StageExplainerScript.Instance.Hard = Hard;
