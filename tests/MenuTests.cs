@@ -164,30 +164,14 @@ public class MenuTests
 		Assert.Equal("", Program.Command("tap", "Ground"));
 		Host.Run(1);
 		Assert.Equal("SecondMenu", Scene());
-		Program.Command("tap", "Waterfall Passage");
-		Assert.StartsWith("Tip: ", Find<TextMeshProUGUI>("Tip").text);
-		Assert.True(Host.RunUntil(() => Scene() == "Waterfall Passage", 1));
-		SceneManager.LoadScene("SecondMenu");
-		Host.Frame();
-		Program.Command("tap", "Log");
-		Assert.Equal("LogScene", Scene());
-	}
-
-	/// <summary>
-	/// A finger held on a stage for a few frames, then lifted: one load, after which the map loads
-	/// what it is asked to.
-	/// </summary>
-	[Fact]
-	public void OlderWorldMapLoadsAHeldStageOnce()
-	{
-		Start("SecondMenu");
-		Host.Frame();
+		// A finger held on a stage for a few frames, then lifted: one load, so the next one is not blocked.
 		Vector2 stage = Camera.main.WorldToScreenPoint(Find<Collider>("Waterfall Passage").bounds.center);
 		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Stationary, TouchPhase.Ended })
 		{
 			Input.SetTouches(new[] { new Touch { position = stage, phase = phase } });
 			Host.Frame();
 		}
+		Assert.StartsWith("Tip: ", Find<TextMeshProUGUI>("Tip").text);
 		Assert.True(Host.RunUntil(() => Scene() == "Waterfall Passage", 1));
 		SceneManager.LoadScene("SecondMenu");
 		Host.Frame();
