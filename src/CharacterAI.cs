@@ -324,7 +324,7 @@ public class CharacterAI : MonoBehaviour
                     {
                         // The height step between the current hex and the neighbour must be
                         // within the unit's Jump value.
-                        if (Mathf.Abs((int)singleFloorScript.HeightType - (int)HexAround.HeightType) <= characterStats.baseCharInfo.Jump)
+                        if (Mathf.Abs(singleFloorScript.HeightType - HexAround.HeightType) <= characterStats.baseCharInfo.Jump)
                         {
 
 
@@ -340,7 +340,7 @@ public class CharacterAI : MonoBehaviour
                                     {
                                         if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(HexAroundAroundPos) == MatrixElement.Walkable)
                                         {
-                                            if (Mathf.Abs((int)HexAround.HeightType - (int)HexAroundAround.HeightType) <= characterStats.baseCharInfo.Jump)
+                                            if (Mathf.Abs(HexAround.HeightType - HexAroundAround.HeightType) <= characterStats.baseCharInfo.Jump)
                                             {
 
                                                 // Only the far hex is queued. Returning here stops
@@ -765,13 +765,13 @@ public class CharacterAI : MonoBehaviour
                     if (NextHexPos == new Vector2(-1, -1))
                     {
 
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, (int)characterStats.MagicDistance, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, characterStats.MagicDistance, 2, true);
 
                         //Controllo che l'hex selezionato sia dentro il mio raggio di attacco per attaccare
                         if (destToMove != new Vector2(-1, -1))
                         {
                             SingleFloorScript ssFofDestHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(destToMove);
-                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius((int)characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
+                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius(characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
                             if (enemyInAtkRangeFromNewHex.Contains(much.Pos))
                             {
                                 GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
@@ -808,12 +808,12 @@ public class CharacterAI : MonoBehaviour
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, (int)characterStats.MagicDistance, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, characterStats.MagicDistance, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
                             SingleFloorScript ssFofDestHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(destToMove);
-                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius((int)characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
+                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius(characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
                             if (enemyInAtkRangeFromNewHex.Contains(much.Pos))
                             {
                                 GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
@@ -855,7 +855,7 @@ public class CharacterAI : MonoBehaviour
                     //Mi muovo nella casella ottimale per attaccare
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, (int)characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
@@ -881,7 +881,7 @@ public class CharacterAI : MonoBehaviour
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, (int)characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, characterStats.PhysicalAttackRange, 2, true);
                         if (destToMove != new Vector2(-1, -1))
                         {
                             GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
@@ -922,7 +922,7 @@ public class CharacterAI : MonoBehaviour
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, (int)characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
@@ -961,7 +961,7 @@ public class CharacterAI : MonoBehaviour
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, (int)characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
@@ -1576,7 +1576,7 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, (int)characterStats.PhysicalAttackRange);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, characterStats.PhysicalAttackRange);
         }
         return false;
     }
@@ -1584,7 +1584,7 @@ public class CharacterAI : MonoBehaviour
     {
         if (EnemyInPhysicalRangeList.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInPhysicalRangeList.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, (int)characterStats.PhysicalAttackRange);
+            return SkillOnSingleHex(EnemyInPhysicalRangeList.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, characterStats.PhysicalAttackRange);
         }
         return false;
     }
@@ -1594,7 +1594,7 @@ public class CharacterAI : MonoBehaviour
         {
             if (characterBase.SEBSList.Where(r => r.SType == SkillsType.Honour).ToList().Count == 0)
             {
-                return SkillOnSingleHex(EnemyInPhysicalRangeList.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, (int)characterStats.PhysicalAttackRange);
+                return SkillOnSingleHex(EnemyInPhysicalRangeList.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, characterStats.PhysicalAttackRange);
             }
         }
         return false;
@@ -1715,13 +1715,13 @@ public class CharacterAI : MonoBehaviour
                     Vector2 destToMove = new Vector2(-1, -1);
                     if (isEnemyOrAlly)
                     {
-                        EnemyInRange EIR = new EnemyInRange(r.Range, r.Pos, (CharacterBase)r.characterBase);
+                        EnemyInRange EIR = new EnemyInRange(r.Range, r.Pos, r.characterBase);
 
                         destToMove = GetBestPosOnMovementRange(EIR, null, null, null, AttackDistance, 2, true);
                     }
                     else
                     {
-                        AllyInRange AIR = new AllyInRange(r.Range, r.Pos, (CharacterBase)r.characterBase);
+                        AllyInRange AIR = new AllyInRange(r.Range, r.Pos, r.characterBase);
 
                         destToMove = GetBestPosOnMovementRange(null, null, AIR, null, AttackDistance, 2, true);
                     }
@@ -1805,11 +1805,11 @@ public class CharacterAI : MonoBehaviour
                     if (GMaction.action.Where(r => r.CharState == CharacterStateType.Walk).ToList().Count == 0)
                     {
                         Vector2 destToMove;
-                        EnemyInRange NewCiR = new EnemyInRange(CiR.Range, CiR.Pos, (CharacterBase)CiR.characterBase);
+                        EnemyInRange NewCiR = new EnemyInRange(CiR.Range, CiR.Pos, CiR.characterBase);
 
                         // The walk for Vanish is planned with PhysicalAttackRange, even though the
                         // range test above uses MagicDistance.
-                        destToMove = GetBestPosOnMovementRange(NewCiR, null, null, null, (int)characterStats.PhysicalAttackRange, 2, true);
+                        destToMove = GetBestPosOnMovementRange(NewCiR, null, null, null, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove == new Vector2(-1, -1))
                         {
@@ -1858,9 +1858,9 @@ public class CharacterAI : MonoBehaviour
                     if (GMaction.action.Where(r => r.CharState == CharacterStateType.Walk).ToList().Count == 0)
                     {
                         Vector2 destToMove;
-                        EnemyInRange NewCiR = new EnemyInRange(CiR.Range, CiR.Pos, (CharacterBase)CiR.characterBase);
+                        EnemyInRange NewCiR = new EnemyInRange(CiR.Range, CiR.Pos, CiR.characterBase);
 
-                        destToMove = GetBestPosOnMovementRange(NewCiR, null, null, null, (int)characterStats.MagicDistance, 2, true);
+                        destToMove = GetBestPosOnMovementRange(NewCiR, null, null, null, characterStats.MagicDistance, 2, true);
 
                         if (destToMove == new Vector2(-1, -1))
                         {
@@ -1927,8 +1927,8 @@ public class CharacterAI : MonoBehaviour
             .GetSingleFloorScriptOfExagonFromXY(enemy != null ? enemy.Pos : (sage != null ? sage.Pos : (deadCube != null ? deadCube.Pos : ally.Pos)));
         // A height gap of more than twice Jump counts as unreachable. For example, Jump 1 rejects
         // a difference of 3 height levels.
-        if (Mathf.Abs((int)ToDefeatSSFofCB.HeightType
-                    - (int)GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(characterBase.CurrentPosOnTheMatrix).HeightType) > 2 * characterStats.baseCharInfo.Jump)
+        if (Mathf.Abs(ToDefeatSSFofCB.HeightType
+                    - GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(characterBase.CurrentPosOnTheMatrix).HeightType) > 2 * characterStats.baseCharInfo.Jump)
             return NullPos;
 
 
