@@ -1394,7 +1394,7 @@ public class CharacterAI : MonoBehaviour
 
         if (TotalAllyInMagicalRange.Count > 0)
         {
-            return SkillOnSingleHex(TotalAllyInMagicalRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, false, 2);
+            return SkillOnSingleHex(TotalAllyInMagicalRange.OrderBy(r => r.Range).ToList(), skillNum, false, 2);
         }
         return false;
     }
@@ -1411,7 +1411,7 @@ public class CharacterAI : MonoBehaviour
 
         if (AllyInRange.Count > 0 && EnemyInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
@@ -1426,7 +1426,7 @@ public class CharacterAI : MonoBehaviour
             GameManagerScript.CurrentGameManager.GMActionList.Where(a => a.CB == r.characterBase).First()) > 4).ToList();
         if (AllyInRange.Count > 0)
         {
-            return SkillOnSingleHex(AllyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, false, 2);
+            return SkillOnSingleHex(AllyInRange.OrderBy(r => r.Range).ToList(), skillNum, false, 2);
         }
         return false;
     }
@@ -1459,7 +1459,7 @@ public class CharacterAI : MonoBehaviour
 
         if (EnemyInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
@@ -1473,7 +1473,7 @@ public class CharacterAI : MonoBehaviour
             GameManagerScript.CurrentGameManager.GMActionList.Where(a => a.CB == r.characterBase).First()) < 4).ToList();
         if (EnemyInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
@@ -1484,7 +1484,7 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 1);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 1);
         }
         return false;
     }
@@ -1494,7 +1494,7 @@ public class CharacterAI : MonoBehaviour
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
         if (EnemyInRange.Count > 0)
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         return false;
     }
 
@@ -1516,7 +1516,7 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 1);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 1);
         }
         return false;
     }
@@ -1527,7 +1527,7 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyInDistanceRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInDistanceRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 3);
+            return SkillOnSingleHex(EnemyInDistanceRange.OrderBy(r => r.Range).ToList(), skillNum, true, 3);
         }
         return false;
     }
@@ -1553,7 +1553,7 @@ public class CharacterAI : MonoBehaviour
         && r.Range < characterStats.MovingRange + 1 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
         if (EnemyNearInRange.Count > 0)
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 1);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 1);
         return false;
     }
     public bool Cripple(CharacterStateType skillNum)
@@ -1565,7 +1565,7 @@ public class CharacterAI : MonoBehaviour
             GameManagerScript.CurrentGameManager.GMActionList.Where(a => a.CB == r.characterBase).First()) < 4).ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 1);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 1);
         }
         return false;
     }
@@ -1576,7 +1576,7 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, characterStats.PhysicalAttackRange);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, characterStats.PhysicalAttackRange);
         }
         return false;
     }
