@@ -100,11 +100,11 @@ public class CharacterAI : MonoBehaviour
 
         thisType = GetType();
 
-        // Slot s maps to CharUIMode value 5 + s, so slot 0 must be CharUIMode.Skill1 and so on.
+        // Slot s maps to CharUIMode.Skill1 + s, so slot 0 must be CharUIMode.Skill1 and so on.
         // Only four slots have a method field; a fifth skill would get a score but no method.
         for (int s = 0; s < characterBase.SkillsList.Count; s++)
         {
-            ResSkill.Add(new KeyValuePair<CharUIMode, AISkillClass>((CharUIMode)(5 + s), (ListOfSkills.Where(r => r.Skill == characterBase.SkillsList[s])).First()), 0);
+            ResSkill.Add(new KeyValuePair<CharUIMode, AISkillClass>(CharUIMode.Skill1 + s, (ListOfSkills.Where(r => r.Skill == characterBase.SkillsList[s])).First()), 0);
             switch (s)
             {
                 case 0:
