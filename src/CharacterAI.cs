@@ -755,28 +755,28 @@ public class CharacterAI : MonoBehaviour
         Vector2 HexToReturn = new Vector2(-1, -1);
         if (EnemyInMagicalRangeList.Count > 0)
         {
-            foreach (EnemyInRange much in EnemyInMagicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
+            foreach (EnemyInRange enemy in EnemyInMagicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
             {
 
-                if (much.Range > characterStats.MagicDistance)
+                if (enemy.Range > characterStats.MagicDistance)
                 {
                     // Only one move per turn: if a skill already planned a walk, targets needing
                     // movement are skipped.
                     if (NextHexPos == new Vector2(-1, -1))
                     {
 
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, characterStats.MagicDistance, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(enemy, null, null, null, characterStats.MagicDistance, 2, true);
 
                         //Controllo che l'hex selezionato sia dentro il mio raggio di attacco per attaccare
                         if (destToMove != new Vector2(-1, -1))
                         {
                             SingleFloorScript ssFofDestHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(destToMove);
                             List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius(characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
-                            if (enemyInAtkRangeFromNewHex.Contains(much.Pos))
+                            if (enemyInAtkRangeFromNewHex.Contains(enemy.Pos))
                             {
                                 GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                                 NextHexPos = destToMove;
-                                return much.Pos;
+                                return enemy.Pos;
                             }
                             else
                             {
@@ -790,7 +790,7 @@ public class CharacterAI : MonoBehaviour
                 }
                 else
                 {
-                    return much.Pos;
+                    return enemy.Pos;
                 }
 
             }
@@ -800,25 +800,25 @@ public class CharacterAI : MonoBehaviour
         if (DeadCubeInMagicalRangeList.Count > 0)
         {
 
-            foreach (CubeInRange much in DeadCubeInMagicalRangeList)
+            foreach (CubeInRange cube in DeadCubeInMagicalRangeList)
             {
 
-                if (much.Range > characterStats.MagicDistance)
+                if (cube.Range > characterStats.MagicDistance)
                 {
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, characterStats.MagicDistance, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, cube, characterStats.MagicDistance, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
                             SingleFloorScript ssFofDestHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(destToMove);
                             List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius(characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
-                            if (enemyInAtkRangeFromNewHex.Contains(much.Pos))
+                            if (enemyInAtkRangeFromNewHex.Contains(cube.Pos))
                             {
                                 GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                                 NextHexPos = destToMove;
-                                return much.Pos;
+                                return cube.Pos;
                             }
                             else
                             {
@@ -831,7 +831,7 @@ public class CharacterAI : MonoBehaviour
                 }
                 else
                 {
-                    return much.Pos;
+                    return cube.Pos;
                 }
             }
 
@@ -848,51 +848,51 @@ public class CharacterAI : MonoBehaviour
         Vector2 HexToReturn = new Vector2(-1, -1);
         if (EnemyInPhysicalRangeList.Count > 0)
         {
-            foreach (EnemyInRange much in EnemyInPhysicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
+            foreach (EnemyInRange enemy in EnemyInPhysicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
             {
-                if (much.Range > characterStats.PhysicalAttackRange)
+                if (enemy.Range > characterStats.PhysicalAttackRange)
                 {
                     //Mi muovo nella casella ottimale per attaccare
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(enemy, null, null, null, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
                             GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                             NextHexPos = destToMove;
-                            return much.Pos;
+                            return enemy.Pos;
                         }
                     }
                 }
                 else
                 {
-                    return much.Pos;
+                    return enemy.Pos;
                 }
             }
         }
 
         if (DeadCubeInPhysicalRangeList.Count > 0)
         {
-            foreach (CubeInRange much in DeadCubeInPhysicalRangeList)
+            foreach (CubeInRange cube in DeadCubeInPhysicalRangeList)
             {
-                if (much.Range > characterStats.PhysicalAttackRange)
+                if (cube.Range > characterStats.PhysicalAttackRange)
                 {
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, cube, characterStats.PhysicalAttackRange, 2, true);
                         if (destToMove != new Vector2(-1, -1))
                         {
                             GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                             NextHexPos = destToMove;
-                            return much.Pos;
+                            return cube.Pos;
                         }
                     }
                 }
                 else
                 {
-                    return much.Pos;
+                    return cube.Pos;
                 }
             }
 
@@ -914,15 +914,15 @@ public class CharacterAI : MonoBehaviour
         if (EnemyInPhysicalRangeList.Count > 0)
         {
 
-            foreach (EnemyInRange much in EnemyInPhysicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
+            foreach (EnemyInRange enemy in EnemyInPhysicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
             {
 
-                if (much.Range > characterStats.PhysicalAttackRange)
+                if (enemy.Range > characterStats.PhysicalAttackRange)
                 {
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(enemy, null, null, null, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
@@ -931,11 +931,11 @@ public class CharacterAI : MonoBehaviour
                             if (vectors.Count > 0)
                             {
                                 SingleFloorScript ssFofAtkHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(vectors.First());
-                                if (ssFofAtkHex.IsABrotherwithHeight(much.Pos, characterStats.baseCharInfo.Jump))
+                                if (ssFofAtkHex.IsABrotherwithHeight(enemy.Pos, characterStats.baseCharInfo.Jump))
                                 {
                                     GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                                     NextHexPos = destToMove;
-                                    return much.Pos;
+                                    return enemy.Pos;
                                 }
                             }
 
@@ -947,21 +947,21 @@ public class CharacterAI : MonoBehaviour
                 }
                 else
                 {
-                    return much.Pos;
+                    return enemy.Pos;
                 }
             }
         }
 
         if (DeadCubeInPhysicalRangeList.Count > 0)
         {
-            foreach (CubeInRange much in DeadCubeInPhysicalRangeList)
+            foreach (CubeInRange cube in DeadCubeInPhysicalRangeList)
             {
-                if (much.Range > characterStats.PhysicalAttackRange)
+                if (cube.Range > characterStats.PhysicalAttackRange)
                 {
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, cube, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
@@ -970,11 +970,11 @@ public class CharacterAI : MonoBehaviour
                             if (vectors.Count > 0)
                             {
                                 SingleFloorScript ssFofAtkHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(vectors.First());
-                                if (ssFofAtkHex.IsABrotherwithHeight(much.Pos, characterStats.baseCharInfo.Jump))
+                                if (ssFofAtkHex.IsABrotherwithHeight(cube.Pos, characterStats.baseCharInfo.Jump))
                                 {
                                     GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                                     NextHexPos = destToMove;
-                                    return much.Pos;
+                                    return cube.Pos;
                                 }
                             }
                         }
@@ -982,7 +982,7 @@ public class CharacterAI : MonoBehaviour
                 }
                 else
                 {
-                    return much.Pos;
+                    return cube.Pos;
                 }
             }
         }
