@@ -1151,40 +1151,40 @@ public class CharacterAI : MonoBehaviour
     public float AttackSkill()
     {
 
-        float tmp = 0;
+        float score = 0;
 
 
 
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.HP).ToList().Count > 0
            || EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.HP).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
 
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.MagicDamageHealing).ToList().Count > 0
           || EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.PhysicalDamage).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         ///IF BASEHP > 50%
         if (characterStats.HP > characterStats.BaseHP / 2)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
 
-        return tmp;
+        return score;
     }
 
     public float HealSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (AllyInMagicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 70).ToList().Count > 0 ||
             AllyInPhysicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 70).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
 
@@ -1192,179 +1192,179 @@ public class CharacterAI : MonoBehaviour
         if (AllyInMagicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == false).ToList().Count > 0).ToList().Count > 0
             || AllyInPhysicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == false).ToList().Count > 0).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
         if (AllyInMagicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.HP).ToList().Count > 0
             || AllyInPhysicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.HP).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float FleeSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (characterBase.SEBSList.Where(s => s.BuffDebuff == false).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         // True whenever either list has fewer than two allies.
         if (AllyInMagicalRangeList.Count < 2 || AllyInPhysicalRangeList.Count < 2)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
         // Below one fifth of BaseHP. For example, BaseHP 100 triggers at HP 19 or less.
         if (characterStats.HP < characterStats.BaseHP / 5)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float BuffSkill()
     {
-        float tmp = 0;
+        float score = 0;
         // Counts allies with no buff at all.
         if (AllyInMagicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count == 0).ToList().Count > 0 ||
             AllyInPhysicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count == 0).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
 
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 70).ToList().Count > 0 ||
             EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 70).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
         if (AllyInMagicalRangeList.Count > 1 || AllyInPhysicalRangeList.Count > 1)
 
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float DebuffSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count == 0).ToList().Count > 0 ||
             EnemyInPhysicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count == 0).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
 
         if (AllyInMagicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 30).ToList().Count > 0 ||
             AllyInPhysicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 30).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
 
 
         if (EnemyInMagicalRangeList.Count > 1 || EnemyInPhysicalRangeList.Count > 1)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
 
 
-        return tmp;
+        return score;
     }
 
     public float Short_RangeSkill()
     {
-        float tmp = 0;
+        float score = 0;
         // With "or", this is true unless both lists hold three or more enemies.
         if (EnemyInMagicalRangeList.Count < 3 || EnemyInPhysicalRangeList.Count < 3)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("false")).ToList().Count > 0).ToList().Count > 0 ||
             EnemyInPhysicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("false")).ToList().Count > 0).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         if (characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float Long_RangeSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (EnemyInPhysicalRangeList.Count == 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         if (EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.AttackPhysicalDamage() > characterStats.HP).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
         if (EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.HP > characterStats.HP).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float IndividualSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (EnemyInMagicalRangeList.Count < 3 || EnemyInPhysicalRangeList.Count < 3)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         if (AllyInMagicalRangeList.Count < 3 || AllyInPhysicalRangeList.Count < 3)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
         if (AllyInMagicalRangeList.Where(r => r.characterBase.characterStats.PercHP > 60).ToList().Count > 0 ||
             AllyInPhysicalRangeList.Where(r => r.characterBase.characterStats.PercHP > 60).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float GroupSkill()
     {
-        float tmp = 0;
+        float score = 0;
         ///Gang union is strength
         if (EnemyInMagicalRangeList.Count > 2 || EnemyInPhysicalRangeList.Count > 2)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
         if (AllyInMagicalRangeList.Count > 2 || AllyInPhysicalRangeList.Count > 2)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
         // Four fifths of BaseHP. For example, BaseHP 100 gives 80, with the division done first.
         if (characterStats.HP < characterStats.BaseHP / 5 * 4)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
-        return tmp;
+        return score;
     }
 
     public virtual void GetStrategySkill()
