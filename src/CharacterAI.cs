@@ -707,12 +707,12 @@ public class CharacterAI : MonoBehaviour
     /// </summary>
     public virtual void ActionDecider()
     {
-        Vector2 Range = new Vector2();
+        Vector2 TargetPos = new Vector2();
         if (EnemyInMagicalRangeList.Count > 0)
         {
-            Range = MagicAttackEnemyDistamce();
-            if (Range != new Vector2(-1, -1))
-                GMaction.action.Add(new CharacterAction(Range, CharacterStateType.Attack2));
+            TargetPos = MagicAttackEnemyDistamce();
+            if (TargetPos != new Vector2(-1, -1))
+                GMaction.action.Add(new CharacterAction(TargetPos, CharacterStateType.Attack2));
             return;
         }
         else if (EnemyInPhysicalRangeList.Count > 0)
@@ -720,14 +720,14 @@ public class CharacterAI : MonoBehaviour
             // Melee units use the adjacency check in AttackEnemyClose; ranged physical units use
             // the distance version.
             if (characterStats.PhysicalAttackRange == 1)
-            { Range = AttackEnemyClose(); }
+            { TargetPos = AttackEnemyClose(); }
             else
-            { Range = PhysicalAttackEnemyDistamce(); }
+            { TargetPos = PhysicalAttackEnemyDistamce(); }
 
 
-            if (Range != new Vector2(-1, -1))
+            if (TargetPos != new Vector2(-1, -1))
             {
-                GMaction.action.Add(new CharacterAction(Range, CharacterStateType.Attack1));
+                GMaction.action.Add(new CharacterAction(TargetPos, CharacterStateType.Attack1));
             }
             return;
         }
