@@ -1915,7 +1915,6 @@ public class CharacterAI : MonoBehaviour
         // of the current hex.
         Vector2 MyPos = GMaction.action.Where(r => r.Skill == SkillsType.Trick).ToList().Count > 0 ? GMaction.action.Where(r => r.Skill == SkillsType.Trick).First().Position : characterBase.CurrentPosOnTheMatrix;
 
-        Vector2 poss = MyPos;
         #endregion
 
         #region HeightRange Check
@@ -1942,7 +1941,7 @@ public class CharacterAI : MonoBehaviour
             // returned.
             if (l.Contains(enemy != null ? enemy.Pos : (sage != null ? sage.Pos : (deadCube != null ? deadCube.Pos : ally.Pos))))
             {
-                return poss;
+                return MyPos;
             }
         }
         #endregion
@@ -1958,9 +1957,9 @@ public class CharacterAI : MonoBehaviour
         List<Vector2> AttackFromBehindReachableHexs = new List<Vector2>();
         if (AttackDistance > 1)
         {
-            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump);
+            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump);
             // The start and target hexes are removed so neither can be chosen as the destination.
-            Hwalk.Remove(poss);
+            Hwalk.Remove(MyPos);
             Hwalk.Remove(ToDefeatPos);
             if (Hwalk.Count > 0)
             {
@@ -1980,7 +1979,7 @@ public class CharacterAI : MonoBehaviour
                         if (AttackRange.Contains(enemy != null ? enemy.Pos : (ally != null ? ally.Pos : (deadCube != null ? deadCube.Pos : sage.Pos))))
                         {
                             if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) == MatrixElement.Walkable
-                                && GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, AttackFromBehindReachableHex, poss, characterStats.baseCharInfo.Jump).Count <= characterStats.MovingRange + 1)
+                                && GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, AttackFromBehindReachableHex, MyPos, characterStats.baseCharInfo.Jump).Count <= characterStats.MovingRange + 1)
                             {
                                 return AttackFromBehindReachableHex;
                             }
@@ -1992,14 +1991,14 @@ public class CharacterAI : MonoBehaviour
 
         // A second search with the extra false flag. It is reversed so that the end of the
         // returned list is examined first.
-        Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump, false);
-        Hwalk.Remove(poss);
+        Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump, false);
+        Hwalk.Remove(MyPos);
         Hwalk.Remove(ToDefeatPos);
         Hwalk.Reverse();
         // A way through units that holds a taken cell is traded for the way round them, so every
         // hex examined below is free and the list stays a path.
         if (Hwalk.Any(r => GameManagerScript.CurrentGameManager.GetMatrixElementInPos(r) != MatrixElement.Walkable))
-            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump).Where(r => r != poss && r != ToDefeatPos).Reverse().ToList();
+            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump).Where(r => r != MyPos && r != ToDefeatPos).Reverse().ToList();
 
         if (Hwalk.Count > 0)
         {
@@ -2009,8 +2008,8 @@ public class CharacterAI : MonoBehaviour
             }
             else if (Hwalk.Count == 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Character)
             {
-                List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, poss, characterStats.baseCharInfo.Jump);
-                AllyAttackReachableHex.Remove(poss);
+                List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump);
+                AllyAttackReachableHex.Remove(MyPos);
                 AllyAttackReachableHex.Remove(ToDefeatPos);
                 if (AllyAttackReachableHex.Count > 0 && AllyAttackReachableHex.Count <= 2)
                 {
@@ -2031,7 +2030,7 @@ public class CharacterAI : MonoBehaviour
 
                     if (AttackRange.Contains(enemy != null ? enemy.Pos : (ally != null ? ally.Pos : (deadCube != null ? deadCube.Pos : sage.Pos))))
                     {
-                        List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, AttackFromBehindReachableHex, poss, characterBase.characterStats.baseCharInfo.Jump);
+                        List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, AttackFromBehindReachableHex, MyPos, characterBase.characterStats.baseCharInfo.Jump);
                         // The path to the candidate may hold at most MovingRange + 1 hexes. For
                         // example, moving range 3 allows 4 entries.
                         if (AllyAttackReachableHex.Count <= characterBase.characterStats.MovingRange + 1)
