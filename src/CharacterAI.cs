@@ -740,9 +740,7 @@ public class CharacterAI : MonoBehaviour
     {
 
 
-        Vector2 HexToReturn = new Vector2(-1, -1);
-
-        return HexToReturn;
+        return new Vector2(-1, -1);
     }
 
     /// <summary>
@@ -996,9 +994,7 @@ public class CharacterAI : MonoBehaviour
     /// </summary>
     Vector2 FleeAction()
     {
-        Vector2 HexToReturn = new Vector2(-1, -1);
-
-        return HexToReturn;
+        return new Vector2(-1, -1);
     }
     #endregion
 
@@ -1766,8 +1762,7 @@ public class CharacterAI : MonoBehaviour
                 {
                     if (GameManagerScript.CurrentGameManager.IsPosInsideTheHex(Up))
                     {
-                        bool res = SkillOnAreaResearch(CTC, Up, Skill, skillT);
-                        if (res)
+                        if (SkillOnAreaResearch(CTC, Up, Skill, skillT))
                             return true;
                     }
                 }
@@ -1778,8 +1773,7 @@ public class CharacterAI : MonoBehaviour
                 {
                     if (GameManagerScript.CurrentGameManager.IsPosInsideTheHex(Down))
                     {
-                        bool res = SkillOnAreaResearch(CTC, Down, Skill, skillT);
-                        if (res)
+                        if (SkillOnAreaResearch(CTC, Down, Skill, skillT))
                             return true;
                     }
                 }
