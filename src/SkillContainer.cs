@@ -662,7 +662,7 @@ public class SkillContainer : MonoBehaviour
         {
             // Sages receive the unscaled MagicDamageHealing and the caster itself. The returned
             // flag is not used further.
-            bool IsDead=sageScript.MayIGetTheSAGE(characterBase.characterStats.MagicDamageHealing,characterBase);
+            sageScript.MayIGetTheSAGE(characterBase.characterStats.MagicDamageHealing,characterBase);
         }
         // The miss is shown only when no character was found. A cast that hits only sages still
         // shows a miss.
@@ -1704,7 +1704,7 @@ public class SkillContainer : MonoBehaviour
 
             // Shard damage goes straight to UnderMagicAttack with no shadow check. The returned
             // flag awards no kill points.
-            bool IsDead = target.UnderMagicAttack(transform,damage);
+            target.UnderMagicAttack(transform,damage);
         }
         StartCoroutine(Instance.SkillParticleSystemOnMultipleTargetHex("Magical_Attack", Tl, 3.0f));
         // The flare variant leaves the acting unit's delay unchanged. Otherwise the delay grows by
