@@ -293,12 +293,12 @@ public class SkillContainer : MonoBehaviour
             characterBase.SetCamera(range);
         }
 
-        // GetHexagonsInLine needs an out argument here. The height it returns is not used after
+        // GetHexagonsInLine needs an out argument here. The reach it returns is not used after
         // the call.
-        int hght;
+        int reach;
         // (-1,-1) is passed as the end cell. Charge passes its real target cell in the same slot
         // when it resolves.
-        List<Vector2> ListOfPos=GameManagerScript.CurrentGameManager.GetHexagonsInLine(range,Main,hexSides, new Vector2(-1, -1), out hght, onDifferentHeights);
+        List<Vector2> ListOfPos=GameManagerScript.CurrentGameManager.GetHexagonsInLine(range,Main,hexSides, new Vector2(-1, -1), out reach, onDifferentHeights);
         foreach (var Hex in ListOfPos)
         {
             GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(Hex).HighLightHexAndBrothers(true, isMovement, characterBase, isSkill, attackCharOnIt, onHimSelf);
