@@ -1642,14 +1642,14 @@ public class CharacterAI : MonoBehaviour
     }
     public bool Protect(CharacterStateType skillNum)
     {
-        List<CharacterBase> TmpAllies = GameManagerScript.CurrentGameManager.ListOfCharacters.Where(
+        List<CharacterBase> OtherAllies = GameManagerScript.CurrentGameManager.ListOfCharacters.Where(
             r => r.PlayerType == characterBase.PlayerType && r != characterBase).ToList();
 
         // Needs own HP above 80% of BaseHP and at least two other allies anywhere on the map below
         // 30% PercHP.
         if (characterStats.HP > characterStats.BaseHP * 0.80f)
         {
-            if (TmpAllies.Where(r => r.characterStats.PercHP < 30).ToList().Count > 1)
+            if (OtherAllies.Where(r => r.characterStats.PercHP < 30).ToList().Count > 1)
             {
                 GMaction.action.Add(new CharacterAction(characterBase.CurrentPosOnTheMatrix, skillNum, SkillsType.Protect));
                 return true;
