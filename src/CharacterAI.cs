@@ -1397,32 +1397,32 @@ public class CharacterAI : MonoBehaviour
 
     public bool Justice(CharacterStateType skillNum)
     {
-        List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
+        List<CharacterInRange> EnemiesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
-        List<CharacterInRange> AllyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
+        List<CharacterInRange> AlliesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
 
 
-        if (AllyInRange.Count > 0 && EnemyInRange.Count > 0)
+        if (AlliesInRange.Count > 0 && EnemiesInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemiesInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
     public bool Haste(CharacterStateType skillNum)
     {
-        List<CharacterInRange> AllyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
+        List<CharacterInRange> AlliesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
         // Keeps allies whose entry in GMActionList sits after index 4. First throws if an ally has
         // no entry.
-        AllyInRange = AllyInRange.Where(r => GameManagerScript.CurrentGameManager.GMActionList.IndexOf(
+        AlliesInRange = AlliesInRange.Where(r => GameManagerScript.CurrentGameManager.GMActionList.IndexOf(
             GameManagerScript.CurrentGameManager.GMActionList.Where(a => a.CB == r.characterBase).First()) > 4).ToList();
-        if (AllyInRange.Count > 0)
+        if (AlliesInRange.Count > 0)
         {
-            return SkillOnSingleHex(AllyInRange.OrderBy(r => r.Range).ToList(), skillNum, false, 2);
+            return SkillOnSingleHex(AlliesInRange.OrderBy(r => r.Range).ToList(), skillNum, false, 2);
         }
         return false;
     }
@@ -1449,27 +1449,27 @@ public class CharacterAI : MonoBehaviour
     }
     public bool Poison(CharacterStateType skillNum)
     {
-        List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
+        List<CharacterInRange> EnemiesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
 
-        if (EnemyInRange.Count > 0)
+        if (EnemiesInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemiesInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
     public bool Slow(CharacterStateType skillNum)
     {
-        List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
+        List<CharacterInRange> EnemiesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
         // Keeps enemies whose entry in GMActionList sits before index 4.
-        EnemyInRange = EnemyInRange.Where(r => GameManagerScript.CurrentGameManager.GMActionList.IndexOf(
+        EnemiesInRange = EnemiesInRange.Where(r => GameManagerScript.CurrentGameManager.GMActionList.IndexOf(
             GameManagerScript.CurrentGameManager.GMActionList.Where(a => a.CB == r.characterBase).First()) < 4).ToList();
-        if (EnemyInRange.Count > 0)
+        if (EnemiesInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemiesInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
@@ -1486,11 +1486,11 @@ public class CharacterAI : MonoBehaviour
     }
     public bool Vanish(CharacterStateType skillNum)
     {
-        List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
+        List<CharacterInRange> EnemiesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
-        if (EnemyInRange.Count > 0)
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
+        if (EnemiesInRange.Count > 0)
+            return SkillOnSingleHex(EnemiesInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         return false;
     }
 
