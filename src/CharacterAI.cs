@@ -100,11 +100,11 @@ public class CharacterAI : MonoBehaviour
 
         thisType = GetType();
 
-        // Slot s maps to CharUIMode value 5 + s, so slot 0 must be CharUIMode.Skill1 and so on.
+        // Slot s maps to CharUIMode.Skill1 + s, so slot 0 must be CharUIMode.Skill1 and so on.
         // Only four slots have a method field; a fifth skill would get a score but no method.
         for (int s = 0; s < characterBase.SkillsList.Count; s++)
         {
-            ResSkill.Add(new KeyValuePair<CharUIMode, AISkillClass>((CharUIMode)(5 + s), (ListOfSkills.Where(r => r.Skill == characterBase.SkillsList[s])).First()), 0);
+            ResSkill.Add(new KeyValuePair<CharUIMode, AISkillClass>(CharUIMode.Skill1 + s, (ListOfSkills.Where(r => r.Skill == characterBase.SkillsList[s])).First()), 0);
             switch (s)
             {
                 case 0:
@@ -324,7 +324,7 @@ public class CharacterAI : MonoBehaviour
                     {
                         // The height step between the current hex and the neighbour must be
                         // within the unit's Jump value.
-                        if (Mathf.Abs((int)singleFloorScript.HeightType - (int)HexAround.HeightType) <= characterStats.baseCharInfo.Jump)
+                        if (Mathf.Abs(singleFloorScript.HeightType - HexAround.HeightType) <= characterStats.baseCharInfo.Jump)
                         {
 
 
@@ -340,7 +340,7 @@ public class CharacterAI : MonoBehaviour
                                     {
                                         if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(HexAroundAroundPos) == MatrixElement.Walkable)
                                         {
-                                            if (Mathf.Abs((int)HexAround.HeightType - (int)HexAroundAround.HeightType) <= characterStats.baseCharInfo.Jump)
+                                            if (Mathf.Abs(HexAround.HeightType - HexAroundAround.HeightType) <= characterStats.baseCharInfo.Jump)
                                             {
 
                                                 // Only the far hex is queued. Returning here stops
@@ -707,12 +707,12 @@ public class CharacterAI : MonoBehaviour
     /// </summary>
     public virtual void ActionDecider()
     {
-        Vector2 Range = new Vector2();
+        Vector2 TargetPos = new Vector2();
         if (EnemyInMagicalRangeList.Count > 0)
         {
-            Range = MagicAttackEnemyDistamce();
-            if (Range != new Vector2(-1, -1))
-                GMaction.action.Add(new CharacterAction(Range, CharacterStateType.Attack2));
+            TargetPos = MagicAttackEnemyDistamce();
+            if (TargetPos != new Vector2(-1, -1))
+                GMaction.action.Add(new CharacterAction(TargetPos, CharacterStateType.Attack2));
             return;
         }
         else if (EnemyInPhysicalRangeList.Count > 0)
@@ -720,14 +720,14 @@ public class CharacterAI : MonoBehaviour
             // Melee units use the adjacency check in AttackEnemyClose; ranged physical units use
             // the distance version.
             if (characterStats.PhysicalAttackRange == 1)
-            { Range = AttackEnemyClose(); }
+            { TargetPos = AttackEnemyClose(); }
             else
-            { Range = PhysicalAttackEnemyDistamce(); }
+            { TargetPos = PhysicalAttackEnemyDistamce(); }
 
 
-            if (Range != new Vector2(-1, -1))
+            if (TargetPos != new Vector2(-1, -1))
             {
-                GMaction.action.Add(new CharacterAction(Range, CharacterStateType.Attack1));
+                GMaction.action.Add(new CharacterAction(TargetPos, CharacterStateType.Attack1));
             }
             return;
         }
@@ -740,9 +740,7 @@ public class CharacterAI : MonoBehaviour
     {
 
 
-        Vector2 HexToReturn = new Vector2(-1, -1);
-
-        return HexToReturn;
+        return new Vector2(-1, -1);
     }
 
     /// <summary>
@@ -755,28 +753,28 @@ public class CharacterAI : MonoBehaviour
         Vector2 HexToReturn = new Vector2(-1, -1);
         if (EnemyInMagicalRangeList.Count > 0)
         {
-            foreach (EnemyInRange much in EnemyInMagicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
+            foreach (EnemyInRange enemy in EnemyInMagicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
             {
 
-                if (much.Range > characterStats.MagicDistance)
+                if (enemy.Range > characterStats.MagicDistance)
                 {
                     // Only one move per turn: if a skill already planned a walk, targets needing
                     // movement are skipped.
                     if (NextHexPos == new Vector2(-1, -1))
                     {
 
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, (int)characterStats.MagicDistance, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(enemy, null, null, null, characterStats.MagicDistance, 2, true);
 
                         //Controllo che l'hex selezionato sia dentro il mio raggio di attacco per attaccare
                         if (destToMove != new Vector2(-1, -1))
                         {
                             SingleFloorScript ssFofDestHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(destToMove);
-                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius((int)characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
-                            if (enemyInAtkRangeFromNewHex.Contains(much.Pos))
+                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius(characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
+                            if (enemyInAtkRangeFromNewHex.Contains(enemy.Pos))
                             {
                                 GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                                 NextHexPos = destToMove;
-                                return much.Pos;
+                                return enemy.Pos;
                             }
                             else
                             {
@@ -790,7 +788,7 @@ public class CharacterAI : MonoBehaviour
                 }
                 else
                 {
-                    return much.Pos;
+                    return enemy.Pos;
                 }
 
             }
@@ -800,25 +798,25 @@ public class CharacterAI : MonoBehaviour
         if (DeadCubeInMagicalRangeList.Count > 0)
         {
 
-            foreach (CubeInRange much in DeadCubeInMagicalRangeList)
+            foreach (CubeInRange cube in DeadCubeInMagicalRangeList)
             {
 
-                if (much.Range > characterStats.MagicDistance)
+                if (cube.Range > characterStats.MagicDistance)
                 {
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, (int)characterStats.MagicDistance, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, cube, characterStats.MagicDistance, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
                             SingleFloorScript ssFofDestHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(destToMove);
-                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius((int)characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
-                            if (enemyInAtkRangeFromNewHex.Contains(much.Pos))
+                            List<Vector2> enemyInAtkRangeFromNewHex = GameManagerScript.CurrentGameManager.GetHexagonsInRadius(characterStats.MagicDistance, ssFofDestHex, true, false, false, 1);
+                            if (enemyInAtkRangeFromNewHex.Contains(cube.Pos))
                             {
                                 GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                                 NextHexPos = destToMove;
-                                return much.Pos;
+                                return cube.Pos;
                             }
                             else
                             {
@@ -831,7 +829,7 @@ public class CharacterAI : MonoBehaviour
                 }
                 else
                 {
-                    return much.Pos;
+                    return cube.Pos;
                 }
             }
 
@@ -848,51 +846,51 @@ public class CharacterAI : MonoBehaviour
         Vector2 HexToReturn = new Vector2(-1, -1);
         if (EnemyInPhysicalRangeList.Count > 0)
         {
-            foreach (EnemyInRange much in EnemyInPhysicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
+            foreach (EnemyInRange enemy in EnemyInPhysicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
             {
-                if (much.Range > characterStats.PhysicalAttackRange)
+                if (enemy.Range > characterStats.PhysicalAttackRange)
                 {
                     //Mi muovo nella casella ottimale per attaccare
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, (int)characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(enemy, null, null, null, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
                             GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                             NextHexPos = destToMove;
-                            return much.Pos;
+                            return enemy.Pos;
                         }
                     }
                 }
                 else
                 {
-                    return much.Pos;
+                    return enemy.Pos;
                 }
             }
         }
 
         if (DeadCubeInPhysicalRangeList.Count > 0)
         {
-            foreach (CubeInRange much in DeadCubeInPhysicalRangeList)
+            foreach (CubeInRange cube in DeadCubeInPhysicalRangeList)
             {
-                if (much.Range > characterStats.PhysicalAttackRange)
+                if (cube.Range > characterStats.PhysicalAttackRange)
                 {
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, (int)characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, cube, characterStats.PhysicalAttackRange, 2, true);
                         if (destToMove != new Vector2(-1, -1))
                         {
                             GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                             NextHexPos = destToMove;
-                            return much.Pos;
+                            return cube.Pos;
                         }
                     }
                 }
                 else
                 {
-                    return much.Pos;
+                    return cube.Pos;
                 }
             }
 
@@ -914,15 +912,15 @@ public class CharacterAI : MonoBehaviour
         if (EnemyInPhysicalRangeList.Count > 0)
         {
 
-            foreach (EnemyInRange much in EnemyInPhysicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
+            foreach (EnemyInRange enemy in EnemyInPhysicalRangeList.OrderBy(r => r.characterBase.characterStats.PercHP).ThenBy(r => r.Range))
             {
 
-                if (much.Range > characterStats.PhysicalAttackRange)
+                if (enemy.Range > characterStats.PhysicalAttackRange)
                 {
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(much, null, null, null, (int)characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(enemy, null, null, null, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
@@ -931,11 +929,11 @@ public class CharacterAI : MonoBehaviour
                             if (vectors.Count > 0)
                             {
                                 SingleFloorScript ssFofAtkHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(vectors.First());
-                                if (ssFofAtkHex.IsABrotherwithHeight(much.Pos, characterStats.baseCharInfo.Jump))
+                                if (ssFofAtkHex.IsABrotherwithHeight(enemy.Pos, characterStats.baseCharInfo.Jump))
                                 {
                                     GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                                     NextHexPos = destToMove;
-                                    return much.Pos;
+                                    return enemy.Pos;
                                 }
                             }
 
@@ -947,21 +945,21 @@ public class CharacterAI : MonoBehaviour
                 }
                 else
                 {
-                    return much.Pos;
+                    return enemy.Pos;
                 }
             }
         }
 
         if (DeadCubeInPhysicalRangeList.Count > 0)
         {
-            foreach (CubeInRange much in DeadCubeInPhysicalRangeList)
+            foreach (CubeInRange cube in DeadCubeInPhysicalRangeList)
             {
-                if (much.Range > characterStats.PhysicalAttackRange)
+                if (cube.Range > characterStats.PhysicalAttackRange)
                 {
 
                     if (NextHexPos == new Vector2(-1, -1))
                     {
-                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, much, (int)characterStats.PhysicalAttackRange, 2, true);
+                        Vector2 destToMove = GetBestPosOnMovementRange(null, null, null, cube, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove != new Vector2(-1, -1))
                         {
@@ -970,11 +968,11 @@ public class CharacterAI : MonoBehaviour
                             if (vectors.Count > 0)
                             {
                                 SingleFloorScript ssFofAtkHex = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(vectors.First());
-                                if (ssFofAtkHex.IsABrotherwithHeight(much.Pos, characterStats.baseCharInfo.Jump))
+                                if (ssFofAtkHex.IsABrotherwithHeight(cube.Pos, characterStats.baseCharInfo.Jump))
                                 {
                                     GMaction.action.Add(new CharacterAction(destToMove, CharacterStateType.Walk));
                                     NextHexPos = destToMove;
-                                    return much.Pos;
+                                    return cube.Pos;
                                 }
                             }
                         }
@@ -982,7 +980,7 @@ public class CharacterAI : MonoBehaviour
                 }
                 else
                 {
-                    return much.Pos;
+                    return cube.Pos;
                 }
             }
         }
@@ -996,9 +994,7 @@ public class CharacterAI : MonoBehaviour
     /// </summary>
     Vector2 FleeAction()
     {
-        Vector2 HexToReturn = new Vector2(-1, -1);
-
-        return HexToReturn;
+        return new Vector2(-1, -1);
     }
     #endregion
 
@@ -1151,40 +1147,40 @@ public class CharacterAI : MonoBehaviour
     public float AttackSkill()
     {
 
-        float tmp = 0;
+        float score = 0;
 
 
 
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.HP).ToList().Count > 0
            || EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.HP).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
 
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.MagicDamageHealing).ToList().Count > 0
           || EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.PhysicalDamage).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         ///IF BASEHP > 50%
         if (characterStats.HP > characterStats.BaseHP / 2)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
 
-        return tmp;
+        return score;
     }
 
     public float HealSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (AllyInMagicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 70).ToList().Count > 0 ||
             AllyInPhysicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 70).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
 
@@ -1192,179 +1188,179 @@ public class CharacterAI : MonoBehaviour
         if (AllyInMagicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == false).ToList().Count > 0).ToList().Count > 0
             || AllyInPhysicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == false).ToList().Count > 0).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
         if (AllyInMagicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.HP).ToList().Count > 0
             || AllyInPhysicalRangeList.Where(r => r.characterBase.characterStats.HP < characterStats.HP).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float FleeSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (characterBase.SEBSList.Where(s => s.BuffDebuff == false).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         // True whenever either list has fewer than two allies.
         if (AllyInMagicalRangeList.Count < 2 || AllyInPhysicalRangeList.Count < 2)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
         // Below one fifth of BaseHP. For example, BaseHP 100 triggers at HP 19 or less.
         if (characterStats.HP < characterStats.BaseHP / 5)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float BuffSkill()
     {
-        float tmp = 0;
+        float score = 0;
         // Counts allies with no buff at all.
         if (AllyInMagicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count == 0).ToList().Count > 0 ||
             AllyInPhysicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count == 0).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
 
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 70).ToList().Count > 0 ||
             EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 70).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
         if (AllyInMagicalRangeList.Count > 1 || AllyInPhysicalRangeList.Count > 1)
 
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float DebuffSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count == 0).ToList().Count > 0 ||
             EnemyInPhysicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count == 0).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
 
         if (AllyInMagicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 30).ToList().Count > 0 ||
             AllyInPhysicalRangeList.Where(r => r.characterBase.characterStats.PercHP < 30).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
 
 
         if (EnemyInMagicalRangeList.Count > 1 || EnemyInPhysicalRangeList.Count > 1)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
 
 
-        return tmp;
+        return score;
     }
 
     public float Short_RangeSkill()
     {
-        float tmp = 0;
+        float score = 0;
         // With "or", this is true unless both lists hold three or more enemies.
         if (EnemyInMagicalRangeList.Count < 3 || EnemyInPhysicalRangeList.Count < 3)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         if (EnemyInMagicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("false")).ToList().Count > 0).ToList().Count > 0 ||
             EnemyInPhysicalRangeList.Where(r => r.characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("false")).ToList().Count > 0).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         if (characterBase.SEBSList.Where(s => s.BuffDebuff == bool.Parse("true")).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float Long_RangeSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (EnemyInPhysicalRangeList.Count == 0)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         if (EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.AttackPhysicalDamage() > characterStats.HP).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
         if (EnemyInPhysicalRangeList.Where(r => r.characterBase.characterStats.HP > characterStats.HP).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float IndividualSkill()
     {
-        float tmp = 0;
+        float score = 0;
         if (EnemyInMagicalRangeList.Count < 3 || EnemyInPhysicalRangeList.Count < 3)
         {
-            tmp += 1f * AIB.Strategy;
+            score += 1f * AIB.Strategy;
         }
 
         if (AllyInMagicalRangeList.Count < 3 || AllyInPhysicalRangeList.Count < 3)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
         if (AllyInMagicalRangeList.Where(r => r.characterBase.characterStats.PercHP > 60).ToList().Count > 0 ||
             AllyInPhysicalRangeList.Where(r => r.characterBase.characterStats.PercHP > 60).ToList().Count > 0)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
-        return tmp;
+        return score;
     }
 
     public float GroupSkill()
     {
-        float tmp = 0;
+        float score = 0;
         ///Gang union is strength
         if (EnemyInMagicalRangeList.Count > 2 || EnemyInPhysicalRangeList.Count > 2)
         {
-            tmp += 1f * AIB.Bravery;
+            score += 1f * AIB.Bravery;
         }
 
         if (AllyInMagicalRangeList.Count > 2 || AllyInPhysicalRangeList.Count > 2)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
         // Four fifths of BaseHP. For example, BaseHP 100 gives 80, with the division done first.
         if (characterStats.HP < characterStats.BaseHP / 5 * 4)
         {
-            tmp += 1f * AIB.Comradery;
+            score += 1f * AIB.Comradery;
         }
 
-        return tmp;
+        return score;
     }
 
     public virtual void GetStrategySkill()
@@ -1394,39 +1390,39 @@ public class CharacterAI : MonoBehaviour
 
         if (TotalAllyInMagicalRange.Count > 0)
         {
-            return SkillOnSingleHex(TotalAllyInMagicalRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, false, 2);
+            return SkillOnSingleHex(TotalAllyInMagicalRange.OrderBy(r => r.Range).ToList(), skillNum, false, 2);
         }
         return false;
     }
 
     public bool Justice(CharacterStateType skillNum)
     {
-        List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
+        List<CharacterInRange> EnemiesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
-        List<CharacterInRange> AllyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
+        List<CharacterInRange> AlliesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
 
 
-        if (AllyInRange.Count > 0 && EnemyInRange.Count > 0)
+        if (AlliesInRange.Count > 0 && EnemiesInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemiesInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
     public bool Haste(CharacterStateType skillNum)
     {
-        List<CharacterInRange> AllyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
+        List<CharacterInRange> AlliesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType == characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
         // Keeps allies whose entry in GMActionList sits after index 4. First throws if an ally has
         // no entry.
-        AllyInRange = AllyInRange.Where(r => GameManagerScript.CurrentGameManager.GMActionList.IndexOf(
+        AlliesInRange = AlliesInRange.Where(r => GameManagerScript.CurrentGameManager.GMActionList.IndexOf(
             GameManagerScript.CurrentGameManager.GMActionList.Where(a => a.CB == r.characterBase).First()) > 4).ToList();
-        if (AllyInRange.Count > 0)
+        if (AlliesInRange.Count > 0)
         {
-            return SkillOnSingleHex(AllyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, false, 2);
+            return SkillOnSingleHex(AlliesInRange.OrderBy(r => r.Range).ToList(), skillNum, false, 2);
         }
         return false;
     }
@@ -1453,27 +1449,27 @@ public class CharacterAI : MonoBehaviour
     }
     public bool Poison(CharacterStateType skillNum)
     {
-        List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
+        List<CharacterInRange> EnemiesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
 
-        if (EnemyInRange.Count > 0)
+        if (EnemiesInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemiesInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
     public bool Slow(CharacterStateType skillNum)
     {
-        List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
+        List<CharacterInRange> EnemiesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
         // Keeps enemies whose entry in GMActionList sits before index 4.
-        EnemyInRange = EnemyInRange.Where(r => GameManagerScript.CurrentGameManager.GMActionList.IndexOf(
+        EnemiesInRange = EnemiesInRange.Where(r => GameManagerScript.CurrentGameManager.GMActionList.IndexOf(
             GameManagerScript.CurrentGameManager.GMActionList.Where(a => a.CB == r.characterBase).First()) < 4).ToList();
-        if (EnemyInRange.Count > 0)
+        if (EnemiesInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 2);
+            return SkillOnSingleHex(EnemiesInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         }
         return false;
     }
@@ -1484,17 +1480,17 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 1);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 1);
         }
         return false;
     }
     public bool Vanish(CharacterStateType skillNum)
     {
-        List<CharacterInRange> EnemyInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
+        List<CharacterInRange> EnemiesInRange = CharactersRangeList.Where(r => r.characterBase.PlayerType != characterBase.PlayerType
         && r.Range < characterStats.MovingRange + 2 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
-        if (EnemyInRange.Count > 0)
-            return SkillOnSingleHex(EnemyInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 2);
+        if (EnemiesInRange.Count > 0)
+            return SkillOnSingleHex(EnemiesInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 2);
         return false;
     }
 
@@ -1516,7 +1512,7 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 1);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 1);
         }
         return false;
     }
@@ -1527,7 +1523,7 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyInDistanceRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInDistanceRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 3);
+            return SkillOnSingleHex(EnemyInDistanceRange.OrderBy(r => r.Range).ToList(), skillNum, true, 3);
         }
         return false;
     }
@@ -1553,7 +1549,7 @@ public class CharacterAI : MonoBehaviour
         && r.Range < characterStats.MovingRange + 1 && r.characterBase.SEBSList.Where(a => a.SType == SkillsType.Shadow).ToList().Count == 0)
             .ToList();
         if (EnemyNearInRange.Count > 0)
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 1);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 1);
         return false;
     }
     public bool Cripple(CharacterStateType skillNum)
@@ -1565,7 +1561,7 @@ public class CharacterAI : MonoBehaviour
             GameManagerScript.CurrentGameManager.GMActionList.Where(a => a.CB == r.characterBase).First()) < 4).ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, 1);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, 1);
         }
         return false;
     }
@@ -1576,7 +1572,7 @@ public class CharacterAI : MonoBehaviour
             .ToList();
         if (EnemyNearInRange.Count > 0)
         {
-            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, (int)characterStats.PhysicalAttackRange);
+            return SkillOnSingleHex(EnemyNearInRange.OrderBy(r => r.Range).ToList(), skillNum, true, characterStats.PhysicalAttackRange);
         }
         return false;
     }
@@ -1584,7 +1580,7 @@ public class CharacterAI : MonoBehaviour
     {
         if (EnemyInPhysicalRangeList.Count > 0)
         {
-            return SkillOnSingleHex(EnemyInPhysicalRangeList.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, (int)characterStats.PhysicalAttackRange);
+            return SkillOnSingleHex(EnemyInPhysicalRangeList.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, characterStats.PhysicalAttackRange);
         }
         return false;
     }
@@ -1594,7 +1590,7 @@ public class CharacterAI : MonoBehaviour
         {
             if (characterBase.SEBSList.Where(r => r.SType == SkillsType.Honour).ToList().Count == 0)
             {
-                return SkillOnSingleHex(EnemyInPhysicalRangeList.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, (int)characterStats.PhysicalAttackRange);
+                return SkillOnSingleHex(EnemyInPhysicalRangeList.OrderBy(r => r.Range).ToList().Cast<CharacterInRange>().ToList(), skillNum, true, characterStats.PhysicalAttackRange);
             }
         }
         return false;
@@ -1646,14 +1642,14 @@ public class CharacterAI : MonoBehaviour
     }
     public bool Protect(CharacterStateType skillNum)
     {
-        List<CharacterBase> TmpAllies = GameManagerScript.CurrentGameManager.ListOfCharacters.Where(
+        List<CharacterBase> OtherAllies = GameManagerScript.CurrentGameManager.ListOfCharacters.Where(
             r => r.PlayerType == characterBase.PlayerType && r != characterBase).ToList();
 
         // Needs own HP above 80% of BaseHP and at least two other allies anywhere on the map below
         // 30% PercHP.
         if (characterStats.HP > characterStats.BaseHP * 0.80f)
         {
-            if (TmpAllies.Where(r => r.characterStats.PercHP < 30).ToList().Count > 1)
+            if (OtherAllies.Where(r => r.characterStats.PercHP < 30).ToList().Count > 1)
             {
                 GMaction.action.Add(new CharacterAction(characterBase.CurrentPosOnTheMatrix, skillNum, SkillsType.Protect));
                 return true;
@@ -1715,13 +1711,13 @@ public class CharacterAI : MonoBehaviour
                     Vector2 destToMove = new Vector2(-1, -1);
                     if (isEnemyOrAlly)
                     {
-                        EnemyInRange EIR = new EnemyInRange(r.Range, r.Pos, (CharacterBase)r.characterBase);
+                        EnemyInRange EIR = new EnemyInRange(r.Range, r.Pos, r.characterBase);
 
                         destToMove = GetBestPosOnMovementRange(EIR, null, null, null, AttackDistance, 2, true);
                     }
                     else
                     {
-                        AllyInRange AIR = new AllyInRange(r.Range, r.Pos, (CharacterBase)r.characterBase);
+                        AllyInRange AIR = new AllyInRange(r.Range, r.Pos, r.characterBase);
 
                         destToMove = GetBestPosOnMovementRange(null, null, AIR, null, AttackDistance, 2, true);
                     }
@@ -1766,8 +1762,7 @@ public class CharacterAI : MonoBehaviour
                 {
                     if (GameManagerScript.CurrentGameManager.IsPosInsideTheHex(Up))
                     {
-                        bool res = SkillOnAreaResearch(CTC, Up, Skill, skillT);
-                        if (res)
+                        if (SkillOnAreaResearch(CTC, Up, Skill, skillT))
                             return true;
                     }
                 }
@@ -1778,8 +1773,7 @@ public class CharacterAI : MonoBehaviour
                 {
                     if (GameManagerScript.CurrentGameManager.IsPosInsideTheHex(Down))
                     {
-                        bool res = SkillOnAreaResearch(CTC, Down, Skill, skillT);
-                        if (res)
+                        if (SkillOnAreaResearch(CTC, Down, Skill, skillT))
                             return true;
                     }
                 }
@@ -1805,11 +1799,11 @@ public class CharacterAI : MonoBehaviour
                     if (GMaction.action.Where(r => r.CharState == CharacterStateType.Walk).ToList().Count == 0)
                     {
                         Vector2 destToMove;
-                        EnemyInRange NewCiR = new EnemyInRange(CiR.Range, CiR.Pos, (CharacterBase)CiR.characterBase);
+                        EnemyInRange NewCiR = new EnemyInRange(CiR.Range, CiR.Pos, CiR.characterBase);
 
                         // The walk for Vanish is planned with PhysicalAttackRange, even though the
                         // range test above uses MagicDistance.
-                        destToMove = GetBestPosOnMovementRange(NewCiR, null, null, null, (int)characterStats.PhysicalAttackRange, 2, true);
+                        destToMove = GetBestPosOnMovementRange(NewCiR, null, null, null, characterStats.PhysicalAttackRange, 2, true);
 
                         if (destToMove == new Vector2(-1, -1))
                         {
@@ -1858,9 +1852,9 @@ public class CharacterAI : MonoBehaviour
                     if (GMaction.action.Where(r => r.CharState == CharacterStateType.Walk).ToList().Count == 0)
                     {
                         Vector2 destToMove;
-                        EnemyInRange NewCiR = new EnemyInRange(CiR.Range, CiR.Pos, (CharacterBase)CiR.characterBase);
+                        EnemyInRange NewCiR = new EnemyInRange(CiR.Range, CiR.Pos, CiR.characterBase);
 
-                        destToMove = GetBestPosOnMovementRange(NewCiR, null, null, null, (int)characterStats.MagicDistance, 2, true);
+                        destToMove = GetBestPosOnMovementRange(NewCiR, null, null, null, characterStats.MagicDistance, 2, true);
 
                         if (destToMove == new Vector2(-1, -1))
                         {
@@ -1915,7 +1909,6 @@ public class CharacterAI : MonoBehaviour
         // of the current hex.
         Vector2 MyPos = GMaction.action.Where(r => r.Skill == SkillsType.Trick).ToList().Count > 0 ? GMaction.action.Where(r => r.Skill == SkillsType.Trick).First().Position : characterBase.CurrentPosOnTheMatrix;
 
-        Vector2 poss = MyPos;
         #endregion
 
         #region HeightRange Check
@@ -1927,8 +1920,8 @@ public class CharacterAI : MonoBehaviour
             .GetSingleFloorScriptOfExagonFromXY(enemy != null ? enemy.Pos : (sage != null ? sage.Pos : (deadCube != null ? deadCube.Pos : ally.Pos)));
         // A height gap of more than twice Jump counts as unreachable. For example, Jump 1 rejects
         // a difference of 3 height levels.
-        if (Mathf.Abs((int)ToDefeatSSFofCB.HeightType
-                    - (int)GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(characterBase.CurrentPosOnTheMatrix).HeightType) > 2 * characterStats.baseCharInfo.Jump)
+        if (Mathf.Abs(ToDefeatSSFofCB.HeightType
+                    - GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(characterBase.CurrentPosOnTheMatrix).HeightType) > 2 * characterStats.baseCharInfo.Jump)
             return NullPos;
 
 
@@ -1942,7 +1935,7 @@ public class CharacterAI : MonoBehaviour
             // returned.
             if (l.Contains(enemy != null ? enemy.Pos : (sage != null ? sage.Pos : (deadCube != null ? deadCube.Pos : ally.Pos))))
             {
-                return poss;
+                return MyPos;
             }
         }
         #endregion
@@ -1958,9 +1951,9 @@ public class CharacterAI : MonoBehaviour
         List<Vector2> AttackFromBehindReachableHexs = new List<Vector2>();
         if (AttackDistance > 1)
         {
-            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump);
+            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump);
             // The start and target hexes are removed so neither can be chosen as the destination.
-            Hwalk.Remove(poss);
+            Hwalk.Remove(MyPos);
             Hwalk.Remove(ToDefeatPos);
             if (Hwalk.Count > 0)
             {
@@ -1980,7 +1973,7 @@ public class CharacterAI : MonoBehaviour
                         if (AttackRange.Contains(enemy != null ? enemy.Pos : (ally != null ? ally.Pos : (deadCube != null ? deadCube.Pos : sage.Pos))))
                         {
                             if (GameManagerScript.CurrentGameManager.GetMatrixElementInPos(AttackFromBehindReachableHex) == MatrixElement.Walkable
-                                && GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, AttackFromBehindReachableHex, poss, characterStats.baseCharInfo.Jump).Count <= characterStats.MovingRange + 1)
+                                && GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, AttackFromBehindReachableHex, MyPos, characterStats.baseCharInfo.Jump).Count <= characterStats.MovingRange + 1)
                             {
                                 return AttackFromBehindReachableHex;
                             }
@@ -1992,14 +1985,14 @@ public class CharacterAI : MonoBehaviour
 
         // A second search with the extra false flag. It is reversed so that the end of the
         // returned list is examined first.
-        Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump, false);
-        Hwalk.Remove(poss);
+        Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump, false);
+        Hwalk.Remove(MyPos);
         Hwalk.Remove(ToDefeatPos);
         Hwalk.Reverse();
         // A way through units that holds a taken cell is traded for the way round them, so every
         // hex examined below is free and the list stays a path.
         if (Hwalk.Any(r => GameManagerScript.CurrentGameManager.GetMatrixElementInPos(r) != MatrixElement.Walkable))
-            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump).Where(r => r != poss && r != ToDefeatPos).Reverse().ToList();
+            Hwalk = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump).Where(r => r != MyPos && r != ToDefeatPos).Reverse().ToList();
 
         if (Hwalk.Count > 0)
         {
@@ -2009,8 +2002,8 @@ public class CharacterAI : MonoBehaviour
             }
             else if (Hwalk.Count == 1 && GameManagerScript.CurrentGameManager.GetMatrixElementInPos(Hwalk.First()) == MatrixElement.Character)
             {
-                List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, ToDefeatPos, poss, characterStats.baseCharInfo.Jump);
-                AllyAttackReachableHex.Remove(poss);
+                List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, ToDefeatPos, MyPos, characterStats.baseCharInfo.Jump);
+                AllyAttackReachableHex.Remove(MyPos);
                 AllyAttackReachableHex.Remove(ToDefeatPos);
                 if (AllyAttackReachableHex.Count > 0 && AllyAttackReachableHex.Count <= 2)
                 {
@@ -2031,7 +2024,7 @@ public class CharacterAI : MonoBehaviour
 
                     if (AttackRange.Contains(enemy != null ? enemy.Pos : (ally != null ? ally.Pos : (deadCube != null ? deadCube.Pos : sage.Pos))))
                     {
-                        List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(poss, AttackFromBehindReachableHex, poss, characterBase.characterStats.baseCharInfo.Jump);
+                        List<Vector2> AllyAttackReachableHex = GameManagerScript.CurrentGameManager.GetBestNearYouHexagonList(MyPos, AttackFromBehindReachableHex, MyPos, characterBase.characterStats.baseCharInfo.Jump);
                         // The path to the candidate may hold at most MovingRange + 1 hexes. For
                         // example, moving range 3 allows 4 entries.
                         if (AllyAttackReachableHex.Count <= characterBase.characterStats.MovingRange + 1)
