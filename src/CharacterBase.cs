@@ -175,7 +175,7 @@ public class CharacterBase : MonoBehaviour
 		UnityEngine.Debug.Log("---------- anim" + AttType.ToString());
 		// The attack state's integer value is cast straight to an animation state, so the two
 		// enums must keep the same numbering for attacks.
-		StartCoroutine(CurrentAnimator.SetAnimation((AnimationStateType)(int)AttType, 0));
+		StartCoroutine(CurrentAnimator.SetAnimation((AnimationStateType)AttType, 0));
 	}
 	protected virtual void SkillAttackPosition(Vector2 Pos, CharacterStateType AttType)
 	{
@@ -250,22 +250,22 @@ public class CharacterBase : MonoBehaviour
 		chanceOfDefending = NewEnemySide == HexSideType.Front ? 5 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 4 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 2 : 1;
 		// Each stat factor adds on top, plus 0.3 per level. For example, a hit on FrontR with
 		// DefenceFactor 3 at level 10 gives 4 + 3 + 3 = 10.
-		chanceOfDefending = chanceOfDefending + characterStats.baseCharInfo.DefenceFactor + ((float)characterStats.SOC.Level * 0.3f);
+		chanceOfDefending = chanceOfDefending + characterStats.baseCharInfo.DefenceFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfDefending:" + chanceOfDefending, Color.green);
 
 		float chanceOfDodging;
 		chanceOfDodging = NewEnemySide == HexSideType.Front ? 5 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 4 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 2 : 1;
-		chanceOfDodging = chanceOfDodging + characterStats.baseCharInfo.IntelligenceFactor + ((float)characterStats.SOC.Level * 0.3f);
+		chanceOfDodging = chanceOfDodging + characterStats.baseCharInfo.IntelligenceFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfDodging:" + chanceOfDodging, Color.green);
 
 		float chanceOfCriticalHit;
 		chanceOfCriticalHit = NewEnemySide == HexSideType.Front ? 4 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 8 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 16 : 20;
-		chanceOfCriticalHit = chanceOfCriticalHit + characterStats.baseCharInfo.PowerFactor + ((float)characterStats.SOC.Level * 0.3f);
+		chanceOfCriticalHit = chanceOfCriticalHit + characterStats.baseCharInfo.PowerFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfCriticalHit:" + chanceOfCriticalHit, Color.green);
 
 		float chanceOfCounterAttack;
 		chanceOfCounterAttack = NewEnemySide == HexSideType.Front ? 20 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 8 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 6 : 4;
-		chanceOfCounterAttack = chanceOfCounterAttack + characterStats.baseCharInfo.SpiritFactor + ((float)characterStats.SOC.Level * 0.3f);
+		chanceOfCounterAttack = chanceOfCounterAttack + characterStats.baseCharInfo.SpiritFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfCounterAttack:" + chanceOfCounterAttack, Color.green);
 
 		float DmgReduction;
@@ -669,7 +669,7 @@ public class CharacterBase : MonoBehaviour
 		else if (rangeToUse == 4 && rangeToUse != -1)
 		{
 			// Arriving at Base from a higher state (Top) uses the move-down-from-top transition.
-			if ((int)CurrZoom > (int)CameraState)
+			if (CurrZoom > CameraState)
 				Camera.main.GetComponent<CameraBScript>().MoveToBasePosFromTop();
 			else
 			{
