@@ -187,7 +187,7 @@ public class CharacterBase : MonoBehaviour
 
 		// Skill1 to Skill4 map to animation states 14, 15, 16 and 17. Any other state also falls
 		// through to 17.
-		StartCoroutine(CurrentAnimator.SetAnimation((AnimationStateType)(AttType == CharacterStateType.Skill1 ? 14 : (AttType == CharacterStateType.Skill2 ? 15 : (AttType == CharacterStateType.Skill3 ? 16 : 17))), 0.5f));
+		StartCoroutine(CurrentAnimator.SetAnimation(AttType == CharacterStateType.Skill1 ? AnimationStateType.Skill1 : (AttType == CharacterStateType.Skill2 ? AnimationStateType.Skill2 : (AttType == CharacterStateType.Skill3 ? AnimationStateType.Skill3 : AnimationStateType.Skill4)), 0.5f));
 	}
 
 	/// <summary>
@@ -594,7 +594,7 @@ public class CharacterBase : MonoBehaviour
 	}
 	public void TopView()
 	{
-		SetCamera(5);
+		SetCamera((int)CharacterCameraState.Top);
 	}
 	public void ZoomOut()
 	{

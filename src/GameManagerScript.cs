@@ -885,7 +885,7 @@ public class GameManagerScript : MonoBehaviour
 
             // Matrix element values above 2 are treated as holding a unit, which enables the
             // targeted preview and the facing-based dodge.
-            if ((int)GetMatrixElementInPos(TargetAttackPos) > 2) isInNeighborhood = true;
+            if (GetMatrixElementInPos(TargetAttackPos) > MatrixElement.DeathCube) isInNeighborhood = true;
 
             if (isInNeighborhood)
             {
