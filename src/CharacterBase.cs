@@ -619,9 +619,8 @@ public class CharacterBase : MonoBehaviour
 			// above moves this position.
 			Vector3 PositionToGo = CameraPosList[rangeToUse].position;
 
-			Vector3 pos = transform.position - PositionToGo;
 			RaycastHit Hit;
-			bool found = Physics.Raycast(PositionToGo, pos, out Hit, Vector3.Distance(PositionToGo, transform.position) - 1);
+			bool found = Physics.Raycast(PositionToGo, transform.position - PositionToGo, out Hit, Vector3.Distance(PositionToGo, transform.position) - 1);
 			if (!found)
 			{
 				if (rangeToUse == 1) CameraState = CharacterCameraState.Close1;
@@ -1437,8 +1436,7 @@ public class CharacterBase : MonoBehaviour
 			case StatsEffectedType.Bleed:
 				if (isNew)
 				{
-					float Dmg = (float)SEBSkill.Value;
-					DamageHealingPopup(Dmg);
+					DamageHealingPopup((float)SEBSkill.Value);
 					// Bleed adds Value to HP, so it deals damage only when Value is negative.
 					characterStats.HP += (float)SEBSkill.Value;
 				}
@@ -1474,8 +1472,7 @@ public class CharacterBase : MonoBehaviour
 			// The unit moves 0.15 units per physics step and snaps to the target once it is within
 			// 0.05.
 			transform.position = Vector3.MoveTowards(transform.position, NewPosV3, 0.15f);
-			float dis = Vector3.Distance(transform.position, NewPosV3);
-			if (dis < 0.05f)
+			if (Vector3.Distance(transform.position, NewPosV3) < 0.05f)
 			{
 				isArrived = true;
 				transform.position = NewPosV3;
