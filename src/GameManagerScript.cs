@@ -194,8 +194,7 @@ public class GameManagerScript : MonoBehaviour
             charUIMode != CharUIMode.Skill2 &&
             charUIMode != CharUIMode.Skill3 && charUIMode != CharUIMode.Skill4)
         {
-            var sfsOfExagon = GetSingleFloorScriptOfExagonFromXY(HexPos);
-            if (sfsOfExagon.AttackCharOnMe)
+            if (GetSingleFloorScriptOfExagonFromXY(HexPos).AttackCharOnMe)
             {
                 var SageScript = GetSageFromPos(HexPos);
                 // Reach is measured from the pending shadow if one exists, so a planned move
@@ -229,8 +228,7 @@ public class GameManagerScript : MonoBehaviour
         else if (HexMatrixType == MatrixElement.FreeSpace && GMStatus == GameManagerStatus.CharacterSelected &&
                  charUIMode == CharUIMode.Move)
         {
-            var sfsOfExagon = GetSingleFloorScriptOfExagonFromXY(HexPos);
-            if (sfsOfExagon.WalkOn)
+            if (GetSingleFloorScriptOfExagonFromXY(HexPos).WalkOn)
             {
                 // Each player unit has one shadow sharing its ID; First throws if none exists, so
                 // shadows must be built before moves are chosen.
@@ -265,8 +263,7 @@ public class GameManagerScript : MonoBehaviour
         }
         else if (charUIMode != CharUIMode.Move && charUIMode != CharUIMode.None)
         {
-            var sfsOfExagon = GetSingleFloorScriptOfExagonFromXY(HexPos);
-            if (sfsOfExagon.AttackCharOnMe)
+            if (GetSingleFloorScriptOfExagonFromXY(HexPos).AttackCharOnMe)
             {
                 SetcurrentTouchedCharacter(HexPos);
             }
@@ -1450,8 +1447,7 @@ public class GameManagerScript : MonoBehaviour
         {
             foreach (var sebs in GMActionList[0].CB.SEBSList)
             {
-                var temp2 = S2P;
-                S2P = temp2 + sebs.SType + "  " + sebs.Turns + "   ";
+                S2P = S2P + sebs.SType + "  " + sebs.Turns + "   ";
             }
 
             Utils.WriteLog("Buffs  " + S2P + "   Level  " + GMActionList[0].CB.characterStats.SOC.Level+"\nPA  " + GMActionList[0].CB.characterStats.PhysicalAbsortion +"  \nMA  " + GMActionList[0].CB.characterStats.MagicAbsortion+" \n Agility  "+ GMActionList[0].CB.characterStats.Intelligence+" \n Spirit  "+GMActionList[0].CB.characterStats.Spirit+" \n Defence  "+GMActionList[0].CB.characterStats.Defence+"  \nPower  "+GMActionList[0].CB.characterStats.Power+" \n Name  "+GMActionList[0].CB.characterType+" \n<b>Stats & Buffs</b> \n ", Color.black);
@@ -1658,8 +1654,7 @@ public class GameManagerScript : MonoBehaviour
             {
                 yield return new WaitForEndOfFrame();
             }
-            var act = GMActionList[0];
-            ActCoroutine = DoGameManagerAction(act);
+            ActCoroutine = DoGameManagerAction(GMActionList[0]);
             StartCoroutine(ActCoroutine);
         }
     }
@@ -1849,10 +1844,9 @@ public class GameManagerScript : MonoBehaviour
             GMActionList.Add(new GameManagerAction(CB, new List<CharacterAction>(), new List<Vector2>()));
 
         // Ordering by fresh GUIDs shuffles the queue into a random order each match.
-        var templist = GMActionList
+        GMActionList = GMActionList
             .OrderBy(r => Guid.NewGuid()) //all kind of randomization
             .ToList();
-        GMActionList = templist;
 
 
         // Units with a fixed queue position are swapped into their slot after the shuffle, in
