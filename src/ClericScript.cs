@@ -36,12 +36,12 @@ public class ClericScript : CharacterBase
 
             // Attacking from a higher tile gives 10% more damage; equal or lower height gives 10%
             // less.
-            bool IAmDie = TCB.UnderPhysicalAttack(transform, CurrentSFS.HeightType > TCB.CurrentSFS.HeightType ? AttackPyhsicalDamage * 1.1f : AttackPyhsicalDamage * 0.9f, CurrentSide, isCAorRevenge);
+            bool isEnemyDead = TCB.UnderPhysicalAttack(transform, CurrentSFS.HeightType > TCB.CurrentSFS.HeightType ? AttackPyhsicalDamage * 1.1f : AttackPyhsicalDamage * 0.9f, CurrentSide, isCAorRevenge);
             List<Vector2> Tiles = new List<Vector2>();
             Tiles.Add(TargetT.GetComponent<CharacterBase>().CurrentPosOnTheMatrix);
             StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", Tiles, 3));
 
-            if (IAmDie)
+            if (isEnemyDead)
             {
                 // If the dead target still carries a Life effect, the animator delay is lengthened
                 // to 6.

@@ -51,11 +51,11 @@ public class ThiefScript : CharacterBase
             characterStats.SetLevelPoint(LevelPointsType.PhysicAttack, TCB.characterStats.SOC.Level);
 
             // An active Glory effect multiplies base physical damage by 1.3, e.g. 10 becomes 13.
-            float x = SEBSList.Where(r => r.SType == SkillsType.Glory).ToList().Count > 0 ? characterStats.AttackPhysicalDamage() * 1.3f : characterStats.AttackPhysicalDamage();
+            float damage = SEBSList.Where(r => r.SType == SkillsType.Glory).ToList().Count > 0 ? characterStats.AttackPhysicalDamage() * 1.3f : characterStats.AttackPhysicalDamage();
 
             // Attacking from higher ground gives 1.1 times damage; equal or lower ground gives
             // 0.9, e.g. 13 becomes 14.3 or 11.7.
-            bool isEnemyDead = TCB.UnderPhysicalAttack(transform, CurrentSFS.HeightType > TCB.CurrentSFS.HeightType ? (x * 1.1f) : (x * 0.9f), CurrentSide, isCAorRevenge);
+            bool isEnemyDead = TCB.UnderPhysicalAttack(transform, CurrentSFS.HeightType > TCB.CurrentSFS.HeightType ? (damage * 1.1f) : (damage * 0.9f), CurrentSide, isCAorRevenge);
 
             base.PhysicalAttack(isCAorRevenge);
 
