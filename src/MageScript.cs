@@ -33,9 +33,9 @@ public class MageScript : CharacterBase
             // The base call comes after damage, unlike the Nightmare version, so it sees a target
             // that may already be dead.
             base.PhysicalAttack(isCAorRevenge);
-            List<Vector2> MoreInfoList = new List<Vector2>();
-            MoreInfoList.Add(TargetT.GetComponent<CharacterBase>().CurrentPosOnTheMatrix);
-            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", MoreInfoList, 3));
+            List<Vector2> Tiles = new List<Vector2>();
+            Tiles.Add(TargetT.GetComponent<CharacterBase>().CurrentPosOnTheMatrix);
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", Tiles, 3));
             if (isEnemyDead)
             {
                 if (TCB.SEBSList.Where(r => r.SType == SkillsType.Life).ToList().Count > 0)
@@ -80,9 +80,9 @@ public class MageScript : CharacterBase
         if (CloseSAGE != null && CloseSAGE.gameObject.activeInHierarchy)
         {
             base.PhysicalAttackSAGE();
-            List<Vector2> MoreInfoList = new List<Vector2>();
-            MoreInfoList.Add(CloseSAGE.GetComponent<SAGEScript>().CurrentPosOnTheMatrix);
-            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack",MoreInfoList, 3));
+            List<Vector2> Tiles = new List<Vector2>();
+            Tiles.Add(CloseSAGE.GetComponent<SAGEScript>().CurrentPosOnTheMatrix);
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack",Tiles, 3));
             if (CloseSAGE.MayIGetTheSAGE(characterStats.AttackPhysicalDamage(), this))
             {
             }
@@ -108,9 +108,9 @@ public class MageScript : CharacterBase
         {
             base.PhysicalAttackDeathCube();
             DeadCubeScript dc = TargetT.GetComponent<DeadCubeScript>();
-            List<Vector2> MoreInfoList = new List<Vector2>();
-            MoreInfoList.Add(dc.CurrentPosOnTheMatrix);
-            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", MoreInfoList, 3));
+            List<Vector2> Tiles = new List<Vector2>();
+            Tiles.Add(dc.CurrentPosOnTheMatrix);
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", Tiles, 3));
             dc.Die();
         }
     }

@@ -24,17 +24,17 @@ public class NightmareScript : CharacterBase
             List<CharacterBase> TargetCBList = new List<CharacterBase>();
             // Without this the attacker would find itself in the target list and hit itself.
             hexaslist.Remove(CurrentPosOnTheMatrix);
-            foreach (Vector2 HXL in hexaslist)
+            foreach (Vector2 Hex in hexaslist)
             {
                 // A hex is a target only when a unit on it still has HP above zero; when several
                 // share a hex, only the first is struck.
-                if(GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r => r.CurrentPosOnTheMatrix == HXL && r.characterStats.HP > 0).ToList().Count > 0)
-                TargetCBList.Add(GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r => r.CurrentPosOnTheMatrix == HXL && r.characterStats.HP > 0).First());
+                if(GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r => r.CurrentPosOnTheMatrix == Hex && r.characterStats.HP > 0).ToList().Count > 0)
+                TargetCBList.Add(GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r => r.CurrentPosOnTheMatrix == Hex && r.characterStats.HP > 0).First());
             }
             // The base call runs after targets are gathered and before damage is dealt, so the
             // base logic sees every target still alive.
             base.PhysicalAttack(isCAorRevenge);
-            List<Vector2> MoreInfoList = new List<Vector2>();
+            List<Vector2> Tiles = new List<Vector2>();
             foreach (CharacterBase TargetCB in TargetCBList)
             {
                 // Each target takes the full physical damage; allies in range are hit too, since
@@ -50,11 +50,11 @@ public class NightmareScript : CharacterBase
                     }
                     characterStats.SetLevelPoint(LevelPointsType.Kill, TargetCB.characterStats.SOC.Level);
                 }
-                MoreInfoList.Add(TargetCB.CurrentPosOnTheMatrix);
+                Tiles.Add(TargetCB.CurrentPosOnTheMatrix);
             }
             // One particle effect is started for every struck hex, after all damage has been
             // applied.
-            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", MoreInfoList, 3));
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", Tiles, 3));
         }
     }
     /// <summary>
@@ -93,9 +93,9 @@ public class NightmareScript : CharacterBase
         if (CloseSAGE != null && CloseSAGE.gameObject.activeInHierarchy)
         {
             base.PhysicalAttackSAGE();
-            List<Vector2> MoreInfoList = new List<Vector2>();
-            MoreInfoList.Add(CloseSAGE.GetComponent<SAGEScript>().CurrentPosOnTheMatrix);
-            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", MoreInfoList, 3));
+            List<Vector2> Tiles = new List<Vector2>();
+            Tiles.Add(CloseSAGE.GetComponent<SAGEScript>().CurrentPosOnTheMatrix);
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", Tiles, 3));
             // The result of the call is ignored; it runs only for its side effects.
             if (CloseSAGE.MayIGetTheSAGE(characterStats.AttackPhysicalDamage(), this))
             {
@@ -124,9 +124,9 @@ public class NightmareScript : CharacterBase
         {
             base.PhysicalAttackDeathCube();
             DeadCubeScript dc = TargetT.GetComponent<DeadCubeScript>();
-            List<Vector2> MoreInfoList = new List<Vector2>();
-            MoreInfoList.Add(dc.CurrentPosOnTheMatrix);
-            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", MoreInfoList, 3));
+            List<Vector2> Tiles = new List<Vector2>();
+            Tiles.Add(dc.CurrentPosOnTheMatrix);
+            StartCoroutine(SkillContainer.Instance.SkillParticleSystemOnMultipleTargetHex("Physical_Attack", Tiles, 3));
             dc.Die();
         }
     }
