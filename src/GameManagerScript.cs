@@ -527,35 +527,35 @@ public class GameManagerScript : MonoBehaviour
     {
         //Find Last Action with the name of the singol action and not Walk (assuming that all Attack of each character is 1, and all skill differ from each other)
 
-        var lastandlastbutone = CharUIMode.None;
+        var lastActionMode = CharUIMode.None;
 
         var action = currentTouchedCharacter.GMaction.action.Last();
 
         switch (action.CharState)
         {
             case CharacterStateType.Attack1:
-                lastandlastbutone = CharUIMode.Act;
+                lastActionMode = CharUIMode.Act;
                 break;
             case CharacterStateType.Attack2:
-                lastandlastbutone = CharUIMode.Act;
+                lastActionMode = CharUIMode.Act;
                 break;
             case CharacterStateType.Skill1:
-                lastandlastbutone = CharUIMode.Skill1;
+                lastActionMode = CharUIMode.Skill1;
                 break;
             case CharacterStateType.Skill2:
-                lastandlastbutone = CharUIMode.Skill2;
+                lastActionMode = CharUIMode.Skill2;
                 break;
             case CharacterStateType.Skill3:
-                lastandlastbutone = CharUIMode.Skill3;
+                lastActionMode = CharUIMode.Skill3;
                 break;
             case CharacterStateType.Skill4:
-                lastandlastbutone = CharUIMode.Skill4;
+                lastActionMode = CharUIMode.Skill4;
                 break;
             case CharacterStateType.Walk:
-                lastandlastbutone = CharUIMode.Move;
+                lastActionMode = CharUIMode.Move;
                 break;
             case CharacterStateType.WalkHurt:
-                lastandlastbutone = CharUIMode.Move;
+                lastActionMode = CharUIMode.Move;
                 break;
         }
 
@@ -585,7 +585,7 @@ public class GameManagerScript : MonoBehaviour
             CurrentCharShadow.position =
                 CurrentGameManager.GetTransformOfExagonFromXY(currentTouchedCharacter.GMaction.action.Last().Position)
                     .position;
-            return lastandlastbutone;
+            return lastActionMode;
         }
 
         // Calling Trick again reverses the pending swap made in the preview.
@@ -605,7 +605,7 @@ public class GameManagerScript : MonoBehaviour
         }
 
         // Undoing a move fades the shadow out and clears the highlights.
-        if (CurrentCharShadow != null && lastandlastbutone == CharUIMode.Move &&
+        if (CurrentCharShadow != null && lastActionMode == CharUIMode.Move &&
             CurrentCharShadow.gameObject.activeInHierarchy)
         {
             SetHexToOffsetColor();
@@ -622,7 +622,7 @@ public class GameManagerScript : MonoBehaviour
             CurrentCharShadow = null;
         }
 
-        return lastandlastbutone;
+        return lastActionMode;
     }
 
     public void CharacterSelected(CharacterBase Character)
