@@ -906,7 +906,7 @@ public class GameManagerScript : MonoBehaviour
                             ? 4 + 0.3f * targetCharacter.characterStats.Intelligence
                             : 2 + 0.3f * targetCharacter.characterStats.Intelligence;
 
-                var skillwho = -1;
+                var skillIndex = -1;
 
                 switch (charUIMode)
                 {
@@ -940,36 +940,36 @@ public class GameManagerScript : MonoBehaviour
                     case CharUIMode.Skill1:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill1, currentTouchedCharacter.SkillsList[0]));
-                        skillwho = 0;
+                        skillIndex = 0;
                         break;
                     case CharUIMode.Skill2:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill2, currentTouchedCharacter.SkillsList[1]));
-                        skillwho = 1;
+                        skillIndex = 1;
                         break;
                     case CharUIMode.Skill3:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill3, currentTouchedCharacter.SkillsList[2]));
-                        skillwho = 2;
+                        skillIndex = 2;
                         break;
                     case CharUIMode.Skill4:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill4, currentTouchedCharacter.SkillsList[3]));
-                        skillwho = 3;
+                        skillIndex = 3;
                         break;
                 }
                 
-                if (skillwho != -1)
+                if (skillIndex != -1)
                 {
                     // The enum default in a skill slot previews as a plain attack at 1.5 times
                     // physical damage. Example: 12 damage previews as -18.
-                    if (currentTouchedCharacter.SkillsList[skillwho] == default(SkillsType))
+                    if (currentTouchedCharacter.SkillsList[skillIndex] == default(SkillsType))
                     {
                         InfoCanvasScript.CurrentInfoCanvas.SelectedVSFadein(currentTouchedCharacter,
                             targetCharacter, (-currentTouchedCharacter.characterStats.PhysicalDamage * 1.5f).ToString(),
                             (int)(100 - TargetDodge));
                     }
-                    else if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Trick)
+                    else if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Trick)
                     {
                         // Trick swaps the attacker (or its pending shadow) with the target on
                         // screen at once; the old cells are stored on the ThiefScript so the swap
@@ -992,12 +992,12 @@ public class GameManagerScript : MonoBehaviour
                         ((ThiefScript) currentTouchedCharacter).isTrick = true;
                     }
                     else if (targetCharacter == currentTouchedCharacter &&
-                             currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Vanish)
+                             currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Vanish)
                     {
                         ActionMenuScript.CurrentActionMenu.SetMoveStatus(UIFirstMenuStatus.MoveToAct, false);
                         ActionMenuScript.CurrentActionMenu.SetActStatus(UIFirstMenuStatus.MoveToAct, false);
                     }
-                    else if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Frost)
+                    else if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Frost)
                     {
                         ActionMenuScript.CurrentActionMenu.SetMoveStatus(UIFirstMenuStatus.MoveToAct, false);
                         ActionMenuScript.CurrentActionMenu.SetActStatus(UIFirstMenuStatus.MoveToAct, false);
@@ -1016,7 +1016,7 @@ public class GameManagerScript : MonoBehaviour
             {
                 // This branch is reached when the hex holds no unit, so no target is looked up and
                 // TargetDodge stays 0, giving a 100 percent preview.
-                var skillwho = -1;
+                var skillIndex = -1;
 
                 switch (charUIMode)
                 {
@@ -1031,29 +1031,29 @@ public class GameManagerScript : MonoBehaviour
                     case CharUIMode.Skill1:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill1, currentTouchedCharacter.SkillsList[0]));
-                        skillwho = 0;
+                        skillIndex = 0;
                         break;
                     case CharUIMode.Skill2:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill2, currentTouchedCharacter.SkillsList[1]));
-                        skillwho = 1;
+                        skillIndex = 1;
                         break;
                     case CharUIMode.Skill3:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill3, currentTouchedCharacter.SkillsList[2]));
-                        skillwho = 2;
+                        skillIndex = 2;
                         break;
                     case CharUIMode.Skill4:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill4, currentTouchedCharacter.SkillsList[3]));
-                        skillwho = 3;
+                        skillIndex = 3;
                         break;
                 }
 
 
-                if (skillwho != -1)
+                if (skillIndex != -1)
                 {
-                    if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Vanish)
+                    if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Vanish)
                     {
                         ActionMenuScript.CurrentActionMenu.SetMoveStatus(UIFirstMenuStatus.MoveToAct, false);
                         ActionMenuScript.CurrentActionMenu.SetActStatus(UIFirstMenuStatus.MoveToAct, false);
@@ -1061,7 +1061,7 @@ public class GameManagerScript : MonoBehaviour
 
                     // Charge targets an empty hex; the shadow appears there so later actions are
                     // planned from the landing cell.
-                    if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Charge)
+                    if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Charge)
                     {
                         CurrentCharShadow = Shadows
                             .Where(r => r.GetComponent<CharacterBase>().ID == currentTouchedCharacter.ID).First();
@@ -1082,7 +1082,7 @@ public class GameManagerScript : MonoBehaviour
                         CurrentCharShadow.transform.rotation = currentTouchedCharacter.transform.rotation;
                     }
 
-                    if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Frost)
+                    if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Frost)
                     {
                         ActionMenuScript.CurrentActionMenu.SetMoveStatus(UIFirstMenuStatus.MoveToAct, false);
                         ActionMenuScript.CurrentActionMenu.SetActStatus(UIFirstMenuStatus.MoveToAct, false);
