@@ -781,17 +781,17 @@ public class GameManagerScript : MonoBehaviour
         foreach (var S4GE in MatrixManager.GetSagesOnTheBattleField())
         {
             var thisTrans = MatrixManager.GetTransformOfExagonFromXY(S4GE);
-            var sfsTrans = Instantiate(SAGE, thisTrans.position, Quaternion.identity);
+            var sageObject = Instantiate(SAGE, thisTrans.position, Quaternion.identity);
             var s4geOnField = MatrixManager.S4GEsOnField.Where(r => r.HexPos == S4GE).First();
-            sfsTrans.GetComponent<SAGEScript>().SetShard(s4geOnField);
-            ListOfSAGES.Add(sfsTrans.GetComponentInChildren<SAGEScript>());
+            sageObject.GetComponent<SAGEScript>().SetShard(s4geOnField);
+            ListOfSAGES.Add(sageObject.GetComponentInChildren<SAGEScript>());
             countSage++;
         }
 
 
         // SAGE Random Loading
 
-        var Ref = 0;
+        var previousTurns = 0;
 
         var flag = true;
 
@@ -803,15 +803,15 @@ public class GameManagerScript : MonoBehaviour
             // If a shard's charge time falls within 8 of the one before it, 8 is added so
             // neighbours in the list do not finish together. Example: 30 then 35 turns the second
             // into 43. Only the neighbour is checked, so earlier shards may still coincide.
-            if (flag && Mathf.Abs(Ref - sage.LoadingTurns) < 8)
+            if (flag && Mathf.Abs(previousTurns - sage.LoadingTurns) < 8)
                 flag = false;
-            if (!flag && Mathf.Abs(Ref - sage.LoadingTurns) < 8)
+            if (!flag && Mathf.Abs(previousTurns - sage.LoadingTurns) < 8)
                 sage.LoadingTurns += 8;
 
             if (!flag)
                 flag = true;
 
-            Ref = sage.LoadingTurns;
+            previousTurns = sage.LoadingTurns;
         }
     }
 
