@@ -1442,15 +1442,15 @@ public class GameManagerScript : MonoBehaviour
     {
 
         Utils.WriteLog("<b>NextToAct</b>", Color.red);
-        string S2P = string.Empty;
+        string buffsText = string.Empty;
         if (GMActionList[0].CB != null)
         {
             foreach (var sebs in GMActionList[0].CB.SEBSList)
             {
-                S2P = S2P + sebs.SType + "  " + sebs.Turns + "   ";
+                buffsText = buffsText + sebs.SType + "  " + sebs.Turns + "   ";
             }
 
-            Utils.WriteLog("Buffs  " + S2P + "   Level  " + GMActionList[0].CB.characterStats.SOC.Level+"\nPA  " + GMActionList[0].CB.characterStats.PhysicalAbsortion +"  \nMA  " + GMActionList[0].CB.characterStats.MagicAbsortion+" \n Agility  "+ GMActionList[0].CB.characterStats.Intelligence+" \n Spirit  "+GMActionList[0].CB.characterStats.Spirit+" \n Defence  "+GMActionList[0].CB.characterStats.Defence+"  \nPower  "+GMActionList[0].CB.characterStats.Power+" \n Name  "+GMActionList[0].CB.characterType+" \n<b>Stats & Buffs</b> \n ", Color.black);
+            Utils.WriteLog("Buffs  " + buffsText + "   Level  " + GMActionList[0].CB.characterStats.SOC.Level+"\nPA  " + GMActionList[0].CB.characterStats.PhysicalAbsortion +"  \nMA  " + GMActionList[0].CB.characterStats.MagicAbsortion+" \n Agility  "+ GMActionList[0].CB.characterStats.Intelligence+" \n Spirit  "+GMActionList[0].CB.characterStats.Spirit+" \n Defence  "+GMActionList[0].CB.characterStats.Defence+"  \nPower  "+GMActionList[0].CB.characterStats.Power+" \n Name  "+GMActionList[0].CB.characterType+" \n<b>Stats & Buffs</b> \n ", Color.black);
         }
         
         if (GMActionList[0].CB != null)
