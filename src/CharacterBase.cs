@@ -268,10 +268,10 @@ public class CharacterBase : MonoBehaviour
 		chanceOfCounterAttack = chanceOfCounterAttack + characterStats.baseCharInfo.SpiritFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfCounterAttack:" + chanceOfCounterAttack, Color.green);
 
-		float DmgReduction;
-		// Despite its name, this value is added to the damage below. The hit gains 0% from the
+		float DmgBonus;
+		// This value is added to the damage below. The hit gains 0% from the
 		// front, 5% from the front sides, 10% from the back sides and 20% from straight behind.
-		DmgReduction = NewEnemySide == HexSideType.Front ? 0 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 5 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 10 : 20;
+		DmgBonus = NewEnemySide == HexSideType.Front ? 0 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 5 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 10 : 20;
 
 		// Random.Range with ints excludes its upper bound, so rnd runs from 0 to 100. A chance of
 		// 10 therefore succeeds on 10 of the 101 possible rolls.
@@ -299,7 +299,7 @@ public class CharacterBase : MonoBehaviour
 			{
 				// For example, 40 damage from BackR becomes 40 + 0.4 × 10 = 44. A critical then
 				// doubles it to 88.
-				Damage = Damage + ((Damage / 100) * DmgReduction);
+				Damage = Damage + ((Damage / 100) * DmgBonus);
 				Utils.WriteLog("CharacterBase Under physical attack New Damage:" + Damage, Color.green);
 				if (UnityEngine.Random.Range(0, 101) < chanceOfCriticalHit)
 				{
@@ -527,8 +527,8 @@ public class CharacterBase : MonoBehaviour
 		if (SEBSList.Where(r => r.SType == SkillsType.Reflect).ToList().Count > 0)
 		{
 			List<CharacterBase> CBl = GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r => r.PlayerType != PlayerType).ToList();
-			CharacterBase CtS = CBl[UnityEngine.Random.Range(0, CBl.Count)];
-			CtS.UnderMagicAttack(transform, Damage);
+			CharacterBase EnmRnd = CBl[UnityEngine.Random.Range(0, CBl.Count)];
+			EnmRnd.UnderMagicAttack(transform, Damage);
 			SEBSList.Remove(SEBSList.Where(r => r.SType == SkillsType.Reflect).First());
 			return false;
 		}
