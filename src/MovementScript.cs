@@ -118,7 +118,7 @@ public class MovementScript : MonoBehaviour
                         // The aim point is raised by 1 to form an arc; once the character passes
                         // that height the aim drops back to the tile.
                         NewPos.y +=1;
-                        bool ff = false;
+                        bool isAimLowered = false;
                         while (!isArrived)
                         {
                             yield return new WaitForFixedUpdate();
@@ -127,9 +127,9 @@ public class MovementScript : MonoBehaviour
                             Camera.main.transform.position += (moveVector - transform.position);
                             transform.position = moveVector;
                             float dis = Vector3.Distance(transform.position, NewPos);
-                            if (transform.position.y > NewPos.y -1 && !ff)
+                            if (transform.position.y > NewPos.y -1 && !isAimLowered)
                             {
-                                ff = true;
+                                isAimLowered = true;
                                 NewPos.y -= 1;
                             }
                             // Near the end of the jump the speed is set to 0.02.
