@@ -27,10 +27,10 @@ public class GameManagerAction
         this.EventBase = eventBase;
     }
 
-    public GameManagerAction(CharacterBase cb, List<CharacterAction> a, List<Vector2> walkArea)
+    public GameManagerAction(CharacterBase cb, List<CharacterAction> actions, List<Vector2> walkArea)
     {
         CB = cb;
-        this.action = a;
+        this.action = actions;
         WalkArea = walkArea;
     }
 
