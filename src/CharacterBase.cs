@@ -1496,49 +1496,49 @@ public class CharacterBase : MonoBehaviour
 		else if (EnemyPos.y > CurrentPosOnTheMatrix.y) EnmOffSet.y = -1;
 		else if (EnemyPos.y < CurrentPosOnTheMatrix.y) EnmOffSet.y = 1;
 
-		SingleFloorScript MtrPos = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(EnemyPos);
+		SingleFloorScript EnemySFS = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(EnemyPos);
 		Vector2 GivenPos = Vector2.zero;
 		if (EnmOffSet == new Vector2(0, 1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.Back, HexSideType.Back, HexSideType.Back);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.Back, HexSideType.Back, HexSideType.Back);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(0, -1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.Front, HexSideType.Front, HexSideType.Front);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.Front, HexSideType.Front, HexSideType.Front);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(-1, 0))
 		{
 			// EnmOffSet.x is -1 or 1 in these branches, so only the "< 4" test can pass.
-			if ((int)EnmOffSet.x > 4) GivenPos = CheckFleeDirection(MtrPos, HexSideType.FrontR, HexSideType.FrontR, HexSideType.FrontR);
-			if ((int)EnmOffSet.x < 4) GivenPos = CheckFleeDirection(MtrPos, HexSideType.BackR, HexSideType.BackR, HexSideType.BackR);
+			if ((int)EnmOffSet.x > 4) GivenPos = CheckFleeDirection(EnemySFS, HexSideType.FrontR, HexSideType.FrontR, HexSideType.FrontR);
+			if ((int)EnmOffSet.x < 4) GivenPos = CheckFleeDirection(EnemySFS, HexSideType.BackR, HexSideType.BackR, HexSideType.BackR);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(1, 0))
 		{
-			if ((int)EnmOffSet.x > 4) GivenPos = CheckFleeDirection(MtrPos, HexSideType.FrontL, HexSideType.FrontL, HexSideType.FrontL);
-			if ((int)EnmOffSet.x < 4) GivenPos = CheckFleeDirection(MtrPos, HexSideType.BackL, HexSideType.BackL, HexSideType.BackL);
+			if ((int)EnmOffSet.x > 4) GivenPos = CheckFleeDirection(EnemySFS, HexSideType.FrontL, HexSideType.FrontL, HexSideType.FrontL);
+			if ((int)EnmOffSet.x < 4) GivenPos = CheckFleeDirection(EnemySFS, HexSideType.BackL, HexSideType.BackL, HexSideType.BackL);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(1, 1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.BackL, HexSideType.BackL, HexSideType.BackL);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.BackL, HexSideType.BackL, HexSideType.BackL);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(-1, 1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.BackR, HexSideType.BackR, HexSideType.BackR);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.BackR, HexSideType.BackR, HexSideType.BackR);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(1, -1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.FrontL, HexSideType.Front, HexSideType.BackL);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.FrontL, HexSideType.Front, HexSideType.BackL);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(-1, -1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.FrontR, HexSideType.FrontR, HexSideType.FrontR);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.FrontR, HexSideType.FrontR, HexSideType.FrontR);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 
