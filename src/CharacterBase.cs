@@ -175,7 +175,7 @@ public class CharacterBase : MonoBehaviour
 		UnityEngine.Debug.Log("---------- anim" + AttType.ToString());
 		// The attack state's integer value is cast straight to an animation state, so the two
 		// enums must keep the same numbering for attacks.
-		StartCoroutine(CurrentAnimator.SetAnimation((AnimationStateType)(int)AttType, 0));
+		StartCoroutine(CurrentAnimator.SetAnimation((AnimationStateType)AttType, 0));
 	}
 	protected virtual void SkillAttackPosition(Vector2 Pos, CharacterStateType AttType)
 	{
@@ -187,7 +187,7 @@ public class CharacterBase : MonoBehaviour
 
 		// Skill1 to Skill4 map to animation states 14, 15, 16 and 17. Any other state also falls
 		// through to 17.
-		StartCoroutine(CurrentAnimator.SetAnimation((AnimationStateType)(AttType == CharacterStateType.Skill1 ? 14 : (AttType == CharacterStateType.Skill2 ? 15 : (AttType == CharacterStateType.Skill3 ? 16 : 17))), 0.5f));
+		StartCoroutine(CurrentAnimator.SetAnimation(AttType == CharacterStateType.Skill1 ? AnimationStateType.Skill1 : (AttType == CharacterStateType.Skill2 ? AnimationStateType.Skill2 : (AttType == CharacterStateType.Skill3 ? AnimationStateType.Skill3 : AnimationStateType.Skill4)), 0.5f));
 	}
 
 	/// <summary>
@@ -250,28 +250,28 @@ public class CharacterBase : MonoBehaviour
 		chanceOfDefending = NewEnemySide == HexSideType.Front ? 5 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 4 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 2 : 1;
 		// Each stat factor adds on top, plus 0.3 per level. For example, a hit on FrontR with
 		// DefenceFactor 3 at level 10 gives 4 + 3 + 3 = 10.
-		chanceOfDefending = chanceOfDefending + characterStats.baseCharInfo.DefenceFactor + ((float)characterStats.SOC.Level * 0.3f);
+		chanceOfDefending = chanceOfDefending + characterStats.baseCharInfo.DefenceFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfDefending:" + chanceOfDefending, Color.green);
 
 		float chanceOfDodging;
 		chanceOfDodging = NewEnemySide == HexSideType.Front ? 5 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 4 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 2 : 1;
-		chanceOfDodging = chanceOfDodging + characterStats.baseCharInfo.IntelligenceFactor + ((float)characterStats.SOC.Level * 0.3f);
+		chanceOfDodging = chanceOfDodging + characterStats.baseCharInfo.IntelligenceFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfDodging:" + chanceOfDodging, Color.green);
 
 		float chanceOfCriticalHit;
 		chanceOfCriticalHit = NewEnemySide == HexSideType.Front ? 4 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 8 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 16 : 20;
-		chanceOfCriticalHit = chanceOfCriticalHit + characterStats.baseCharInfo.PowerFactor + ((float)characterStats.SOC.Level * 0.3f);
+		chanceOfCriticalHit = chanceOfCriticalHit + characterStats.baseCharInfo.PowerFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfCriticalHit:" + chanceOfCriticalHit, Color.green);
 
 		float chanceOfCounterAttack;
 		chanceOfCounterAttack = NewEnemySide == HexSideType.Front ? 20 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 8 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 6 : 4;
-		chanceOfCounterAttack = chanceOfCounterAttack + characterStats.baseCharInfo.SpiritFactor + ((float)characterStats.SOC.Level * 0.3f);
+		chanceOfCounterAttack = chanceOfCounterAttack + characterStats.baseCharInfo.SpiritFactor + (characterStats.SOC.Level * 0.3f);
 		Utils.WriteLog("CharacterBase Under physical attack chanceOfCounterAttack:" + chanceOfCounterAttack, Color.green);
 
-		float DmgReduction;
-		// Despite its name, this value is added to the damage below. The hit gains 0% from the
+		float DmgBonus;
+		// This value is added to the damage below. The hit gains 0% from the
 		// front, 5% from the front sides, 10% from the back sides and 20% from straight behind.
-		DmgReduction = NewEnemySide == HexSideType.Front ? 0 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 5 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 10 : 20;
+		DmgBonus = NewEnemySide == HexSideType.Front ? 0 : NewEnemySide == HexSideType.FrontR || NewEnemySide == HexSideType.FrontL ? 5 : NewEnemySide == HexSideType.BackR || NewEnemySide == HexSideType.BackL ? 10 : 20;
 
 		// Random.Range with ints excludes its upper bound, so rnd runs from 0 to 100. A chance of
 		// 10 therefore succeeds on 10 of the 101 possible rolls.
@@ -299,7 +299,7 @@ public class CharacterBase : MonoBehaviour
 			{
 				// For example, 40 damage from BackR becomes 40 + 0.4 × 10 = 44. A critical then
 				// doubles it to 88.
-				Damage = Damage + ((Damage / 100) * DmgReduction);
+				Damage = Damage + ((Damage / 100) * DmgBonus);
 				Utils.WriteLog("CharacterBase Under physical attack New Damage:" + Damage, Color.green);
 				if (UnityEngine.Random.Range(0, 101) < chanceOfCriticalHit)
 				{
@@ -527,8 +527,8 @@ public class CharacterBase : MonoBehaviour
 		if (SEBSList.Where(r => r.SType == SkillsType.Reflect).ToList().Count > 0)
 		{
 			List<CharacterBase> CBl = GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r => r.PlayerType != PlayerType).ToList();
-			CharacterBase CtS = CBl[UnityEngine.Random.Range(0, CBl.Count)];
-			CtS.UnderMagicAttack(transform, Damage);
+			CharacterBase EnmRnd = CBl[UnityEngine.Random.Range(0, CBl.Count)];
+			EnmRnd.UnderMagicAttack(transform, Damage);
 			SEBSList.Remove(SEBSList.Where(r => r.SType == SkillsType.Reflect).First());
 			return false;
 		}
@@ -594,7 +594,7 @@ public class CharacterBase : MonoBehaviour
 	}
 	public void TopView()
 	{
-		SetCamera(5);
+		SetCamera((int)CharacterCameraState.Top);
 	}
 	public void ZoomOut()
 	{
@@ -619,9 +619,8 @@ public class CharacterBase : MonoBehaviour
 			// above moves this position.
 			Vector3 PositionToGo = CameraPosList[rangeToUse].position;
 
-			Vector3 pos = transform.position - PositionToGo;
 			RaycastHit Hit;
-			bool found = Physics.Raycast(PositionToGo, pos, out Hit, Vector3.Distance(PositionToGo, transform.position) - 1);
+			bool found = Physics.Raycast(PositionToGo, transform.position - PositionToGo, out Hit, Vector3.Distance(PositionToGo, transform.position) - 1);
 			if (!found)
 			{
 				if (rangeToUse == 1) CameraState = CharacterCameraState.Close1;
@@ -669,7 +668,7 @@ public class CharacterBase : MonoBehaviour
 		else if (rangeToUse == 4 && rangeToUse != -1)
 		{
 			// Arriving at Base from a higher state (Top) uses the move-down-from-top transition.
-			if ((int)CurrZoom > (int)CameraState)
+			if (CurrZoom > CameraState)
 				Camera.main.GetComponent<CameraBScript>().MoveToBasePosFromTop();
 			else
 			{
@@ -1437,8 +1436,7 @@ public class CharacterBase : MonoBehaviour
 			case StatsEffectedType.Bleed:
 				if (isNew)
 				{
-					float Dmg = (float)SEBSkill.Value;
-					DamageHealingPopup(Dmg);
+					DamageHealingPopup((float)SEBSkill.Value);
 					// Bleed adds Value to HP, so it deals damage only when Value is negative.
 					characterStats.HP += (float)SEBSkill.Value;
 				}
@@ -1474,8 +1472,7 @@ public class CharacterBase : MonoBehaviour
 			// The unit moves 0.15 units per physics step and snaps to the target once it is within
 			// 0.05.
 			transform.position = Vector3.MoveTowards(transform.position, NewPosV3, 0.15f);
-			float dis = Vector3.Distance(transform.position, NewPosV3);
-			if (dis < 0.05f)
+			if (Vector3.Distance(transform.position, NewPosV3) < 0.05f)
 			{
 				isArrived = true;
 				transform.position = NewPosV3;
@@ -1499,49 +1496,49 @@ public class CharacterBase : MonoBehaviour
 		else if (EnemyPos.y > CurrentPosOnTheMatrix.y) EnmOffSet.y = -1;
 		else if (EnemyPos.y < CurrentPosOnTheMatrix.y) EnmOffSet.y = 1;
 
-		SingleFloorScript MtrPos = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(EnemyPos);
+		SingleFloorScript EnemySFS = GameManagerScript.CurrentGameManager.GetSingleFloorScriptOfExagonFromXY(EnemyPos);
 		Vector2 GivenPos = Vector2.zero;
 		if (EnmOffSet == new Vector2(0, 1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.Back, HexSideType.Back, HexSideType.Back);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.Back, HexSideType.Back, HexSideType.Back);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(0, -1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.Front, HexSideType.Front, HexSideType.Front);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.Front, HexSideType.Front, HexSideType.Front);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(-1, 0))
 		{
 			// EnmOffSet.x is -1 or 1 in these branches, so only the "< 4" test can pass.
-			if ((int)EnmOffSet.x > 4) GivenPos = CheckFleeDirection(MtrPos, HexSideType.FrontR, HexSideType.FrontR, HexSideType.FrontR);
-			if ((int)EnmOffSet.x < 4) GivenPos = CheckFleeDirection(MtrPos, HexSideType.BackR, HexSideType.BackR, HexSideType.BackR);
+			if ((int)EnmOffSet.x > 4) GivenPos = CheckFleeDirection(EnemySFS, HexSideType.FrontR, HexSideType.FrontR, HexSideType.FrontR);
+			if ((int)EnmOffSet.x < 4) GivenPos = CheckFleeDirection(EnemySFS, HexSideType.BackR, HexSideType.BackR, HexSideType.BackR);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(1, 0))
 		{
-			if ((int)EnmOffSet.x > 4) GivenPos = CheckFleeDirection(MtrPos, HexSideType.FrontL, HexSideType.FrontL, HexSideType.FrontL);
-			if ((int)EnmOffSet.x < 4) GivenPos = CheckFleeDirection(MtrPos, HexSideType.BackL, HexSideType.BackL, HexSideType.BackL);
+			if ((int)EnmOffSet.x > 4) GivenPos = CheckFleeDirection(EnemySFS, HexSideType.FrontL, HexSideType.FrontL, HexSideType.FrontL);
+			if ((int)EnmOffSet.x < 4) GivenPos = CheckFleeDirection(EnemySFS, HexSideType.BackL, HexSideType.BackL, HexSideType.BackL);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(1, 1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.BackL, HexSideType.BackL, HexSideType.BackL);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.BackL, HexSideType.BackL, HexSideType.BackL);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(-1, 1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.BackR, HexSideType.BackR, HexSideType.BackR);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.BackR, HexSideType.BackR, HexSideType.BackR);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(1, -1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.FrontL, HexSideType.Front, HexSideType.BackL);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.FrontL, HexSideType.Front, HexSideType.BackL);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 		else if (EnmOffSet == new Vector2(-1, -1))
 		{
-			GivenPos = CheckFleeDirection(MtrPos, HexSideType.FrontR, HexSideType.FrontR, HexSideType.FrontR);
+			GivenPos = CheckFleeDirection(EnemySFS, HexSideType.FrontR, HexSideType.FrontR, HexSideType.FrontR);
 			if (GivenPos != new Vector2(-1, -1)) return GivenPos;
 		}
 

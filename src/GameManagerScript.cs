@@ -194,8 +194,7 @@ public class GameManagerScript : MonoBehaviour
             charUIMode != CharUIMode.Skill2 &&
             charUIMode != CharUIMode.Skill3 && charUIMode != CharUIMode.Skill4)
         {
-            var sfsOfExagon = GetSingleFloorScriptOfExagonFromXY(HexPos);
-            if (sfsOfExagon.AttackCharOnMe)
+            if (GetSingleFloorScriptOfExagonFromXY(HexPos).AttackCharOnMe)
             {
                 var SageScript = GetSageFromPos(HexPos);
                 // Reach is measured from the pending shadow if one exists, so a planned move
@@ -229,8 +228,7 @@ public class GameManagerScript : MonoBehaviour
         else if (HexMatrixType == MatrixElement.FreeSpace && GMStatus == GameManagerStatus.CharacterSelected &&
                  charUIMode == CharUIMode.Move)
         {
-            var sfsOfExagon = GetSingleFloorScriptOfExagonFromXY(HexPos);
-            if (sfsOfExagon.WalkOn)
+            if (GetSingleFloorScriptOfExagonFromXY(HexPos).WalkOn)
             {
                 // Each player unit has one shadow sharing its ID; First throws if none exists, so
                 // shadows must be built before moves are chosen.
@@ -265,8 +263,7 @@ public class GameManagerScript : MonoBehaviour
         }
         else if (charUIMode != CharUIMode.Move && charUIMode != CharUIMode.None)
         {
-            var sfsOfExagon = GetSingleFloorScriptOfExagonFromXY(HexPos);
-            if (sfsOfExagon.AttackCharOnMe)
+            if (GetSingleFloorScriptOfExagonFromXY(HexPos).AttackCharOnMe)
             {
                 SetcurrentTouchedCharacter(HexPos);
             }
@@ -530,35 +527,35 @@ public class GameManagerScript : MonoBehaviour
     {
         //Find Last Action with the name of the singol action and not Walk (assuming that all Attack of each character is 1, and all skill differ from each other)
 
-        var lastandlastbutone = CharUIMode.None;
+        var lastActionMode = CharUIMode.None;
 
         var action = currentTouchedCharacter.GMaction.action.Last();
 
         switch (action.CharState)
         {
             case CharacterStateType.Attack1:
-                lastandlastbutone = CharUIMode.Act;
+                lastActionMode = CharUIMode.Act;
                 break;
             case CharacterStateType.Attack2:
-                lastandlastbutone = CharUIMode.Act;
+                lastActionMode = CharUIMode.Act;
                 break;
             case CharacterStateType.Skill1:
-                lastandlastbutone = CharUIMode.Skill1;
+                lastActionMode = CharUIMode.Skill1;
                 break;
             case CharacterStateType.Skill2:
-                lastandlastbutone = CharUIMode.Skill2;
+                lastActionMode = CharUIMode.Skill2;
                 break;
             case CharacterStateType.Skill3:
-                lastandlastbutone = CharUIMode.Skill3;
+                lastActionMode = CharUIMode.Skill3;
                 break;
             case CharacterStateType.Skill4:
-                lastandlastbutone = CharUIMode.Skill4;
+                lastActionMode = CharUIMode.Skill4;
                 break;
             case CharacterStateType.Walk:
-                lastandlastbutone = CharUIMode.Move;
+                lastActionMode = CharUIMode.Move;
                 break;
             case CharacterStateType.WalkHurt:
-                lastandlastbutone = CharUIMode.Move;
+                lastActionMode = CharUIMode.Move;
                 break;
         }
 
@@ -588,7 +585,7 @@ public class GameManagerScript : MonoBehaviour
             CurrentCharShadow.position =
                 CurrentGameManager.GetTransformOfExagonFromXY(currentTouchedCharacter.GMaction.action.Last().Position)
                     .position;
-            return lastandlastbutone;
+            return lastActionMode;
         }
 
         // Calling Trick again reverses the pending swap made in the preview.
@@ -608,7 +605,7 @@ public class GameManagerScript : MonoBehaviour
         }
 
         // Undoing a move fades the shadow out and clears the highlights.
-        if (CurrentCharShadow != null && lastandlastbutone == CharUIMode.Move &&
+        if (CurrentCharShadow != null && lastActionMode == CharUIMode.Move &&
             CurrentCharShadow.gameObject.activeInHierarchy)
         {
             SetHexToOffsetColor();
@@ -625,7 +622,7 @@ public class GameManagerScript : MonoBehaviour
             CurrentCharShadow = null;
         }
 
-        return lastandlastbutone;
+        return lastActionMode;
     }
 
     public void CharacterSelected(CharacterBase Character)
@@ -784,17 +781,17 @@ public class GameManagerScript : MonoBehaviour
         foreach (var S4GE in MatrixManager.GetSagesOnTheBattleField())
         {
             var thisTrans = MatrixManager.GetTransformOfExagonFromXY(S4GE);
-            var sfsTrans = Instantiate(SAGE, thisTrans.position, Quaternion.identity);
+            var sageObject = Instantiate(SAGE, thisTrans.position, Quaternion.identity);
             var s4geOnField = MatrixManager.S4GEsOnField.Where(r => r.HexPos == S4GE).First();
-            sfsTrans.GetComponent<SAGEScript>().SetShard(s4geOnField);
-            ListOfSAGES.Add(sfsTrans.GetComponentInChildren<SAGEScript>());
+            sageObject.GetComponent<SAGEScript>().SetShard(s4geOnField);
+            ListOfSAGES.Add(sageObject.GetComponentInChildren<SAGEScript>());
             countSage++;
         }
 
 
         // SAGE Random Loading
 
-        var Ref = 0;
+        var previousTurns = 0;
 
         var flag = true;
 
@@ -806,15 +803,15 @@ public class GameManagerScript : MonoBehaviour
             // If a shard's charge time falls within 8 of the one before it, 8 is added so
             // neighbours in the list do not finish together. Example: 30 then 35 turns the second
             // into 43. Only the neighbour is checked, so earlier shards may still coincide.
-            if (flag && Mathf.Abs(Ref - sage.LoadingTurns) < 8)
+            if (flag && Mathf.Abs(previousTurns - sage.LoadingTurns) < 8)
                 flag = false;
-            if (!flag && Mathf.Abs(Ref - sage.LoadingTurns) < 8)
+            if (!flag && Mathf.Abs(previousTurns - sage.LoadingTurns) < 8)
                 sage.LoadingTurns += 8;
 
             if (!flag)
                 flag = true;
 
-            Ref = sage.LoadingTurns;
+            previousTurns = sage.LoadingTurns;
         }
     }
 
@@ -885,7 +882,7 @@ public class GameManagerScript : MonoBehaviour
 
             // Matrix element values above 2 are treated as holding a unit, which enables the
             // targeted preview and the facing-based dodge.
-            if ((int)GetMatrixElementInPos(TargetAttackPos) > 2) isInNeighborhood = true;
+            if (GetMatrixElementInPos(TargetAttackPos) > MatrixElement.DeathCube) isInNeighborhood = true;
 
             if (isInNeighborhood)
             {
@@ -909,7 +906,7 @@ public class GameManagerScript : MonoBehaviour
                             ? 4 + 0.3f * targetCharacter.characterStats.Intelligence
                             : 2 + 0.3f * targetCharacter.characterStats.Intelligence;
 
-                var skillwho = -1;
+                var skillIndex = -1;
 
                 switch (charUIMode)
                 {
@@ -943,36 +940,36 @@ public class GameManagerScript : MonoBehaviour
                     case CharUIMode.Skill1:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill1, currentTouchedCharacter.SkillsList[0]));
-                        skillwho = 0;
+                        skillIndex = 0;
                         break;
                     case CharUIMode.Skill2:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill2, currentTouchedCharacter.SkillsList[1]));
-                        skillwho = 1;
+                        skillIndex = 1;
                         break;
                     case CharUIMode.Skill3:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill3, currentTouchedCharacter.SkillsList[2]));
-                        skillwho = 2;
+                        skillIndex = 2;
                         break;
                     case CharUIMode.Skill4:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill4, currentTouchedCharacter.SkillsList[3]));
-                        skillwho = 3;
+                        skillIndex = 3;
                         break;
                 }
                 
-                if (skillwho != -1)
+                if (skillIndex != -1)
                 {
                     // The enum default in a skill slot previews as a plain attack at 1.5 times
                     // physical damage. Example: 12 damage previews as -18.
-                    if (currentTouchedCharacter.SkillsList[skillwho] == default(SkillsType))
+                    if (currentTouchedCharacter.SkillsList[skillIndex] == default(SkillsType))
                     {
                         InfoCanvasScript.CurrentInfoCanvas.SelectedVSFadein(currentTouchedCharacter,
                             targetCharacter, (-currentTouchedCharacter.characterStats.PhysicalDamage * 1.5f).ToString(),
                             (int)(100 - TargetDodge));
                     }
-                    else if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Trick)
+                    else if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Trick)
                     {
                         // Trick swaps the attacker (or its pending shadow) with the target on
                         // screen at once; the old cells are stored on the ThiefScript so the swap
@@ -995,12 +992,12 @@ public class GameManagerScript : MonoBehaviour
                         ((ThiefScript) currentTouchedCharacter).isTrick = true;
                     }
                     else if (targetCharacter == currentTouchedCharacter &&
-                             currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Vanish)
+                             currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Vanish)
                     {
                         ActionMenuScript.CurrentActionMenu.SetMoveStatus(UIFirstMenuStatus.MoveToAct, false);
                         ActionMenuScript.CurrentActionMenu.SetActStatus(UIFirstMenuStatus.MoveToAct, false);
                     }
-                    else if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Frost)
+                    else if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Frost)
                     {
                         ActionMenuScript.CurrentActionMenu.SetMoveStatus(UIFirstMenuStatus.MoveToAct, false);
                         ActionMenuScript.CurrentActionMenu.SetActStatus(UIFirstMenuStatus.MoveToAct, false);
@@ -1019,7 +1016,7 @@ public class GameManagerScript : MonoBehaviour
             {
                 // This branch is reached when the hex holds no unit, so no target is looked up and
                 // TargetDodge stays 0, giving a 100 percent preview.
-                var skillwho = -1;
+                var skillIndex = -1;
 
                 switch (charUIMode)
                 {
@@ -1034,29 +1031,29 @@ public class GameManagerScript : MonoBehaviour
                     case CharUIMode.Skill1:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill1, currentTouchedCharacter.SkillsList[0]));
-                        skillwho = 0;
+                        skillIndex = 0;
                         break;
                     case CharUIMode.Skill2:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill2, currentTouchedCharacter.SkillsList[1]));
-                        skillwho = 1;
+                        skillIndex = 1;
                         break;
                     case CharUIMode.Skill3:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill3, currentTouchedCharacter.SkillsList[2]));
-                        skillwho = 2;
+                        skillIndex = 2;
                         break;
                     case CharUIMode.Skill4:
                         currentTouchedCharacter.AddActionToList(new CharacterAction(TargetAttackPos,
                             CharacterStateType.Skill4, currentTouchedCharacter.SkillsList[3]));
-                        skillwho = 3;
+                        skillIndex = 3;
                         break;
                 }
 
 
-                if (skillwho != -1)
+                if (skillIndex != -1)
                 {
-                    if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Vanish)
+                    if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Vanish)
                     {
                         ActionMenuScript.CurrentActionMenu.SetMoveStatus(UIFirstMenuStatus.MoveToAct, false);
                         ActionMenuScript.CurrentActionMenu.SetActStatus(UIFirstMenuStatus.MoveToAct, false);
@@ -1064,7 +1061,7 @@ public class GameManagerScript : MonoBehaviour
 
                     // Charge targets an empty hex; the shadow appears there so later actions are
                     // planned from the landing cell.
-                    if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Charge)
+                    if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Charge)
                     {
                         CurrentCharShadow = Shadows
                             .Where(r => r.GetComponent<CharacterBase>().ID == currentTouchedCharacter.ID).First();
@@ -1085,7 +1082,7 @@ public class GameManagerScript : MonoBehaviour
                         CurrentCharShadow.transform.rotation = currentTouchedCharacter.transform.rotation;
                     }
 
-                    if (currentTouchedCharacter.SkillsList[skillwho] == SkillsType.Frost)
+                    if (currentTouchedCharacter.SkillsList[skillIndex] == SkillsType.Frost)
                     {
                         ActionMenuScript.CurrentActionMenu.SetMoveStatus(UIFirstMenuStatus.MoveToAct, false);
                         ActionMenuScript.CurrentActionMenu.SetActStatus(UIFirstMenuStatus.MoveToAct, false);
@@ -1445,16 +1442,15 @@ public class GameManagerScript : MonoBehaviour
     {
 
         Utils.WriteLog("<b>NextToAct</b>", Color.red);
-        string S2P = string.Empty;
+        string buffsText = string.Empty;
         if (GMActionList[0].CB != null)
         {
             foreach (var sebs in GMActionList[0].CB.SEBSList)
             {
-                var temp2 = S2P;
-                S2P = temp2 + sebs.SType + "  " + sebs.Turns + "   ";
+                buffsText = buffsText + sebs.SType + "  " + sebs.Turns + "   ";
             }
 
-            Utils.WriteLog("Buffs  " + S2P + "   Level  " + GMActionList[0].CB.characterStats.SOC.Level+"\nPA  " + GMActionList[0].CB.characterStats.PhysicalAbsortion +"  \nMA  " + GMActionList[0].CB.characterStats.MagicAbsortion+" \n Agility  "+ GMActionList[0].CB.characterStats.Intelligence+" \n Spirit  "+GMActionList[0].CB.characterStats.Spirit+" \n Defence  "+GMActionList[0].CB.characterStats.Defence+"  \nPower  "+GMActionList[0].CB.characterStats.Power+" \n Name  "+GMActionList[0].CB.characterType+" \n<b>Stats & Buffs</b> \n ", Color.black);
+            Utils.WriteLog("Buffs  " + buffsText + "   Level  " + GMActionList[0].CB.characterStats.SOC.Level+"\nPA  " + GMActionList[0].CB.characterStats.PhysicalAbsortion +"  \nMA  " + GMActionList[0].CB.characterStats.MagicAbsortion+" \n Agility  "+ GMActionList[0].CB.characterStats.Intelligence+" \n Spirit  "+GMActionList[0].CB.characterStats.Spirit+" \n Defence  "+GMActionList[0].CB.characterStats.Defence+"  \nPower  "+GMActionList[0].CB.characterStats.Power+" \n Name  "+GMActionList[0].CB.characterType+" \n<b>Stats & Buffs</b> \n ", Color.black);
         }
         
         if (GMActionList[0].CB != null)
@@ -1658,8 +1654,7 @@ public class GameManagerScript : MonoBehaviour
             {
                 yield return new WaitForEndOfFrame();
             }
-            var act = GMActionList[0];
-            ActCoroutine = DoGameManagerAction(act);
+            ActCoroutine = DoGameManagerAction(GMActionList[0]);
             StartCoroutine(ActCoroutine);
         }
     }
@@ -1849,10 +1844,9 @@ public class GameManagerScript : MonoBehaviour
             GMActionList.Add(new GameManagerAction(CB, new List<CharacterAction>(), new List<Vector2>()));
 
         // Ordering by fresh GUIDs shuffles the queue into a random order each match.
-        var templist = GMActionList
+        GMActionList = GMActionList
             .OrderBy(r => Guid.NewGuid()) //all kind of randomization
             .ToList();
-        GMActionList = templist;
 
 
         // Units with a fixed queue position are swapped into their slot after the shuffle, in
