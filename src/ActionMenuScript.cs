@@ -256,25 +256,25 @@ public class ActionMenuScript : MonoBehaviour
                     // Cooldown overlay offset: rect height divided by the skill's full cooldown,
                     // times the character's current counter. For a 100-unit overlay, a cooldown of
                     // 4 and a counter of 1, the overlay moves up by 25.
-                    Skill1CoolDown.anchoredPosition = new Vector2(0, Skill1CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[0].ToString()).First().SkillCoolDown * (Character.Skill1CoolDown));
+                    Skill1CoolDown.anchoredPosition = new Vector2(0, Skill1CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[0].ToString()).First().SkillCoolDown * (Character.Skill1CoolDown));
                 }
                 else if (Character.SkillsList.Count == 2)
                 {
-                    Skill1CoolDown.anchoredPosition = new Vector2(0, Skill1CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[0].ToString()).First().SkillCoolDown * (Character.Skill1CoolDown));
-                    Skill2CoolDown.anchoredPosition = new Vector2(0, Skill2CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[1].ToString()).First().SkillCoolDown * (Character.Skill2CoolDown));
+                    Skill1CoolDown.anchoredPosition = new Vector2(0, Skill1CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[0].ToString()).First().SkillCoolDown * (Character.Skill1CoolDown));
+                    Skill2CoolDown.anchoredPosition = new Vector2(0, Skill2CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[1].ToString()).First().SkillCoolDown * (Character.Skill2CoolDown));
                 }
                 else if (Character.SkillsList.Count == 3)
                 {
-                    Skill1CoolDown.anchoredPosition = new Vector2(0, Skill1CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[0].ToString()).First().SkillCoolDown * (Character.Skill1CoolDown));
-                    Skill2CoolDown.anchoredPosition = new Vector2(0, Skill2CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[1].ToString()).First().SkillCoolDown * (Character.Skill2CoolDown));
-                    Skill3CoolDown.anchoredPosition = new Vector2(0, Skill3CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[2].ToString()).First().SkillCoolDown * (Character.Skill3CoolDown));
+                    Skill1CoolDown.anchoredPosition = new Vector2(0, Skill1CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[0].ToString()).First().SkillCoolDown * (Character.Skill1CoolDown));
+                    Skill2CoolDown.anchoredPosition = new Vector2(0, Skill2CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[1].ToString()).First().SkillCoolDown * (Character.Skill2CoolDown));
+                    Skill3CoolDown.anchoredPosition = new Vector2(0, Skill3CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[2].ToString()).First().SkillCoolDown * (Character.Skill3CoolDown));
                 }
                 else if (Character.SkillsList.Count == 4)
                 {
-                    Skill1CoolDown.anchoredPosition = new Vector2(0, Skill1CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[0].ToString()).First().SkillCoolDown * (Character.Skill1CoolDown));
-                    Skill2CoolDown.anchoredPosition = new Vector2(0, Skill2CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[1].ToString()).First().SkillCoolDown * (Character.Skill2CoolDown));
-                    Skill3CoolDown.anchoredPosition = new Vector2(0, Skill3CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[2].ToString()).First().SkillCoolDown * (Character.Skill3CoolDown));
-                    Skill4CoolDown.anchoredPosition = new Vector2(0, Skill4CoolDown.rect.size.y / (float)SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[3].ToString()).First().SkillCoolDown * (Character.Skill4CoolDown));
+                    Skill1CoolDown.anchoredPosition = new Vector2(0, Skill1CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[0].ToString()).First().SkillCoolDown * (Character.Skill1CoolDown));
+                    Skill2CoolDown.anchoredPosition = new Vector2(0, Skill2CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[1].ToString()).First().SkillCoolDown * (Character.Skill2CoolDown));
+                    Skill3CoolDown.anchoredPosition = new Vector2(0, Skill3CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[2].ToString()).First().SkillCoolDown * (Character.Skill3CoolDown));
+                    Skill4CoolDown.anchoredPosition = new Vector2(0, Skill4CoolDown.rect.size.y / SkillContainer.Instance.ListOfSkills.Where(r => r.SkillName == Character.SkillsList[3].ToString()).First().SkillCoolDown * (Character.Skill4CoolDown));
                 }
 
                 if (btnNum == 0)

@@ -105,7 +105,7 @@ public class CameraBScript : MonoBehaviour
                 int PSizeY = Screen.height;
                 int PSizeX = Screen.width;
 
-                float fsct = (float)PSizeY / (float)PSizeX;
+                float fsct = PSizeY / (float)PSizeX;
                 float.TryParse(fsct.ToString("0.00"), out var CamInvariant);
                 
                 // Ratios between 1.65 and 1.7 inclusive set AreaOfView but move the camera
