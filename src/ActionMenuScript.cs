@@ -50,11 +50,9 @@ public class ActionMenuScript : MonoBehaviour
 
     void Update()
     {
-        float currentTime = Time.time;
-
         // Shows the strategy tip once after 30 seconds on the same character's turn; ResetUI
         // clears the flag and restarts the timer.
-        if (currentTime - CharTimer.Value > 30 && !isStrategy1Checked)
+        if (Time.time - CharTimer.Value > 30 && !isStrategy1Checked)
         {
             isStrategy1Checked = true;
             StartCoroutine(UICanvasTipManager.Instance.AddTip(TipsType.STRATEGY1));
