@@ -112,10 +112,9 @@ public class CameraBScript : MonoBehaviour
                 // nowhere.
                 if (CamInvariant > 1.7)
                 {
-                    float gg = PSizeY / (float) PSizeX;
                     // Correction is 1 at exactly 16:9 and grows with taller screens; a ratio of
                     // 2.0 gives cg of about 1.22, so area 0 sits at height 14.7.
-                    float cg = 1 + (gg - (16.0f / 9.0f));
+                    float cg = 1 + (fsct - (16.0f / 9.0f));
                     float yPos= Area == 0 ? 12 * cg : Area == 1 ? 5 * cg : Area == 2 ? 9 * cg : 11 * cg;
                     // Area 0 always goes to a fixed overview spot and ignores TargetPos; other
                     // areas keep the target's x and z.
@@ -127,8 +126,7 @@ public class CameraBScript : MonoBehaviour
                 }
                 else if(CamInvariant < 1.65)
                 {
-                    float gg = PSizeY / (float)PSizeX;
-                    float cg = 1 + (gg - (16.0f / 9.0f));
+                    float cg = 1 + (fsct - (16.0f / 9.0f));
                     float yPos = Area == 0 ? 35 * cg : Area == 1 ? 20 * cg : Area == 2 ? 25 * cg : 30 * cg;
                     tgt = Area == 0 ? new Vector3(-340, yPos, 2.2f) : new Vector3(TargetPos.x, yPos, TargetPos.z);
 
