@@ -39,15 +39,15 @@ public class CameraBScript : MonoBehaviour
         float OrginalWindowSizeY = PSizeY / 1920.00f * 100;
         float OrginalWindowSizeX = PSizeX / 1080.00f * 100;
         
-        float fsct = (float) PSizeY / PSizeX;
+        float ScreenRatio = (float) PSizeY / PSizeX;
         
         // Rounds the height/width ratio to two decimals so the thresholds below compare against
         // e.g. 1.78 rather than 1.7777. A 1920x1080 portrait screen gives 1.78 and is left
         // untouched.
-        float.TryParse(fsct.ToString("0.00"),out var CamInvariant);
+        float.TryParse(ScreenRatio.ToString("0.00"),out var RoundedRatio);
         // Between 1.75 and 1.8 inclusive no offset is applied; only taller or wider screens shift
         // the camera.
-        if (CamInvariant > 1.8)
+        if (RoundedRatio > 1.8)
         {
             float yPosf = OrginalWindowSizeY - 100;
             float xPosf = OrginalWindowSizeX - 100;
@@ -55,19 +55,19 @@ public class CameraBScript : MonoBehaviour
             // Offset scales the editor position by the percentage difference from 1920 high, plus
             // the raw ratio. For 2400x1080: yPosf = 25, so y grows by a quarter of its own value
             // plus about 2.22.
-            float YPos = transform.position.y / 100 * yPosf + fsct;
+            float YPos = transform.position.y / 100 * yPosf + ScreenRatio;
             float ZPos = transform.position.z / 100 * xPosf; 
          
             transform.position += new Vector3(0, YPos, ZPos);
         }
-        else if(CamInvariant< 1.75)
+        else if(RoundedRatio< 1.75)
         {
             float yPosf = OrginalWindowSizeY - 100;
             float xPosf = OrginalWindowSizeX - 100;
              
             // Wider screens use half the height change and a third of the depth change of the
             // tall-screen branch.
-            float YPos = transform.position.y / 100 * yPosf / 2 + fsct;
+            float YPos = transform.position.y / 100 * yPosf / 2 + ScreenRatio;
             float ZPos = transform.position.z / 100 * (xPosf / 3);
          
             transform.position += new Vector3(0, YPos, ZPos);
@@ -105,17 +105,17 @@ public class CameraBScript : MonoBehaviour
                 int PSizeY = Screen.height;
                 int PSizeX = Screen.width;
 
-                float fsct = PSizeY / (float)PSizeX;
-                float.TryParse(fsct.ToString("0.00"), out var CamInvariant);
+                float ScreenRatio = PSizeY / (float)PSizeX;
+                float.TryParse(ScreenRatio.ToString("0.00"), out var RoundedRatio);
                 
                 // Ratios between 1.65 and 1.7 inclusive set AreaOfView but move the camera
                 // nowhere.
-                if (CamInvariant > 1.7)
+                if (RoundedRatio > 1.7)
                 {
                     // Correction is 1 at exactly 16:9 and grows with taller screens; a ratio of
-                    // 2.0 gives cg of about 1.22, so area 0 sits at height 14.7.
-                    float cg = 1 + (fsct - (16.0f / 9.0f));
-                    float yPos= Area == 0 ? 12 * cg : Area == 1 ? 5 * cg : Area == 2 ? 9 * cg : 11 * cg;
+                    // 2.0 gives correction of about 1.22, so area 0 sits at height 14.7.
+                    float correction = 1 + (ScreenRatio - (16.0f / 9.0f));
+                    float yPos= Area == 0 ? 12 * correction : Area == 1 ? 5 * correction : Area == 2 ? 9 * correction : 11 * correction;
                     // Area 0 always goes to a fixed overview spot and ignores TargetPos; other
                     // areas keep the target's x and z.
                     tgt = Area == 0 ? new Vector3(-340, yPos, 2.2f) : new Vector3(TargetPos.x, yPos, TargetPos.z);
@@ -124,10 +124,10 @@ public class CameraBScript : MonoBehaviour
                     else
                         MoveToPos(TargetPos, tgt, transform.rotation.eulerAngles.x, 90);
                 }
-                else if(CamInvariant < 1.65)
+                else if(RoundedRatio < 1.65)
                 {
-                    float cg = 1 + (fsct - (16.0f / 9.0f));
-                    float yPos = Area == 0 ? 35 * cg : Area == 1 ? 20 * cg : Area == 2 ? 25 * cg : 30 * cg;
+                    float correction = 1 + (ScreenRatio - (16.0f / 9.0f));
+                    float yPos = Area == 0 ? 35 * correction : Area == 1 ? 20 * correction : Area == 2 ? 25 * correction : 30 * correction;
                     tgt = Area == 0 ? new Vector3(-340, yPos, 2.2f) : new Vector3(TargetPos.x, yPos, TargetPos.z);
 
                     if (CamPosition == CamPositionType.PosSelection)
