@@ -221,9 +221,9 @@ public class CameraBScript : MonoBehaviour
 
                     // Pitch always follows lookAt, yaw comes from the tween, and roll is taken
                     // from finalCamPos.z.
-                    Vector3 newPos = new Vector3(Quaternion.LookRotation(lookAt - transform.position).eulerAngles.x,t.CurrentValue,finalCamPos.z);
+                    Vector3 newAngles = new Vector3(Quaternion.LookRotation(lookAt - transform.position).eulerAngles.x,t.CurrentValue,finalCamPos.z);
                     
-                    Quaternion rot = Quaternion.Euler(newPos);
+                    Quaternion rot = Quaternion.Euler(newAngles);
                     // Slerp by a frame-rate fraction eases toward the tweened angle, so the
                     // rotation can trail the tween.
                     transform.rotation = Quaternion.Slerp(transform.rotation, rot,  7 * Time.deltaTime);
@@ -279,9 +279,9 @@ public class CameraBScript : MonoBehaviour
             (t) =>
             {
 
-                Vector3 newPos = new Vector3(t.CurrentValue,0,0);
+                Vector3 newAngles = new Vector3(t.CurrentValue,0,0);
                     
-                Quaternion rot = Quaternion.Euler(newPos);
+                Quaternion rot = Quaternion.Euler(newAngles);
                 transform.rotation = Quaternion.Slerp(transform.rotation, rot,  7 * Time.deltaTime);
                     
             
