@@ -128,24 +128,24 @@ public class CharacterAnimatorManager : MonoBehaviour {
     #region Animation_Events
 
     public void PhysicalAttack() {
-        MatrixElement cp =
+        MatrixElement targetElement =
             GameManagerScript.CurrentGameManager.GetMatrixElementInPos(characterBase.characterAction.Position);
         Delay = 0f;
         characterBase.CurrentSide = GameManagerScript.CurrentGameManager.GetHexDirection(characterBase.characterAction.Position,
             characterBase.CurrentPosOnTheMatrix);
-        if (cp == MatrixElement.Empty)
+        if (targetElement == MatrixElement.Empty)
             characterBase.Miss(
                 GameManagerScript.CurrentGameManager.GetTransformOfExagonFromXY(characterBase.characterAction.Position).position);
-        if (cp == MatrixElement.Sage) {
+        if (targetElement == MatrixElement.Sage) {
             Delay = 2f;
             characterBase.CloseSAGE = GameManagerScript.CurrentGameManager.GetSageFromPos(characterBase.characterAction.Position);
             characterBase.PhysicalAttackSAGE();
-        } else if (cp == MatrixElement.DeathCube) {
+        } else if (targetElement == MatrixElement.DeathCube) {
             Delay = 2f;
             characterBase.TargetT = GameManagerScript.CurrentGameManager.DeathCubes
                 .Where(r => r.CurrentPosOnTheMatrix == characterBase.characterAction.Position).First().transform;
             characterBase.PhysicalAttackDeathCube();
-        } else if (cp == MatrixElement.Character) {
+        } else if (targetElement == MatrixElement.Character) {
             var CB = GameManagerScript.CurrentGameManager.GetCharBaseFromPos(characterBase.characterAction.Position);
             if (!CB.isSkill4Shadow) {
                 characterBase.TargetT = CB.transform;
@@ -160,23 +160,23 @@ public class CharacterAnimatorManager : MonoBehaviour {
 
     public void MagicalAttack() {
         Delay = 0f;
-        MatrixElement cp =
+        MatrixElement targetElement =
             GameManagerScript.CurrentGameManager.GetMatrixElementInPos(characterBase.characterAction.Position);
         characterBase.CurrentSide = GameManagerScript.CurrentGameManager.GetHexDirection(characterBase.characterAction.Position,
             characterBase.CurrentPosOnTheMatrix);
-        if (cp == MatrixElement.Empty)
+        if (targetElement == MatrixElement.Empty)
             characterBase.Miss(
                 GameManagerScript.CurrentGameManager.GetTransformOfExagonFromXY(characterBase.characterAction.Position).position);
-        if (cp == MatrixElement.Sage) {
+        if (targetElement == MatrixElement.Sage) {
             Delay = 2f;
             characterBase.CloseSAGE = GameManagerScript.CurrentGameManager.GetSageFromPos(characterBase.characterAction.Position);
             characterBase.MagicalAttackSAGE();
-        } else if (cp == MatrixElement.DeathCube) {
+        } else if (targetElement == MatrixElement.DeathCube) {
             Delay = 2f;
             characterBase.TargetT = GameManagerScript.CurrentGameManager.DeathCubes
                 .Where(r => r.CurrentPosOnTheMatrix == characterBase.characterAction.Position).First().transform;
             characterBase.MagicalAttackDeathCube();
-        } else if (cp == MatrixElement.Character) {
+        } else if (targetElement == MatrixElement.Character) {
             CharacterBase CB = GameManagerScript.CurrentGameManager.GetCharBaseFromPos(characterBase.characterAction.Position);
             if (!CB.isSkill4Shadow) {
                 characterBase.TargetT = CB.transform;
