@@ -169,9 +169,9 @@ public class QueueListScript : MonoBehaviour
 			QueueAnim.SetBool("Move", true);
 			Invoke("SetAnimToFalse", 0.2f);
 		}
-		var fps = 0;
+		var step = 0;
 		yield return new WaitForSeconds(0.1f);
-		while (fps < 7)
+		while (step < 7)
 		{
 			for (var a = 2; a < 8; a++)
 			{
@@ -180,7 +180,7 @@ public class QueueListScript : MonoBehaviour
 				ListOfQueueElements[a].GetComponent<RectTransform>().anchoredPosition = new Vector2(ListOfQueueElements[a].GetComponent<RectTransform>().anchoredPosition.x - 10f * Screen.width / 1080f, ListOfQueueElements[a].GetComponent<RectTransform>().anchoredPosition.y);
 			}
 			yield return new WaitForFixedUpdate();
-			fps++;
+			step++;
 		}
 	}
 
@@ -208,9 +208,9 @@ public class QueueListScript : MonoBehaviour
 			QueueAnim.SetBool("Move", true);
 			Invoke("SetAnimToFalse", 0.2f);
 		}
-		var fps = 0;
+		var step = 0;
 		yield return new WaitForSeconds(0.1f);
-		while (fps < 7)
+		while (step < 7)
 		{
 			for (var a = 2; a < 8; a++)
 			{
@@ -221,7 +221,7 @@ public class QueueListScript : MonoBehaviour
 				}
 			}
 			yield return new WaitForFixedUpdate();
-			fps++;
+			step++;
 		}
 	}
 
@@ -273,12 +273,12 @@ public class QueueListScript : MonoBehaviour
 			ListOfQueueElements[pos].SetEvent(GMAction.CB, GMAction.EventBase.Icon);
 		if (pos == 0)
 			FirtsInRow = GMAction.CB;
-		var fps = 0;
-		while (fps < 10)
+		var step = 0;
+		while (step < 10)
 		{
 			ListOfQueueElements[pos].GetComponent<RectTransform>().anchoredPosition = new Vector2(ListOfQueueElements[pos].GetComponent<RectTransform>().anchoredPosition.x - DiffX / 10, ListOfQueueElements[pos].GetComponent<RectTransform>().anchoredPosition.y);
 			yield return new WaitForFixedUpdate();
-			fps++;
+			step++;
 		}
 	}
 
