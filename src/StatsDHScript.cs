@@ -26,7 +26,7 @@ public class StatsDHScript : MonoBehaviour {
 		Container = transform.parent.gameObject;
 	}
 
-	public void SetStatsDH(float DHValue, bool isDorH, Vector3 TposHex)
+	public void SetStatsDH(float DHValue, bool isDamage, Vector3 TposHex)
 	{
 		// Nudges values between -1 and 1 away from zero so truncation never shows 0; 0.3 shows 1,
 		// -0.4 shows -1.
@@ -34,7 +34,7 @@ public class StatsDHScript : MonoBehaviour {
 		Vector2 pos = RectTransformUtility.WorldToScreenPoint(Camera.main, TposHex);
 		BGImage.transform.parent.GetComponent<RectTransform>().anchoredPosition = pos;
 		TextUI.text = ((int)DHValue).ToString();
-		if (isDorH)
+		if (isDamage)
 			BGImage.sprite = Damage;
 		else
 			BGImage.sprite = Heal;

@@ -9,7 +9,7 @@ public class StatsDHScriptManager : MonoBehaviour {
 
 	public List<StatsDHScript> Children;
 
-	public void SetWorkToChild(float Value, bool isDorH, Transform Tr)
+	public void SetWorkToChild(float Value, bool isDamage, Transform Tr)
 	{
 		foreach (var a in Children)
 		{
@@ -19,7 +19,7 @@ public class StatsDHScriptManager : MonoBehaviour {
 				a.transform.parent.gameObject.SetActive(true);
 				// Resets the container to origin before the child places itself by screen point.
 				a.transform.parent.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-				a.SetStatsDH(Value, isDorH, Tr.position);
+				a.SetStatsDH(Value, isDamage, Tr.position);
 				return;
 			}
 		}
