@@ -148,8 +148,8 @@ public class AudioManager : MonoBehaviour
 
             // Key note and scale come from the current track's key map at the current music tier.
             // They are sent as whole numbers.
-            eventInstance.setParameterValue("DPC_MusicKey_BaseNote", (int)GetMusicKeyNote());
-            eventInstance.setParameterValue("DPC_MusicKey_Scale", (int)GetMusicKeyScale());
+            eventInstance.setParameterValue("DPC_MusicKey_BaseNote", GetMusicKeyNote());
+            eventInstance.setParameterValue("DPC_MusicKey_Scale", GetMusicKeyScale());
 
             eventInstance.start();
             eventInstance.release();
