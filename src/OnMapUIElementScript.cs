@@ -134,15 +134,15 @@ public class OnMapUIElementScript : MonoBehaviour
         if (LvlIS != null)
         {
             // Any state at or above 1 counts as earned.
-            if (((int)LvlIS.Easy) >= 1)
+            if (LvlIS.Easy >= WorldMapButtonState.on)
             {
                 Star1.enabled = true;
             }
-            if (((int)LvlIS.Hard) >= 1)
+            if (LvlIS.Hard >= WorldMapButtonState.on)
             {
                 Star2.enabled = true;
             }
-            if (((int)LvlIS.Waves) >= 1)
+            if (LvlIS.Waves >= WorldMapButtonState.on)
             {
                 Star3.enabled = true;
             }
