@@ -91,7 +91,7 @@ public class Tutorial1 : TutorialBase
     {
         // Only an integer range is compared, so this depends on the numeric order of
         // Tutorial1Type.
-        if (((int)T1T >= 4) && ((int)T1T < 9))
+        if ((T1T >= Tutorial1Type.T105) && (T1T < Tutorial1Type.T110))
             T1T = Tutorial1Type.T109;
 
         if (AddState)
@@ -106,7 +106,7 @@ public class Tutorial1 : TutorialBase
     /// </summary>
     public override void Back(bool SubState = true)
     {
-        if (((int)T1T > 4) && ((int)T1T <= 9))
+        if ((T1T > Tutorial1Type.T105) && (T1T <= Tutorial1Type.T110))
             T1T = Tutorial1Type.T106;
 
         if (SubState)
