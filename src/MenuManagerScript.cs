@@ -60,9 +60,8 @@ public class MenuManagerScript : MonoBehaviour
         // Subscribing here means this handler receives every log message, including ones logged
         // from other scenes while this object lives.
         Application.logMessageReceived += HandleLog;
-        GameObject MainCamera = Camera.main.gameObject;
         // Assumes the main camera carries a VideoPlayer; without one, VP is null and Play throws.
-        VideoPlayer VP = MainCamera.GetComponent<VideoPlayer>();
+        VideoPlayer VP = Camera.main.gameObject.GetComponent<VideoPlayer>();
         VP.Play();
     }
 
