@@ -205,7 +205,7 @@ public class Tutorial3 : TutorialBase
         GameManagerScript.CurrentGameManager.IsPlayable = false;
         // Fixed turn order of the eight units. First throws if any type and breed pair is missing
         // from ListOfCharacters.
-        List<GameManagerAction> List = new List<GameManagerAction>()
+        List<GameManagerAction> GMActionList = new List<GameManagerAction>()
         {
             new GameManagerAction(GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r=>r.characterType == CharacterType.Mystic && r.Breed == CharacterBreed.Vessel).First(),new EventBaseScript()),
             new GameManagerAction(GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r=>r.characterType == CharacterType.Trickster && r.Breed == CharacterBreed.Vessel).First(),new EventBaseScript()),
@@ -217,10 +217,10 @@ public class Tutorial3 : TutorialBase
             new GameManagerAction(GameManagerScript.CurrentGameManager.ListOfCharacters.Where(r=>r.characterType == CharacterType.Trickster && r.Breed == CharacterBreed.EvilVessel).First(),new EventBaseScript())
         };
 
-        GameManagerScript.CurrentGameManager.GMActionList = List;
+        GameManagerScript.CurrentGameManager.GMActionList = GMActionList;
         // The queue display is built from the same list the game manager acts on, so both show the
         // same order.
-        QueueListScript.CurrentQueueListManager.GenerateQueueList(List);
+        QueueListScript.CurrentQueueListManager.GenerateQueueList(GMActionList);
         // Throws if the data file has no T301 entry.
         TutorialImageText.text = Tutorial3Texts.Where(r => r.TutorialEnumerator == Tutorial3Type.T301).First().TutorialEnumeratorText;
         // Called last, after both the action list and the queue are set.
