@@ -51,8 +51,8 @@ public class AudioBehaviours : StateMachineBehaviour
     instance.clearHandle();
   }
 
-  void DebugAudioMessage(string action, string instance)
+  void DebugAudioMessage(string action, string eventName)
   {
-    Debug.LogFormat(action + " <color=red>{0}</color>", instance);
+    Debug.LogFormat(action + " <color=red>{0}</color>", eventName);
   }
 }
