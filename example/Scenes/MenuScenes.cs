@@ -224,21 +224,21 @@ public static class MenuScenes
 	/// </summary>
 	static LevelInfoContainer LineUp(int level, WorldMapDifficultyState difficulty)
 	{
-		int l = level + (difficulty == WorldMapDifficultyState.Hard ? 2 : difficulty == WorldMapDifficultyState.Waves ? 1 : 0);
+		int enemyLevel = level + (difficulty == WorldMapDifficultyState.Hard ? 2 : difficulty == WorldMapDifficultyState.Waves ? 1 : 0);
 		var lineUp = new LevelInfoContainer();
 		lineUp.CharactersOnField.AddRange(new[] { Unit(CharacterBreed.Vessel, CharacterType.Soldier, 1, 4, 2), Unit(CharacterBreed.Vessel, CharacterType.Trickster, 1, 5, 1),
 			Unit(CharacterBreed.Vessel, CharacterType.Healer, 1, 4, 1), Unit(CharacterBreed.Vessel, CharacterType.Mystic, 1, 3, 1) });
 		lineUp.CharactersOnField.AddRange(difficulty == WorldMapDifficultyState.Easy
-			? new[] { Unit(CharacterBreed.EvilVessel, CharacterType.Soldier, l, 4, 6), Unit(CharacterBreed.Bocaboca, CharacterType.Soldier, l, 2, 5) }
+			? new[] { Unit(CharacterBreed.EvilVessel, CharacterType.Soldier, enemyLevel, 4, 6), Unit(CharacterBreed.Bocaboca, CharacterType.Soldier, enemyLevel, 2, 5) }
 			: difficulty == WorldMapDifficultyState.Hard
-			? new[] { Unit(CharacterBreed.EvilVessel, CharacterType.Soldier, l, 4, 6), Unit(CharacterBreed.EvilVessel, CharacterType.Healer, l, 4, 7),
-				Unit(CharacterBreed.EvilVessel, CharacterType.Mystic, l, 3, 6), Unit(CharacterBreed.K_eru, CharacterType.Mystic, l, 6, 5) }
-			: new[] { Unit(CharacterBreed.Bocaboca, CharacterType.Soldier, l, 2, 5), Unit(CharacterBreed.Bocaboca, CharacterType.Soldier, l, 6, 5),
-				Unit(CharacterBreed.K_eru, CharacterType.Mystic, l, 3, 6), Unit(CharacterBreed.K_eru, CharacterType.Mystic, l, 5, 6), Unit(CharacterBreed.EvilVessel, CharacterType.Soldier, l, 4, 7) });
-		lineUp.S4GEsOnField.Add(Shard(ShardsType.Heal, l, 4, 4));
+			? new[] { Unit(CharacterBreed.EvilVessel, CharacterType.Soldier, enemyLevel, 4, 6), Unit(CharacterBreed.EvilVessel, CharacterType.Healer, enemyLevel, 4, 7),
+				Unit(CharacterBreed.EvilVessel, CharacterType.Mystic, enemyLevel, 3, 6), Unit(CharacterBreed.K_eru, CharacterType.Mystic, enemyLevel, 6, 5) }
+			: new[] { Unit(CharacterBreed.Bocaboca, CharacterType.Soldier, enemyLevel, 2, 5), Unit(CharacterBreed.Bocaboca, CharacterType.Soldier, enemyLevel, 6, 5),
+				Unit(CharacterBreed.K_eru, CharacterType.Mystic, enemyLevel, 3, 6), Unit(CharacterBreed.K_eru, CharacterType.Mystic, enemyLevel, 5, 6), Unit(CharacterBreed.EvilVessel, CharacterType.Soldier, enemyLevel, 4, 7) });
+		lineUp.S4GEsOnField.Add(Shard(ShardsType.Heal, enemyLevel, 4, 4));
 		if (difficulty == WorldMapDifficultyState.Hard)
 		{
-			lineUp.S4GEsOnField.Add(Shard(ShardsType.Damage, l, 7, 4));
+			lineUp.S4GEsOnField.Add(Shard(ShardsType.Damage, enemyLevel, 7, 4));
 		}
 		return lineUp;
 	}
