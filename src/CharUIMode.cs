@@ -1,5 +1,5 @@
 /// <summary>
-/// What the player is choosing for the selected unit. Skill1..Skill4 are 5..8 (CharacterAI maps skill slot s to 5 + s).
+/// What the player is choosing for the selected unit. Skill1..Skill4 are 5..8 (CharacterAI maps skill slot s to Skill1 + s).
 /// </summary>
 public enum CharUIMode
 {

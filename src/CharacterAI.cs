@@ -636,7 +636,7 @@ public class CharacterAI : MonoBehaviour
         LogThread += "CharacterAI Start Decision Maker SageOutRangeList " + SageOutRangeList.Count + Environment.NewLine;
         LogThread += "CharacterAI Start Decision Maker AllyOutRangeList " + AllyOutRangeList.Count + Environment.NewLine;
 
-        // These lists are only deduplicated here; the shown code never fills the two attack-hex
+        // These lists are only deduplicated here; nothing in this class fills the two attack-hex
         // lists.
         MovingAndPhysicalAttackRangeHex = MovingAndPhysicalAttackRangeHex.GroupBy(r => r).Select(g => g.First()).ToList();
         MovingAndMagicalAttackRangeHex = MovingAndMagicalAttackRangeHex.GroupBy(r => r).Select(g => g.First()).ToList();

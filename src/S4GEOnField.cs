@@ -15,7 +15,7 @@ public class S4GEOnField
     public int IntelligenceFactor;
     public Vector2 HexPos;
     /// <summary>
-    /// When set, HexPos is presumably not used; the shard's place is picked at random.
+    /// When set, the shard is given a random free cell, which is written to HexPos.
     /// </summary>
     public bool RandomPos;
 }
